@@ -1,0 +1,12 @@
+/*
+ * Names the application's phases. CheckForUpdates is the zero default.
+ */
+namespace ProductSuiteManager
+{
+    public enum ApplicationState
+    {
+        CheckForUpdates,
+        Select,
+        Apply
+    }
+}

@@ -1,0 +1,6 @@
+namespace ProductSuiteManager.Fixers
+{
+    public abstract class ConfigurationFixerBase : FixerBase
+    {
+    }
+}

@@ -1,0 +1,36 @@
+/*
+ * Copies one stream into another in fixed-size chunks, reporting whole-number percentage progress
+ * and honouring cancellation between chunks.
+ */
+namespace ProductSuiteManager
+{
+    using System;
+    using System.IO;
+    using System.Threading;
+    using System.Threading.Tasks;
+
+    internal static class StreamExtensions
+    {
+        #region Methods
+
+        internal static async Task CopyToAsync(this Stream source, Stream destination, IProgress<int> progress, CancellationToken cancellationToken = default, int bufferSize = 4096)
+        {
+            var buffer = new byte[bufferSize];
+            var totalBytes = source.Length;
+            var totalRead = 0L;
+
+            // The percentage is computed from source.Length, so the source must support Length.
+            // With 8192 bytes, the default 4096 buffer and reads that fill it, the reports are 50
+            // and then 100.
+            while (await source.ReadAsync(buffer, 0, buffer.Length, cancellationToken) is int bytesRead && bytesRead > 0)
+            {
+                await destination.WriteAsync(buffer, 0, bytesRead, cancellationToken);
+                cancellationToken.ThrowIfCancellationRequested();
+                totalRead += bytesRead;
+                progress?.Report((int)((100.0 / totalBytes) * totalRead));
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Contract with paired Lock and Unlock calls for the application instance.
+ */
+namespace Brireren.Services
+{
+    public interface IApplicationInstanceService
+    {
+        void Lock();
+
+        void Unlock();
+    }
+}

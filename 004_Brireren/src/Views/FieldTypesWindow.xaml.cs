@@ -1,0 +1,27 @@
+/*
+ * Code-behind for the field types window, which hands a FieldTypesViewModel to its base window.
+ */
+namespace Brireren.Views
+{
+    using Brireren.ViewModels;
+    using Catel.Windows;
+
+    public sealed partial class FieldTypesWindow
+    {
+        #region Constructors
+        /// <summary>
+        /// Skips InitializeComponent, so it builds no content.
+        /// </summary>
+        public FieldTypesWindow()
+            : base(null)
+        {
+        }
+
+        public FieldTypesWindow(FieldTypesViewModel viewModel)
+            : base(viewModel)
+        {
+            InitializeComponent();
+        }
+        #endregion
+    }
+}

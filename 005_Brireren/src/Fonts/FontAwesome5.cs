@@ -1,0 +1,1336 @@
+/*
+ * Holds a fixed table of named icon glyph strings for the application's screens. Each public
+ * static readonly field is filled once, when the class is first initialized, by passing a
+ * hexadecimal character-reference text to FontHelper.GetCharacter and keeping the string it
+ * returns. Callers only read these fields; nothing in the class changes them after initialization,
+ * so every screen that asks for the same name gets the same string instance. A short alias section
+ * at the end copies references from fields declared earlier. For that reason, the order in which
+ * fields are declared matters for the aliases and for nothing else.
+ */
+namespace Brireren.Fonts
+{
+    /// <summary>
+    /// A static class, so it cannot be instantiated or inherited from, and every member is reached
+    /// through the type name, for example FontAwesome5.Plus from C#. From XAML the same field can
+    /// be referenced with x:Static. The fields are static readonly rather than const because their
+    /// values come from a method call. As a result they cannot appear where a compile-time constant
+    /// is required, such as attribute arguments or switch case labels. The class has no static
+    /// constructor, so the runtime may run all the field initializers at any point before the first
+    /// field is read. They are still run only once per application domain, even when several
+    /// threads touch the class at the same time.
+    /// </summary>
+    public static class FontAwesome5
+    {
+        /// <summary>
+        /// Every entry follows this same pattern: GetCharacter is called once during type
+        /// initialization, and its result is stored for the life of the process, so repeated reads
+        /// cost nothing. If any one of these calls throws, the whole type fails to initialize, and
+        /// every later access to any field, not only the failing one, raises
+        /// TypeInitializationException. A new entry therefore needs an argument that GetCharacter
+        /// accepts, in the same hexadecimal reference form as its neighbours.
+        /// </summary>
+        public static readonly string Abacus = FontHelper.GetCharacter("&#xf640");
+        public static readonly string Ad = FontHelper.GetCharacter("&#xf641");
+        public static readonly string AddressBook = FontHelper.GetCharacter("&#xf2b9");
+        public static readonly string AddressCard = FontHelper.GetCharacter("&#xf2bb");
+        public static readonly string Adjust = FontHelper.GetCharacter("&#xf042");
+        public static readonly string AirFreshener = FontHelper.GetCharacter("&#xf5d0");
+        public static readonly string AlarmClock = FontHelper.GetCharacter("&#xf34e");
+        public static readonly string AlignCenter = FontHelper.GetCharacter("&#xf037");
+        public static readonly string AlignJustify = FontHelper.GetCharacter("&#xf039");
+        public static readonly string AlignLeft = FontHelper.GetCharacter("&#xf036");
+        public static readonly string AlignRight = FontHelper.GetCharacter("&#xf038");
+        public static readonly string Allergies = FontHelper.GetCharacter("&#xf461");
+        public static readonly string Ambulance = FontHelper.GetCharacter("&#xf0f9");
+        public static readonly string AmericanSignLanguageInterpreting = FontHelper.GetCharacter("&#xf2a3");
+        public static readonly string Analytics = FontHelper.GetCharacter("&#xf643");
+        public static readonly string Anchor = FontHelper.GetCharacter("&#xf13d");
+        /// <summary>
+        /// The entries are kept roughly alphabetical, with variants such as Alt, Circle or Square
+        /// placed before the plain name they extend. The order has no effect at run time except for
+        /// the aliases at the end, so new names can be inserted wherever they read best.
+        /// </summary>
+        public static readonly string AngleDoubleDown = FontHelper.GetCharacter("&#xf103");
+        public static readonly string AngleDoubleLeft = FontHelper.GetCharacter("&#xf100");
+        public static readonly string AngleDoubleRight = FontHelper.GetCharacter("&#xf101");
+        public static readonly string AngleDoubleUp = FontHelper.GetCharacter("&#xf102");
+        public static readonly string AngleDown = FontHelper.GetCharacter("&#xf107");
+        public static readonly string AngleLeft = FontHelper.GetCharacter("&#xf104");
+        public static readonly string AngleRight = FontHelper.GetCharacter("&#xf105");
+        public static readonly string AngleUp = FontHelper.GetCharacter("&#xf106");
+        public static readonly string Angry = FontHelper.GetCharacter("&#xf556");
+        public static readonly string Ankh = FontHelper.GetCharacter("&#xf644");
+        public static readonly string AppleAlt = FontHelper.GetCharacter("&#xf5d1");
+        public static readonly string Archive = FontHelper.GetCharacter("&#xf187");
+        public static readonly string Archway = FontHelper.GetCharacter("&#xf557");
+        public static readonly string ArrowAltCircleDown = FontHelper.GetCharacter("&#xf358");
+        public static readonly string ArrowAltCircleLeft = FontHelper.GetCharacter("&#xf359");
+        public static readonly string ArrowAltCircleRight = FontHelper.GetCharacter("&#xf35a");
+        public static readonly string ArrowAltCircleUp = FontHelper.GetCharacter("&#xf35b");
+        public static readonly string ArrowAltDown = FontHelper.GetCharacter("&#xf354");
+        public static readonly string ArrowAltFromBottom = FontHelper.GetCharacter("&#xf346");
+        public static readonly string ArrowAltFromLeft = FontHelper.GetCharacter("&#xf347");
+        public static readonly string ArrowAltFromRight = FontHelper.GetCharacter("&#xf348");
+        public static readonly string ArrowAltFromTop = FontHelper.GetCharacter("&#xf349");
+        public static readonly string ArrowAltLeft = FontHelper.GetCharacter("&#xf355");
+        public static readonly string ArrowAltRight = FontHelper.GetCharacter("&#xf356");
+        public static readonly string ArrowAltSquareDown = FontHelper.GetCharacter("&#xf350");
+        public static readonly string ArrowAltSquareLeft = FontHelper.GetCharacter("&#xf351");
+        public static readonly string ArrowAltSquareRight = FontHelper.GetCharacter("&#xf352");
+        public static readonly string ArrowAltSquareUp = FontHelper.GetCharacter("&#xf353");
+        public static readonly string ArrowAltToBottom = FontHelper.GetCharacter("&#xf34a");
+        public static readonly string ArrowAltToLeft = FontHelper.GetCharacter("&#xf34b");
+        public static readonly string ArrowAltToRight = FontHelper.GetCharacter("&#xf34c");
+        public static readonly string ArrowAltToTop = FontHelper.GetCharacter("&#xf34d");
+        public static readonly string ArrowAltUp = FontHelper.GetCharacter("&#xf357");
+        public static readonly string ArrowCircleDown = FontHelper.GetCharacter("&#xf0ab");
+        public static readonly string ArrowCircleLeft = FontHelper.GetCharacter("&#xf0a8");
+        public static readonly string ArrowCircleRight = FontHelper.GetCharacter("&#xf0a9");
+        public static readonly string ArrowCircleUp = FontHelper.GetCharacter("&#xf0aa");
+        public static readonly string ArrowDown = FontHelper.GetCharacter("&#xf063");
+        public static readonly string ArrowFromBottom = FontHelper.GetCharacter("&#xf342");
+        public static readonly string ArrowFromLeft = FontHelper.GetCharacter("&#xf343");
+        public static readonly string ArrowFromRight = FontHelper.GetCharacter("&#xf344");
+        public static readonly string ArrowFromTop = FontHelper.GetCharacter("&#xf345");
+        public static readonly string ArrowLeft = FontHelper.GetCharacter("&#xf060");
+        public static readonly string ArrowRight = FontHelper.GetCharacter("&#xf061");
+        public static readonly string ArrowSquareDown = FontHelper.GetCharacter("&#xf339");
+        public static readonly string ArrowSquareLeft = FontHelper.GetCharacter("&#xf33a");
+        public static readonly string ArrowSquareRight = FontHelper.GetCharacter("&#xf33b");
+        public static readonly string ArrowSquareUp = FontHelper.GetCharacter("&#xf33c");
+        public static readonly string ArrowToBottom = FontHelper.GetCharacter("&#xf33d");
+        public static readonly string ArrowToLeft = FontHelper.GetCharacter("&#xf33e");
+        public static readonly string ArrowToRight = FontHelper.GetCharacter("&#xf340");
+        public static readonly string ArrowToTop = FontHelper.GetCharacter("&#xf341");
+        public static readonly string ArrowUp = FontHelper.GetCharacter("&#xf062");
+        public static readonly string ArrowsAltH = FontHelper.GetCharacter("&#xf337");
+        public static readonly string ArrowsAltV = FontHelper.GetCharacter("&#xf338");
+        public static readonly string ArrowsAlt = FontHelper.GetCharacter("&#xf0b2");
+        public static readonly string ArrowsH = FontHelper.GetCharacter("&#xf07e");
+        public static readonly string ArrowsV = FontHelper.GetCharacter("&#xf07d");
+        public static readonly string Arrows = FontHelper.GetCharacter("&#xf047");
+        public static readonly string AssistiveListeningSystems = FontHelper.GetCharacter("&#xf2a2");
+        public static readonly string Asterisk = FontHelper.GetCharacter("&#xf069");
+        public static readonly string At = FontHelper.GetCharacter("&#xf1fa");
+        public static readonly string Atlas = FontHelper.GetCharacter("&#xf558");
+        public static readonly string AtomAlt = FontHelper.GetCharacter("&#xf5d3");
+        public static readonly string Atom = FontHelper.GetCharacter("&#xf5d2");
+        public static readonly string AudioDescription = FontHelper.GetCharacter("&#xf29e");
+        public static readonly string Award = FontHelper.GetCharacter("&#xf559");
+        public static readonly string Backpack = FontHelper.GetCharacter("&#xf5d4");
+        public static readonly string Backspace = FontHelper.GetCharacter("&#xf55a");
+        public static readonly string Backward = FontHelper.GetCharacter("&#xf04a");
+        public static readonly string BadgeCheck = FontHelper.GetCharacter("&#xf336");
+        public static readonly string BadgeDollar = FontHelper.GetCharacter("&#xf645");
+        public static readonly string BadgePercent = FontHelper.GetCharacter("&#xf646");
+        public static readonly string Badge = FontHelper.GetCharacter("&#xf335");
+        public static readonly string BalanceScaleLeft = FontHelper.GetCharacter("&#xf515");
+        public static readonly string BalanceScaleRight = FontHelper.GetCharacter("&#xf516");
+        public static readonly string BalanceScale = FontHelper.GetCharacter("&#xf24e");
+        public static readonly string Ban = FontHelper.GetCharacter("&#xf05e");
+        public static readonly string BandAid = FontHelper.GetCharacter("&#xf462");
+        public static readonly string BarcodeAlt = FontHelper.GetCharacter("&#xf463");
+        public static readonly string BarcodeRead = FontHelper.GetCharacter("&#xf464");
+        public static readonly string BarcodeScan = FontHelper.GetCharacter("&#xf465");
+        public static readonly string Barcode = FontHelper.GetCharacter("&#xf02a");
+        public static readonly string Bars = FontHelper.GetCharacter("&#xf0c9");
+        public static readonly string BaseballBall = FontHelper.GetCharacter("&#xf433");
+        public static readonly string Baseball = FontHelper.GetCharacter("&#xf432");
+        public static readonly string BasketballBall = FontHelper.GetCharacter("&#xf434");
+        public static readonly string BasketballHoop = FontHelper.GetCharacter("&#xf435");
+        public static readonly string Bath = FontHelper.GetCharacter("&#xf2cd");
+        public static readonly string BatteryBolt = FontHelper.GetCharacter("&#xf376");
+        public static readonly string BatteryEmpty = FontHelper.GetCharacter("&#xf244");
+        public static readonly string BatteryFull = FontHelper.GetCharacter("&#xf240");
+        public static readonly string BatteryHalf = FontHelper.GetCharacter("&#xf242");
+        public static readonly string BatteryQuarter = FontHelper.GetCharacter("&#xf243");
+        public static readonly string BatterySlash = FontHelper.GetCharacter("&#xf377");
+        public static readonly string BatteryThreeQuarters = FontHelper.GetCharacter("&#xf241");
+        public static readonly string Bed = FontHelper.GetCharacter("&#xf236");
+        public static readonly string Beer = FontHelper.GetCharacter("&#xf0fc");
+        public static readonly string BellSchoolSlash = FontHelper.GetCharacter("&#xf5d6");
+        public static readonly string BellSchool = FontHelper.GetCharacter("&#xf5d5");
+        public static readonly string BellSlash = FontHelper.GetCharacter("&#xf1f6");
+        public static readonly string Bell = FontHelper.GetCharacter("&#xf0f3");
+        public static readonly string BezierCurve = FontHelper.GetCharacter("&#xf55b");
+        public static readonly string Bible = FontHelper.GetCharacter("&#xf647");
+        public static readonly string Bicycle = FontHelper.GetCharacter("&#xf206");
+        public static readonly string Binoculars = FontHelper.GetCharacter("&#xf1e5");
+        public static readonly string BirthdayCake = FontHelper.GetCharacter("&#xf1fd");
+        public static readonly string Blanket = FontHelper.GetCharacter("&#xf498");
+        public static readonly string Blender = FontHelper.GetCharacter("&#xf517");
+        public static readonly string Blind = FontHelper.GetCharacter("&#xf29d");
+        public static readonly string Bold = FontHelper.GetCharacter("&#xf032");
+        public static readonly string Bolt = FontHelper.GetCharacter("&#xf0e7");
+        public static readonly string Bomb = FontHelper.GetCharacter("&#xf1e2");
+        public static readonly string BoneBreak = FontHelper.GetCharacter("&#xf5d8");
+        public static readonly string Bone = FontHelper.GetCharacter("&#xf5d7");
+        public static readonly string Bong = FontHelper.GetCharacter("&#xf55c");
+        public static readonly string BookAlt = FontHelper.GetCharacter("&#xf5d9");
+        public static readonly string BookHeart = FontHelper.GetCharacter("&#xf499");
+        public static readonly string BookOpen = FontHelper.GetCharacter("&#xf518");
+        public static readonly string BookReader = FontHelper.GetCharacter("&#xf5da");
+        public static readonly string Book = FontHelper.GetCharacter("&#xf02d");
+        public static readonly string Bookmark = FontHelper.GetCharacter("&#xf02e");
+        public static readonly string Books = FontHelper.GetCharacter("&#xf5db");
+        public static readonly string BowlingBall = FontHelper.GetCharacter("&#xf436");
+        public static readonly string BowlingPins = FontHelper.GetCharacter("&#xf437");
+        public static readonly string BoxAlt = FontHelper.GetCharacter("&#xf49a");
+        public static readonly string BoxCheck = FontHelper.GetCharacter("&#xf467");
+        public static readonly string BoxFragile = FontHelper.GetCharacter("&#xf49b");
+        public static readonly string BoxFull = FontHelper.GetCharacter("&#xf49c");
+        public static readonly string BoxHeart = FontHelper.GetCharacter("&#xf49d");
+        public static readonly string BoxOpen = FontHelper.GetCharacter("&#xf49e");
+        public static readonly string BoxUp = FontHelper.GetCharacter("&#xf49f");
+        public static readonly string BoxUsd = FontHelper.GetCharacter("&#xf4a0");
+        public static readonly string Box = FontHelper.GetCharacter("&#xf466");
+        public static readonly string BoxesAlt = FontHelper.GetCharacter("&#xf4a1");
+        public static readonly string Boxes = FontHelper.GetCharacter("&#xf468");
+        public static readonly string BoxingGlove = FontHelper.GetCharacter("&#xf438");
+        public static readonly string Braille = FontHelper.GetCharacter("&#xf2a1");
+        public static readonly string Brain = FontHelper.GetCharacter("&#xf5dc");
+        public static readonly string BriefcaseMedical = FontHelper.GetCharacter("&#xf469");
+        public static readonly string Briefcase = FontHelper.GetCharacter("&#xf0b1");
+        public static readonly string BroadcastTower = FontHelper.GetCharacter("&#xf519");
+        public static readonly string Broom = FontHelper.GetCharacter("&#xf51a");
+        public static readonly string Browser = FontHelper.GetCharacter("&#xf37e");
+        public static readonly string Brush = FontHelper.GetCharacter("&#xf55d");
+        public static readonly string Bug = FontHelper.GetCharacter("&#xf188");
+        public static readonly string Building = FontHelper.GetCharacter("&#xf1ad");
+        public static readonly string Bullhorn = FontHelper.GetCharacter("&#xf0a1");
+        public static readonly string BullseyeArrow = FontHelper.GetCharacter("&#xf648");
+        public static readonly string BullseyePointer = FontHelper.GetCharacter("&#xf649");
+        public static readonly string Bullseye = FontHelper.GetCharacter("&#xf140");
+        public static readonly string Burn = FontHelper.GetCharacter("&#xf46a");
+        public static readonly string BusAlt = FontHelper.GetCharacter("&#xf55e");
+        public static readonly string BusSchool = FontHelper.GetCharacter("&#xf5dd");
+        public static readonly string Bus = FontHelper.GetCharacter("&#xf207");
+        public static readonly string BusinessTime = FontHelper.GetCharacter("&#xf64a");
+        public static readonly string CabinetFiling = FontHelper.GetCharacter("&#xf64b");
+        public static readonly string CalculatorAlt = FontHelper.GetCharacter("&#xf64c");
+        public static readonly string Calculator = FontHelper.GetCharacter("&#xf1ec");
+        public static readonly string CalendarAlt = FontHelper.GetCharacter("&#xf073");
+        public static readonly string CalendarCheck = FontHelper.GetCharacter("&#xf274");
+        public static readonly string CalendarEdit = FontHelper.GetCharacter("&#xf333");
+        public static readonly string CalendarExclamation = FontHelper.GetCharacter("&#xf334");
+        public static readonly string CalendarMinus = FontHelper.GetCharacter("&#xf272");
+        public static readonly string CalendarPlus = FontHelper.GetCharacter("&#xf271");
+        public static readonly string CalendarTimes = FontHelper.GetCharacter("&#xf273");
+        public static readonly string Calendar = FontHelper.GetCharacter("&#xf133");
+        public static readonly string CameraAlt = FontHelper.GetCharacter("&#xf332");
+        public static readonly string CameraRetro = FontHelper.GetCharacter("&#xf083");
+        public static readonly string Camera = FontHelper.GetCharacter("&#xf030");
+        public static readonly string Cannabis = FontHelper.GetCharacter("&#xf55f");
+        public static readonly string Capsules = FontHelper.GetCharacter("&#xf46b");
+        public static readonly string CarAlt = FontHelper.GetCharacter("&#xf5de");
+        public static readonly string CarBattery = FontHelper.GetCharacter("&#xf5df");
+        public static readonly string CarBump = FontHelper.GetCharacter("&#xf5e0");
+        public static readonly string CarCrash = FontHelper.GetCharacter("&#xf5e1");
+        public static readonly string CarGarage = FontHelper.GetCharacter("&#xf5e2");
+        public static readonly string CarMechanic = FontHelper.GetCharacter("&#xf5e3");
+        public static readonly string CarSide = FontHelper.GetCharacter("&#xf5e4");
+        public static readonly string CarTilt = FontHelper.GetCharacter("&#xf5e5");
+        public static readonly string CarWash = FontHelper.GetCharacter("&#xf5e6");
+        public static readonly string Car = FontHelper.GetCharacter("&#xf1b9");
+        public static readonly string CaretCircleDown = FontHelper.GetCharacter("&#xf32d");
+        public static readonly string CaretCircleLeft = FontHelper.GetCharacter("&#xf32e");
+        public static readonly string CaretCircleRight = FontHelper.GetCharacter("&#xf330");
+        public static readonly string CaretCircleUp = FontHelper.GetCharacter("&#xf331");
+        public static readonly string CaretDown = FontHelper.GetCharacter("&#xf0d7");
+        public static readonly string CaretLeft = FontHelper.GetCharacter("&#xf0d9");
+        public static readonly string CaretRight = FontHelper.GetCharacter("&#xf0da");
+        public static readonly string CaretSquareDown = FontHelper.GetCharacter("&#xf150");
+        public static readonly string CaretSquareLeft = FontHelper.GetCharacter("&#xf191");
+        public static readonly string CaretSquareRight = FontHelper.GetCharacter("&#xf152");
+        public static readonly string CaretSquareUp = FontHelper.GetCharacter("&#xf151");
+        public static readonly string CaretUp = FontHelper.GetCharacter("&#xf0d8");
+        public static readonly string CartArrowDown = FontHelper.GetCharacter("&#xf218");
+        public static readonly string CartPlus = FontHelper.GetCharacter("&#xf217");
+        public static readonly string Certificate = FontHelper.GetCharacter("&#xf0a3");
+        public static readonly string ChalkboardTeacher = FontHelper.GetCharacter("&#xf51c");
+        public static readonly string Chalkboard = FontHelper.GetCharacter("&#xf51b");
+        public static readonly string ChargingStation = FontHelper.GetCharacter("&#xf5e7");
+        public static readonly string ChartArea = FontHelper.GetCharacter("&#xf1fe");
+        public static readonly string ChartBar = FontHelper.GetCharacter("&#xf080");
+        public static readonly string ChartLineDown = FontHelper.GetCharacter("&#xf64d");
+        public static readonly string ChartLine = FontHelper.GetCharacter("&#xf201");
+        public static readonly string ChartPieAlt = FontHelper.GetCharacter("&#xf64e");
+        public static readonly string ChartPie = FontHelper.GetCharacter("&#xf200");
+        public static readonly string CheckCircle = FontHelper.GetCharacter("&#xf058");
+        public static readonly string CheckDouble = FontHelper.GetCharacter("&#xf560");
+        public static readonly string CheckSquare = FontHelper.GetCharacter("&#xf14a");
+        public static readonly string Check = FontHelper.GetCharacter("&#xf00c");
+        public static readonly string ChessBishopAlt = FontHelper.GetCharacter("&#xf43b");
+        public static readonly string ChessBishop = FontHelper.GetCharacter("&#xf43a");
+        public static readonly string ChessBoard = FontHelper.GetCharacter("&#xf43c");
+        public static readonly string ChessClockAlt = FontHelper.GetCharacter("&#xf43e");
+        public static readonly string ChessClock = FontHelper.GetCharacter("&#xf43d");
+        public static readonly string ChessKingAlt = FontHelper.GetCharacter("&#xf440");
+        public static readonly string ChessKing = FontHelper.GetCharacter("&#xf43f");
+        public static readonly string ChessKnightAlt = FontHelper.GetCharacter("&#xf442");
+        public static readonly string ChessKnight = FontHelper.GetCharacter("&#xf441");
+        public static readonly string ChessPawnAlt = FontHelper.GetCharacter("&#xf444");
+        public static readonly string ChessPawn = FontHelper.GetCharacter("&#xf443");
+        public static readonly string ChessQueenAlt = FontHelper.GetCharacter("&#xf446");
+        public static readonly string ChessQueen = FontHelper.GetCharacter("&#xf445");
+        public static readonly string ChessRookAlt = FontHelper.GetCharacter("&#xf448");
+        public static readonly string ChessRook = FontHelper.GetCharacter("&#xf447");
+        public static readonly string Chess = FontHelper.GetCharacter("&#xf439");
+        public static readonly string ChevronCircleDown = FontHelper.GetCharacter("&#xf13a");
+        public static readonly string ChevronCircleLeft = FontHelper.GetCharacter("&#xf137");
+        public static readonly string ChevronCircleRight = FontHelper.GetCharacter("&#xf138");
+        public static readonly string ChevronCircleUp = FontHelper.GetCharacter("&#xf139");
+        public static readonly string ChevronDoubleDown = FontHelper.GetCharacter("&#xf322");
+        public static readonly string ChevronDoubleLeft = FontHelper.GetCharacter("&#xf323");
+        public static readonly string ChevronDoubleRight = FontHelper.GetCharacter("&#xf324");
+        public static readonly string ChevronDoubleUp = FontHelper.GetCharacter("&#xf325");
+        public static readonly string ChevronDown = FontHelper.GetCharacter("&#xf078");
+        public static readonly string ChevronLeft = FontHelper.GetCharacter("&#xf053");
+        public static readonly string ChevronRight = FontHelper.GetCharacter("&#xf054");
+        public static readonly string ChevronSquareDown = FontHelper.GetCharacter("&#xf329");
+        public static readonly string ChevronSquareLeft = FontHelper.GetCharacter("&#xf32a");
+        public static readonly string ChevronSquareRight = FontHelper.GetCharacter("&#xf32b");
+        public static readonly string ChevronSquareUp = FontHelper.GetCharacter("&#xf32c");
+        public static readonly string ChevronUp = FontHelper.GetCharacter("&#xf077");
+        public static readonly string Child = FontHelper.GetCharacter("&#xf1ae");
+        public static readonly string Church = FontHelper.GetCharacter("&#xf51d");
+        public static readonly string CircleNotch = FontHelper.GetCharacter("&#xf1ce");
+        public static readonly string Circle = FontHelper.GetCharacter("&#xf111");
+        public static readonly string City = FontHelper.GetCharacter("&#xf64f");
+        public static readonly string ClipboardCheck = FontHelper.GetCharacter("&#xf46c");
+        public static readonly string ClipboardList = FontHelper.GetCharacter("&#xf46d");
+        public static readonly string ClipboardPrescription = FontHelper.GetCharacter("&#xf5e8");
+        public static readonly string Clipboard = FontHelper.GetCharacter("&#xf328");
+        public static readonly string Clock = FontHelper.GetCharacter("&#xf017");
+        public static readonly string Clone = FontHelper.GetCharacter("&#xf24d");
+        public static readonly string ClosedCaptioning = FontHelper.GetCharacter("&#xf20a");
+        public static readonly string CloudDownloadAlt = FontHelper.GetCharacter("&#xf381");
+        public static readonly string CloudDownload = FontHelper.GetCharacter("&#xf0ed");
+        public static readonly string CloudUploadAlt = FontHelper.GetCharacter("&#xf382");
+        public static readonly string CloudUpload = FontHelper.GetCharacter("&#xf0ee");
+        public static readonly string Cloud = FontHelper.GetCharacter("&#xf0c2");
+        public static readonly string Club = FontHelper.GetCharacter("&#xf327");
+        public static readonly string Cocktail = FontHelper.GetCharacter("&#xf561");
+        public static readonly string CodeBranch = FontHelper.GetCharacter("&#xf126");
+        public static readonly string CodeCommit = FontHelper.GetCharacter("&#xf386");
+        public static readonly string CodeMerge = FontHelper.GetCharacter("&#xf387");
+        public static readonly string Code = FontHelper.GetCharacter("&#xf121");
+        public static readonly string Coffee = FontHelper.GetCharacter("&#xf0f4");
+        public static readonly string Cog = FontHelper.GetCharacter("&#xf013");
+        public static readonly string Cogs = FontHelper.GetCharacter("&#xf085");
+        public static readonly string Coins = FontHelper.GetCharacter("&#xf51e");
+        public static readonly string Columns = FontHelper.GetCharacter("&#xf0db");
+        public static readonly string CommentAltCheck = FontHelper.GetCharacter("&#xf4a2");
+        public static readonly string CommentAltDollar = FontHelper.GetCharacter("&#xf650");
+        public static readonly string CommentAltDots = FontHelper.GetCharacter("&#xf4a3");
+        public static readonly string CommentAltEdit = FontHelper.GetCharacter("&#xf4a4");
+        public static readonly string CommentAltExclamation = FontHelper.GetCharacter("&#xf4a5");
+        public static readonly string CommentAltLines = FontHelper.GetCharacter("&#xf4a6");
+        public static readonly string CommentAltMinus = FontHelper.GetCharacter("&#xf4a7");
+        public static readonly string CommentAltPlus = FontHelper.GetCharacter("&#xf4a8");
+        public static readonly string CommentAltSlash = FontHelper.GetCharacter("&#xf4a9");
+        public static readonly string CommentAltSmile = FontHelper.GetCharacter("&#xf4aa");
+        public static readonly string CommentAltTimes = FontHelper.GetCharacter("&#xf4ab");
+        public static readonly string CommentAlt = FontHelper.GetCharacter("&#xf27a");
+        public static readonly string CommentCheck = FontHelper.GetCharacter("&#xf4ac");
+        public static readonly string CommentDollar = FontHelper.GetCharacter("&#xf651");
+        public static readonly string CommentDots = FontHelper.GetCharacter("&#xf4ad");
+        public static readonly string CommentEdit = FontHelper.GetCharacter("&#xf4ae");
+        public static readonly string CommentExclamation = FontHelper.GetCharacter("&#xf4af");
+        public static readonly string CommentLines = FontHelper.GetCharacter("&#xf4b0");
+        public static readonly string CommentMinus = FontHelper.GetCharacter("&#xf4b1");
+        public static readonly string CommentPlus = FontHelper.GetCharacter("&#xf4b2");
+        public static readonly string CommentSlash = FontHelper.GetCharacter("&#xf4b3");
+        public static readonly string CommentSmile = FontHelper.GetCharacter("&#xf4b4");
+        public static readonly string CommentTimes = FontHelper.GetCharacter("&#xf4b5");
+        public static readonly string Comment = FontHelper.GetCharacter("&#xf075");
+        public static readonly string CommentsAltDollar = FontHelper.GetCharacter("&#xf652");
+        public static readonly string CommentsAlt = FontHelper.GetCharacter("&#xf4b6");
+        public static readonly string CommentsDollar = FontHelper.GetCharacter("&#xf653");
+        public static readonly string Comments = FontHelper.GetCharacter("&#xf086");
+        public static readonly string CompactDisc = FontHelper.GetCharacter("&#xf51f");
+        public static readonly string CompassSlash = FontHelper.GetCharacter("&#xf5e9");
+        public static readonly string Compass = FontHelper.GetCharacter("&#xf14e");
+        public static readonly string CompressAlt = FontHelper.GetCharacter("&#xf422");
+        public static readonly string CompressWide = FontHelper.GetCharacter("&#xf326");
+        public static readonly string Compress = FontHelper.GetCharacter("&#xf066");
+        public static readonly string ConciergeBell = FontHelper.GetCharacter("&#xf562");
+        public static readonly string ContainerStorage = FontHelper.GetCharacter("&#xf4b7");
+        public static readonly string ConveyorBeltAlt = FontHelper.GetCharacter("&#xf46f");
+        public static readonly string ConveyorBelt = FontHelper.GetCharacter("&#xf46e");
+        public static readonly string CookieBite = FontHelper.GetCharacter("&#xf564");
+        public static readonly string Cookie = FontHelper.GetCharacter("&#xf563");
+        public static readonly string Copy = FontHelper.GetCharacter("&#xf0c5");
+        public static readonly string Copyright = FontHelper.GetCharacter("&#xf1f9");
+        public static readonly string Couch = FontHelper.GetCharacter("&#xf4b8");
+        public static readonly string CreditCardBlank = FontHelper.GetCharacter("&#xf389");
+        public static readonly string CreditCardFront = FontHelper.GetCharacter("&#xf38a");
+        public static readonly string CreditCard = FontHelper.GetCharacter("&#xf09d");
+        public static readonly string Cricket = FontHelper.GetCharacter("&#xf449");
+        public static readonly string CropAlt = FontHelper.GetCharacter("&#xf565");
+        public static readonly string Crop = FontHelper.GetCharacter("&#xf125");
+        public static readonly string Cross = FontHelper.GetCharacter("&#xf654");
+        public static readonly string Crosshairs = FontHelper.GetCharacter("&#xf05b");
+        public static readonly string Crow = FontHelper.GetCharacter("&#xf520");
+        public static readonly string Crown = FontHelper.GetCharacter("&#xf521");
+        public static readonly string Cube = FontHelper.GetCharacter("&#xf1b2");
+        public static readonly string Cubes = FontHelper.GetCharacter("&#xf1b3");
+        public static readonly string Curling = FontHelper.GetCharacter("&#xf44a");
+        public static readonly string Cut = FontHelper.GetCharacter("&#xf0c4");
+        public static readonly string Database = FontHelper.GetCharacter("&#xf1c0");
+        public static readonly string Deaf = FontHelper.GetCharacter("&#xf2a4");
+        public static readonly string DesktopAlt = FontHelper.GetCharacter("&#xf390");
+        public static readonly string Desktop = FontHelper.GetCharacter("&#xf108");
+        public static readonly string Dharmachakra = FontHelper.GetCharacter("&#xf655");
+        public static readonly string Diagnoses = FontHelper.GetCharacter("&#xf470");
+        public static readonly string Diamond = FontHelper.GetCharacter("&#xf219");
+        public static readonly string DiceFive = FontHelper.GetCharacter("&#xf523");
+        public static readonly string DiceFour = FontHelper.GetCharacter("&#xf524");
+        public static readonly string DiceOne = FontHelper.GetCharacter("&#xf525");
+        public static readonly string DiceSix = FontHelper.GetCharacter("&#xf526");
+        public static readonly string DiceThree = FontHelper.GetCharacter("&#xf527");
+        public static readonly string DiceTwo = FontHelper.GetCharacter("&#xf528");
+        public static readonly string Dice = FontHelper.GetCharacter("&#xf522");
+        public static readonly string DigitalTachograph = FontHelper.GetCharacter("&#xf566");
+        public static readonly string Diploma = FontHelper.GetCharacter("&#xf5ea");
+        public static readonly string Directions = FontHelper.GetCharacter("&#xf5eb");
+        public static readonly string Divide = FontHelper.GetCharacter("&#xf529");
+        public static readonly string Dizzy = FontHelper.GetCharacter("&#xf567");
+        public static readonly string Dna = FontHelper.GetCharacter("&#xf471");
+        public static readonly string DoNotEnter = FontHelper.GetCharacter("&#xf5ec");
+        public static readonly string DollarSign = FontHelper.GetCharacter("&#xf155");
+        public static readonly string DollyEmpty = FontHelper.GetCharacter("&#xf473");
+        public static readonly string DollyFlatbedAlt = FontHelper.GetCharacter("&#xf475");
+        public static readonly string DollyFlatbedEmpty = FontHelper.GetCharacter("&#xf476");
+        public static readonly string DollyFlatbed = FontHelper.GetCharacter("&#xf474");
+        public static readonly string Dolly = FontHelper.GetCharacter("&#xf472");
+        public static readonly string Donate = FontHelper.GetCharacter("&#xf4b9");
+        public static readonly string DoorClosed = FontHelper.GetCharacter("&#xf52a");
+        public static readonly string DoorOpen = FontHelper.GetCharacter("&#xf52b");
+        public static readonly string DotCircle = FontHelper.GetCharacter("&#xf192");
+        public static readonly string Dove = FontHelper.GetCharacter("&#xf4ba");
+        public static readonly string Download = FontHelper.GetCharacter("&#xf019");
+        public static readonly string DraftingCompass = FontHelper.GetCharacter("&#xf568");
+        public static readonly string DrawCircle = FontHelper.GetCharacter("&#xf5ed");
+        public static readonly string DrawPolygon = FontHelper.GetCharacter("&#xf5ee");
+        public static readonly string DrawSquare = FontHelper.GetCharacter("&#xf5ef");
+        public static readonly string DrumSteelpan = FontHelper.GetCharacter("&#xf56a");
+        public static readonly string Drum = FontHelper.GetCharacter("&#xf569");
+        public static readonly string Dumbbell = FontHelper.GetCharacter("&#xf44b");
+        public static readonly string Ear = FontHelper.GetCharacter("&#xf5f0");
+        public static readonly string Edit = FontHelper.GetCharacter("&#xf044");
+        public static readonly string Eject = FontHelper.GetCharacter("&#xf052");
+        public static readonly string EllipsisHAlt = FontHelper.GetCharacter("&#xf39b");
+        public static readonly string EllipsisH = FontHelper.GetCharacter("&#xf141");
+        public static readonly string EllipsisVAlt = FontHelper.GetCharacter("&#xf39c");
+        public static readonly string EllipsisV = FontHelper.GetCharacter("&#xf142");
+        public static readonly string EmptySet = FontHelper.GetCharacter("&#xf656");
+        public static readonly string EngineWarning = FontHelper.GetCharacter("&#xf5f2");
+        public static readonly string EnvelopeOpenDollar = FontHelper.GetCharacter("&#xf657");
+        public static readonly string EnvelopeOpenText = FontHelper.GetCharacter("&#xf658");
+        public static readonly string EnvelopeOpen = FontHelper.GetCharacter("&#xf2b6");
+        public static readonly string EnvelopeSquare = FontHelper.GetCharacter("&#xf199");
+        public static readonly string Envelope = FontHelper.GetCharacter("&#xf0e0");
+        /// <summary>
+        /// The leading underscore keeps this field from sharing the name Equals with the members
+        /// every class inherits from object. A plain Equals field would hide those inherited
+        /// members and make the compiler warn. Callers must therefore write FontAwesome5._Equals,
+        /// not FontAwesome5.Equals, which would still resolve to the inherited object.Equals.
+        /// </summary>
+        public static readonly string _Equals = FontHelper.GetCharacter("&#xf52c");
+        public static readonly string Eraser = FontHelper.GetCharacter("&#xf12d");
+        public static readonly string EuroSign = FontHelper.GetCharacter("&#xf153");
+        public static readonly string ExchangeAlt = FontHelper.GetCharacter("&#xf362");
+        public static readonly string Exchange = FontHelper.GetCharacter("&#xf0ec");
+        public static readonly string ExclamationCircle = FontHelper.GetCharacter("&#xf06a");
+        public static readonly string ExclamationSquare = FontHelper.GetCharacter("&#xf321");
+        public static readonly string ExclamationTriangle = FontHelper.GetCharacter("&#xf071");
+        public static readonly string Exclamation = FontHelper.GetCharacter("&#xf12a");
+        public static readonly string ExpandAlt = FontHelper.GetCharacter("&#xf424");
+        public static readonly string ExpandArrowsAlt = FontHelper.GetCharacter("&#xf31e");
+        public static readonly string ExpandArrows = FontHelper.GetCharacter("&#xf31d");
+        public static readonly string ExpandWide = FontHelper.GetCharacter("&#xf320");
+        public static readonly string Expand = FontHelper.GetCharacter("&#xf065");
+        public static readonly string ExternalLinkAlt = FontHelper.GetCharacter("&#xf35d");
+        public static readonly string ExternalLinkSquareAlt = FontHelper.GetCharacter("&#xf360");
+        public static readonly string ExternalLinkSquare = FontHelper.GetCharacter("&#xf14c");
+        public static readonly string ExternalLink = FontHelper.GetCharacter("&#xf08e");
+        public static readonly string EyeDropper = FontHelper.GetCharacter("&#xf1fb");
+        public static readonly string EyeSlash = FontHelper.GetCharacter("&#xf070");
+        public static readonly string Eye = FontHelper.GetCharacter("&#xf06e");
+        public static readonly string FastBackward = FontHelper.GetCharacter("&#xf049");
+        public static readonly string FastForward = FontHelper.GetCharacter("&#xf050");
+        public static readonly string Fax = FontHelper.GetCharacter("&#xf1ac");
+        public static readonly string FeatherAlt = FontHelper.GetCharacter("&#xf56b");
+        public static readonly string Feather = FontHelper.GetCharacter("&#xf52d");
+        public static readonly string Female = FontHelper.GetCharacter("&#xf182");
+        public static readonly string FieldHockey = FontHelper.GetCharacter("&#xf44c");
+        public static readonly string FighterJet = FontHelper.GetCharacter("&#xf0fb");
+        public static readonly string FileAlt = FontHelper.GetCharacter("&#xf15c");
+        public static readonly string FileArchive = FontHelper.GetCharacter("&#xf1c6");
+        public static readonly string FileAudio = FontHelper.GetCharacter("&#xf1c7");
+        public static readonly string FileCertificate = FontHelper.GetCharacter("&#xf5f3");
+        public static readonly string FileChartLine = FontHelper.GetCharacter("&#xf659");
+        public static readonly string FileChartPie = FontHelper.GetCharacter("&#xf65a");
+        public static readonly string FileCheck = FontHelper.GetCharacter("&#xf316");
+        public static readonly string FileCode = FontHelper.GetCharacter("&#xf1c9");
+        public static readonly string FileContract = FontHelper.GetCharacter("&#xf56c");
+        public static readonly string FileDownload = FontHelper.GetCharacter("&#xf56d");
+        public static readonly string FileEdit = FontHelper.GetCharacter("&#xf31c");
+        public static readonly string FileExcel = FontHelper.GetCharacter("&#xf1c3");
+        public static readonly string FileExclamation = FontHelper.GetCharacter("&#xf31a");
+        public static readonly string FileExport = FontHelper.GetCharacter("&#xf56e");
+        public static readonly string FileImage = FontHelper.GetCharacter("&#xf1c5");
+        public static readonly string FileImport = FontHelper.GetCharacter("&#xf56f");
+        public static readonly string FileInvoiceDollar = FontHelper.GetCharacter("&#xf571");
+        public static readonly string FileInvoice = FontHelper.GetCharacter("&#xf570");
+        public static readonly string FileMedicalAlt = FontHelper.GetCharacter("&#xf478");
+        public static readonly string FileMedical = FontHelper.GetCharacter("&#xf477");
+        public static readonly string FileMinus = FontHelper.GetCharacter("&#xf318");
+        public static readonly string FilePdf = FontHelper.GetCharacter("&#xf1c1");
+        public static readonly string FilePlus = FontHelper.GetCharacter("&#xf319");
+        public static readonly string FilePowerpoint = FontHelper.GetCharacter("&#xf1c4");
+        public static readonly string FilePrescription = FontHelper.GetCharacter("&#xf572");
+        public static readonly string FileSignature = FontHelper.GetCharacter("&#xf573");
+        public static readonly string FileSpreadsheet = FontHelper.GetCharacter("&#xf65b");
+        public static readonly string FileTimes = FontHelper.GetCharacter("&#xf317");
+        public static readonly string FileUpload = FontHelper.GetCharacter("&#xf574");
+        public static readonly string FileUser = FontHelper.GetCharacter("&#xf65c");
+        public static readonly string FileVideo = FontHelper.GetCharacter("&#xf1c8");
+        public static readonly string FileWord = FontHelper.GetCharacter("&#xf1c2");
+        /// <summary>
+        /// Inside this class an unqualified File resolves to this string field, not to
+        /// System.IO.File. Any helper code added to the class that needs the file API must write
+        /// System.IO.File in full. Code outside the class is unaffected, because it reaches this
+        /// field only as FontAwesome5.File.
+        /// </summary>
+        public static readonly string File = FontHelper.GetCharacter("&#xf15b");
+        public static readonly string FillDrip = FontHelper.GetCharacter("&#xf576");
+        public static readonly string Fill = FontHelper.GetCharacter("&#xf575");
+        public static readonly string FilmAlt = FontHelper.GetCharacter("&#xf3a0");
+        public static readonly string Film = FontHelper.GetCharacter("&#xf008");
+        public static readonly string Filter = FontHelper.GetCharacter("&#xf0b0");
+        public static readonly string Fingerprint = FontHelper.GetCharacter("&#xf577");
+        public static readonly string FireExtinguisher = FontHelper.GetCharacter("&#xf134");
+        public static readonly string Fire = FontHelper.GetCharacter("&#xf06d");
+        public static readonly string FirstAid = FontHelper.GetCharacter("&#xf479");
+        public static readonly string Fish = FontHelper.GetCharacter("&#xf578");
+        public static readonly string FlagCheckered = FontHelper.GetCharacter("&#xf11e");
+        public static readonly string Flag = FontHelper.GetCharacter("&#xf024");
+        public static readonly string Flask = FontHelper.GetCharacter("&#xf0c3");
+        public static readonly string Flushed = FontHelper.GetCharacter("&#xf579");
+        public static readonly string FolderMinus = FontHelper.GetCharacter("&#xf65d");
+        public static readonly string FolderOpen = FontHelper.GetCharacter("&#xf07c");
+        public static readonly string FolderPlus = FontHelper.GetCharacter("&#xf65e");
+        public static readonly string FolderTimes = FontHelper.GetCharacter("&#xf65f");
+        /// <summary>
+        /// Folder, FolderOpen and the other folder entries are independent fields. Renaming or
+        /// removing one breaks every caller that names it at compile time, but leaves the others
+        /// untouched.
+        /// </summary>
+        public static readonly string Folder = FontHelper.GetCharacter("&#xf07b");
+        public static readonly string Folders = FontHelper.GetCharacter("&#xf660");
+        /// <summary>
+        /// Because this field is named Font, unqualified references to WPF or drawing types named
+        /// Font inside this class would bind to the string instead. Such types need their namespace
+        /// spelled out if code is ever added here.
+        /// </summary>
+        public static readonly string Font = FontHelper.GetCharacter("&#xf031");
+        public static readonly string FootballBall = FontHelper.GetCharacter("&#xf44e");
+        public static readonly string FootballHelmet = FontHelper.GetCharacter("&#xf44f");
+        public static readonly string Forklift = FontHelper.GetCharacter("&#xf47a");
+        public static readonly string Forward = FontHelper.GetCharacter("&#xf04e");
+        public static readonly string Fragile = FontHelper.GetCharacter("&#xf4bb");
+        public static readonly string Frog = FontHelper.GetCharacter("&#xf52e");
+        public static readonly string FrownOpen = FontHelper.GetCharacter("&#xf57a");
+        public static readonly string Frown = FontHelper.GetCharacter("&#xf119");
+        public static readonly string Function = FontHelper.GetCharacter("&#xf661");
+        public static readonly string FunnelDollar = FontHelper.GetCharacter("&#xf662");
+        public static readonly string Futbol = FontHelper.GetCharacter("&#xf1e3");
+        public static readonly string Gamepad = FontHelper.GetCharacter("&#xf11b");
+        public static readonly string GasPumpSlash = FontHelper.GetCharacter("&#xf5f4");
+        public static readonly string GasPump = FontHelper.GetCharacter("&#xf52f");
+        public static readonly string Gavel = FontHelper.GetCharacter("&#xf0e3");
+        public static readonly string Gem = FontHelper.GetCharacter("&#xf3a5");
+        public static readonly string Genderless = FontHelper.GetCharacter("&#xf22d");
+        public static readonly string GiftCard = FontHelper.GetCharacter("&#xf663");
+        public static readonly string Gift = FontHelper.GetCharacter("&#xf06b");
+        public static readonly string GlassMartiniAlt = FontHelper.GetCharacter("&#xf57b");
+        public static readonly string GlassMartini = FontHelper.GetCharacter("&#xf000");
+        public static readonly string GlassesAlt = FontHelper.GetCharacter("&#xf5f5");
+        public static readonly string Glasses = FontHelper.GetCharacter("&#xf530");
+        public static readonly string GlobeAfrica = FontHelper.GetCharacter("&#xf57c");
+        public static readonly string GlobeAmericas = FontHelper.GetCharacter("&#xf57d");
+        public static readonly string GlobeAsia = FontHelper.GetCharacter("&#xf57e");
+        public static readonly string GlobeStand = FontHelper.GetCharacter("&#xf5f6");
+        public static readonly string Globe = FontHelper.GetCharacter("&#xf0ac");
+        public static readonly string GolfBall = FontHelper.GetCharacter("&#xf450");
+        public static readonly string GolfClub = FontHelper.GetCharacter("&#xf451");
+        public static readonly string Gopuram = FontHelper.GetCharacter("&#xf664");
+        public static readonly string GraduationCap = FontHelper.GetCharacter("&#xf19d");
+        public static readonly string GreaterThanEqual = FontHelper.GetCharacter("&#xf532");
+        public static readonly string GreaterThan = FontHelper.GetCharacter("&#xf531");
+        public static readonly string Grimace = FontHelper.GetCharacter("&#xf57f");
+        public static readonly string GrinAlt = FontHelper.GetCharacter("&#xf581");
+        public static readonly string GrinBeamSweat = FontHelper.GetCharacter("&#xf583");
+        public static readonly string GrinBeam = FontHelper.GetCharacter("&#xf582");
+        public static readonly string GrinHearts = FontHelper.GetCharacter("&#xf584");
+        public static readonly string GrinSquintTears = FontHelper.GetCharacter("&#xf586");
+        public static readonly string GrinSquint = FontHelper.GetCharacter("&#xf585");
+        public static readonly string GrinStars = FontHelper.GetCharacter("&#xf587");
+        public static readonly string GrinTears = FontHelper.GetCharacter("&#xf588");
+        public static readonly string GrinTongueSquint = FontHelper.GetCharacter("&#xf58a");
+        public static readonly string GrinTongueWink = FontHelper.GetCharacter("&#xf58b");
+        public static readonly string GrinTongue = FontHelper.GetCharacter("&#xf589");
+        public static readonly string GrinWink = FontHelper.GetCharacter("&#xf58c");
+        public static readonly string Grin = FontHelper.GetCharacter("&#xf580");
+        public static readonly string GripHorizontal = FontHelper.GetCharacter("&#xf58d");
+        public static readonly string GripVertical = FontHelper.GetCharacter("&#xf58e");
+        public static readonly string HSquare = FontHelper.GetCharacter("&#xf0fd");
+        public static readonly string H1 = FontHelper.GetCharacter("&#xf313");
+        public static readonly string H2 = FontHelper.GetCharacter("&#xf314");
+        public static readonly string H3 = FontHelper.GetCharacter("&#xf315");
+        public static readonly string Hamsa = FontHelper.GetCharacter("&#xf665");
+        public static readonly string HandHeart = FontHelper.GetCharacter("&#xf4bc");
+        public static readonly string HandHoldingBox = FontHelper.GetCharacter("&#xf47b");
+        public static readonly string HandHoldingHeart = FontHelper.GetCharacter("&#xf4be");
+        public static readonly string HandHoldingSeedling = FontHelper.GetCharacter("&#xf4bf");
+        public static readonly string HandHoldingUsd = FontHelper.GetCharacter("&#xf4c0");
+        public static readonly string HandHoldingWater = FontHelper.GetCharacter("&#xf4c1");
+        public static readonly string HandHolding = FontHelper.GetCharacter("&#xf4bd");
+        public static readonly string HandLizard = FontHelper.GetCharacter("&#xf258");
+        public static readonly string HandPaper = FontHelper.GetCharacter("&#xf256");
+        public static readonly string HandPeace = FontHelper.GetCharacter("&#xf25b");
+        public static readonly string HandPointDown = FontHelper.GetCharacter("&#xf0a7");
+        public static readonly string HandPointLeft = FontHelper.GetCharacter("&#xf0a5");
+        public static readonly string HandPointRight = FontHelper.GetCharacter("&#xf0a4");
+        public static readonly string HandPointUp = FontHelper.GetCharacter("&#xf0a6");
+        public static readonly string HandPointer = FontHelper.GetCharacter("&#xf25a");
+        public static readonly string HandReceiving = FontHelper.GetCharacter("&#xf47c");
+        public static readonly string HandRock = FontHelper.GetCharacter("&#xf255");
+        public static readonly string HandScissors = FontHelper.GetCharacter("&#xf257");
+        public static readonly string HandSpock = FontHelper.GetCharacter("&#xf259");
+        public static readonly string HandsHeart = FontHelper.GetCharacter("&#xf4c3");
+        public static readonly string HandsHelping = FontHelper.GetCharacter("&#xf4c4");
+        public static readonly string HandsUsd = FontHelper.GetCharacter("&#xf4c5");
+        public static readonly string Hands = FontHelper.GetCharacter("&#xf4c2");
+        public static readonly string HandshakeAlt = FontHelper.GetCharacter("&#xf4c6");
+        public static readonly string Handshake = FontHelper.GetCharacter("&#xf2b5");
+        public static readonly string Hashtag = FontHelper.GetCharacter("&#xf292");
+        public static readonly string Haykal = FontHelper.GetCharacter("&#xf666");
+        public static readonly string Hdd = FontHelper.GetCharacter("&#xf0a0");
+        public static readonly string Heading = FontHelper.GetCharacter("&#xf1dc");
+        public static readonly string HeadphonesAlt = FontHelper.GetCharacter("&#xf58f");
+        public static readonly string Headphones = FontHelper.GetCharacter("&#xf025");
+        public static readonly string Headset = FontHelper.GetCharacter("&#xf590");
+        public static readonly string HeartCircle = FontHelper.GetCharacter("&#xf4c7");
+        public static readonly string HeartRate = FontHelper.GetCharacter("&#xf5f8");
+        public static readonly string HeartSquare = FontHelper.GetCharacter("&#xf4c8");
+        public static readonly string Heart = FontHelper.GetCharacter("&#xf004");
+        public static readonly string Heartbeat = FontHelper.GetCharacter("&#xf21e");
+        public static readonly string Helicopter = FontHelper.GetCharacter("&#xf533");
+        public static readonly string Hexagon = FontHelper.GetCharacter("&#xf312");
+        public static readonly string Highlighter = FontHelper.GetCharacter("&#xf591");
+        public static readonly string History = FontHelper.GetCharacter("&#xf1da");
+        public static readonly string HockeyPuck = FontHelper.GetCharacter("&#xf453");
+        public static readonly string HockeySticks = FontHelper.GetCharacter("&#xf454");
+        public static readonly string HomeHeart = FontHelper.GetCharacter("&#xf4c9");
+        public static readonly string Home = FontHelper.GetCharacter("&#xf015");
+        public static readonly string HospitalAlt = FontHelper.GetCharacter("&#xf47d");
+        public static readonly string HospitalSymbol = FontHelper.GetCharacter("&#xf47e");
+        public static readonly string Hospital = FontHelper.GetCharacter("&#xf0f8");
+        public static readonly string HotTub = FontHelper.GetCharacter("&#xf593");
+        public static readonly string Hotel = FontHelper.GetCharacter("&#xf594");
+        public static readonly string HourglassEnd = FontHelper.GetCharacter("&#xf253");
+        public static readonly string HourglassHalf = FontHelper.GetCharacter("&#xf252");
+        public static readonly string HourglassStart = FontHelper.GetCharacter("&#xf251");
+        public static readonly string Hourglass = FontHelper.GetCharacter("&#xf254");
+        public static readonly string ICursor = FontHelper.GetCharacter("&#xf246");
+        public static readonly string IdBadge = FontHelper.GetCharacter("&#xf2c1");
+        public static readonly string IdCardAlt = FontHelper.GetCharacter("&#xf47f");
+        public static readonly string IdCard = FontHelper.GetCharacter("&#xf2c2");
+        /// <summary>
+        /// Within this class the simple name Image means this string field, so a WPF Image control
+        /// referenced from code added to the class must be written as
+        /// System.Windows.Controls.Image.
+        /// </summary>
+        public static readonly string Image = FontHelper.GetCharacter("&#xf03e");
+        public static readonly string Images = FontHelper.GetCharacter("&#xf302");
+        public static readonly string InboxIn = FontHelper.GetCharacter("&#xf310");
+        public static readonly string InboxOut = FontHelper.GetCharacter("&#xf311");
+        public static readonly string Inbox = FontHelper.GetCharacter("&#xf01c");
+        public static readonly string Indent = FontHelper.GetCharacter("&#xf03c");
+        public static readonly string IndustryAlt = FontHelper.GetCharacter("&#xf3b3");
+        public static readonly string Industry = FontHelper.GetCharacter("&#xf275");
+        public static readonly string Infinity = FontHelper.GetCharacter("&#xf534");
+        public static readonly string InfoCircle = FontHelper.GetCharacter("&#xf05a");
+        public static readonly string InfoSquare = FontHelper.GetCharacter("&#xf30f");
+        public static readonly string Info = FontHelper.GetCharacter("&#xf129");
+        public static readonly string Inhaler = FontHelper.GetCharacter("&#xf5f9");
+        public static readonly string Integral = FontHelper.GetCharacter("&#xf667");
+        public static readonly string Intersection = FontHelper.GetCharacter("&#xf668");
+        public static readonly string Inventory = FontHelper.GetCharacter("&#xf480");
+        public static readonly string Italic = FontHelper.GetCharacter("&#xf033");
+        public static readonly string JackOLantern = FontHelper.GetCharacter("&#xf30e");
+        public static readonly string Jedi = FontHelper.GetCharacter("&#xf669");
+        public static readonly string Joint = FontHelper.GetCharacter("&#xf595");
+        public static readonly string JournalWhills = FontHelper.GetCharacter("&#xf66a");
+        public static readonly string Kaaba = FontHelper.GetCharacter("&#xf66b");
+        /// <summary>
+        /// The name Key inside this class resolves to this field, so keyboard code placed here
+        /// would need System.Windows.Input.Key spelled out to reach the enumeration.
+        /// </summary>
+        public static readonly string Key = FontHelper.GetCharacter("&#xf084");
+        public static readonly string Keyboard = FontHelper.GetCharacter("&#xf11c");
+        public static readonly string Keynote = FontHelper.GetCharacter("&#xf66c");
+        public static readonly string Khanda = FontHelper.GetCharacter("&#xf66d");
+        public static readonly string Kidneys = FontHelper.GetCharacter("&#xf5fb");
+        public static readonly string KissBeam = FontHelper.GetCharacter("&#xf597");
+        public static readonly string KissWinkHeart = FontHelper.GetCharacter("&#xf598");
+        public static readonly string Kiss = FontHelper.GetCharacter("&#xf596");
+        public static readonly string KiwiBird = FontHelper.GetCharacter("&#xf535");
+        public static readonly string Lambda = FontHelper.GetCharacter("&#xf66e");
+        public static readonly string Lamp = FontHelper.GetCharacter("&#xf4ca");
+        public static readonly string Landmark = FontHelper.GetCharacter("&#xf66f");
+        public static readonly string Language = FontHelper.GetCharacter("&#xf1ab");
+        public static readonly string LaptopCode = FontHelper.GetCharacter("&#xf5fc");
+        public static readonly string Laptop = FontHelper.GetCharacter("&#xf109");
+        public static readonly string LaughBeam = FontHelper.GetCharacter("&#xf59a");
+        public static readonly string LaughSquint = FontHelper.GetCharacter("&#xf59b");
+        public static readonly string LaughWink = FontHelper.GetCharacter("&#xf59c");
+        public static readonly string Laugh = FontHelper.GetCharacter("&#xf599");
+        public static readonly string LayerGroup = FontHelper.GetCharacter("&#xf5fd");
+        public static readonly string LayerMinus = FontHelper.GetCharacter("&#xf5fe");
+        public static readonly string LayerPlus = FontHelper.GetCharacter("&#xf5ff");
+        public static readonly string LeafHeart = FontHelper.GetCharacter("&#xf4cb");
+        public static readonly string Leaf = FontHelper.GetCharacter("&#xf06c");
+        public static readonly string Lemon = FontHelper.GetCharacter("&#xf094");
+        public static readonly string LessThanEqual = FontHelper.GetCharacter("&#xf537");
+        public static readonly string LessThan = FontHelper.GetCharacter("&#xf536");
+        public static readonly string LevelDownAlt = FontHelper.GetCharacter("&#xf3be");
+        public static readonly string LevelDown = FontHelper.GetCharacter("&#xf149");
+        public static readonly string LevelUpAlt = FontHelper.GetCharacter("&#xf3bf");
+        public static readonly string LevelUp = FontHelper.GetCharacter("&#xf148");
+        public static readonly string LifeRing = FontHelper.GetCharacter("&#xf1cd");
+        public static readonly string LightbulbDollar = FontHelper.GetCharacter("&#xf670");
+        public static readonly string LightbulbExclamation = FontHelper.GetCharacter("&#xf671");
+        public static readonly string LightbulbOn = FontHelper.GetCharacter("&#xf672");
+        public static readonly string LightbulbSlash = FontHelper.GetCharacter("&#xf673");
+        public static readonly string Lightbulb = FontHelper.GetCharacter("&#xf0eb");
+        public static readonly string Link = FontHelper.GetCharacter("&#xf0c1");
+        public static readonly string Lips = FontHelper.GetCharacter("&#xf600");
+        public static readonly string LiraSign = FontHelper.GetCharacter("&#xf195");
+        public static readonly string ListAlt = FontHelper.GetCharacter("&#xf022");
+        public static readonly string ListOl = FontHelper.GetCharacter("&#xf0cb");
+        public static readonly string ListUl = FontHelper.GetCharacter("&#xf0ca");
+        public static readonly string List = FontHelper.GetCharacter("&#xf03a");
+        public static readonly string LocationArrow = FontHelper.GetCharacter("&#xf124");
+        public static readonly string LocationCircle = FontHelper.GetCharacter("&#xf602");
+        public static readonly string LocationSlash = FontHelper.GetCharacter("&#xf603");
+        public static readonly string Location = FontHelper.GetCharacter("&#xf601");
+        public static readonly string LockAlt = FontHelper.GetCharacter("&#xf30d");
+        public static readonly string LockOpenAlt = FontHelper.GetCharacter("&#xf3c2");
+        public static readonly string LockOpen = FontHelper.GetCharacter("&#xf3c1");
+        public static readonly string Lock = FontHelper.GetCharacter("&#xf023");
+        public static readonly string LongArrowAltDown = FontHelper.GetCharacter("&#xf309");
+        public static readonly string LongArrowAltLeft = FontHelper.GetCharacter("&#xf30a");
+        public static readonly string LongArrowAltRight = FontHelper.GetCharacter("&#xf30b");
+        public static readonly string LongArrowAltUp = FontHelper.GetCharacter("&#xf30c");
+        public static readonly string LongArrowDown = FontHelper.GetCharacter("&#xf175");
+        public static readonly string LongArrowLeft = FontHelper.GetCharacter("&#xf177");
+        public static readonly string LongArrowRight = FontHelper.GetCharacter("&#xf178");
+        public static readonly string LongArrowUp = FontHelper.GetCharacter("&#xf176");
+        public static readonly string Loveseat = FontHelper.GetCharacter("&#xf4cc");
+        public static readonly string LowVision = FontHelper.GetCharacter("&#xf2a8");
+        public static readonly string Luchador = FontHelper.GetCharacter("&#xf455");
+        public static readonly string LuggageCart = FontHelper.GetCharacter("&#xf59d");
+        public static readonly string Lungs = FontHelper.GetCharacter("&#xf604");
+        public static readonly string Magic = FontHelper.GetCharacter("&#xf0d0");
+        public static readonly string Magnet = FontHelper.GetCharacter("&#xf076");
+        public static readonly string MailBulk = FontHelper.GetCharacter("&#xf674");
+        public static readonly string Male = FontHelper.GetCharacter("&#xf183");
+        public static readonly string MapMarkedAlt = FontHelper.GetCharacter("&#xf5a0");
+        public static readonly string MapMarked = FontHelper.GetCharacter("&#xf59f");
+        public static readonly string MapMarkerAltSlash = FontHelper.GetCharacter("&#xf605");
+        public static readonly string MapMarkerAlt = FontHelper.GetCharacter("&#xf3c5");
+        public static readonly string MapMarkerCheck = FontHelper.GetCharacter("&#xf606");
+        public static readonly string MapMarkerEdit = FontHelper.GetCharacter("&#xf607");
+        public static readonly string MapMarkerExclamation = FontHelper.GetCharacter("&#xf608");
+        public static readonly string MapMarkerMinus = FontHelper.GetCharacter("&#xf609");
+        public static readonly string MapMarkerPlus = FontHelper.GetCharacter("&#xf60a");
+        public static readonly string MapMarkerQuestion = FontHelper.GetCharacter("&#xf60b");
+        public static readonly string MapMarkerSlash = FontHelper.GetCharacter("&#xf60c");
+        public static readonly string MapMarkerSmile = FontHelper.GetCharacter("&#xf60d");
+        public static readonly string MapMarkerTimes = FontHelper.GetCharacter("&#xf60e");
+        public static readonly string MapMarker = FontHelper.GetCharacter("&#xf041");
+        public static readonly string MapPin = FontHelper.GetCharacter("&#xf276");
+        public static readonly string MapSigns = FontHelper.GetCharacter("&#xf277");
+        public static readonly string Map = FontHelper.GetCharacter("&#xf279");
+        public static readonly string Marker = FontHelper.GetCharacter("&#xf5a1");
+        public static readonly string MarsDouble = FontHelper.GetCharacter("&#xf227");
+        public static readonly string MarsStrokeH = FontHelper.GetCharacter("&#xf22b");
+        public static readonly string MarsStrokeV = FontHelper.GetCharacter("&#xf22a");
+        public static readonly string MarsStroke = FontHelper.GetCharacter("&#xf229");
+        public static readonly string Mars = FontHelper.GetCharacter("&#xf222");
+        public static readonly string Medal = FontHelper.GetCharacter("&#xf5a2");
+        public static readonly string Medkit = FontHelper.GetCharacter("&#xf0fa");
+        public static readonly string Megaphone = FontHelper.GetCharacter("&#xf675");
+        public static readonly string MehBlank = FontHelper.GetCharacter("&#xf5a4");
+        public static readonly string MehRollingEyes = FontHelper.GetCharacter("&#xf5a5");
+        public static readonly string Meh = FontHelper.GetCharacter("&#xf11a");
+        public static readonly string Memory = FontHelper.GetCharacter("&#xf538");
+        public static readonly string Menorah = FontHelper.GetCharacter("&#xf676");
+        public static readonly string Mercury = FontHelper.GetCharacter("&#xf223");
+        public static readonly string Microchip = FontHelper.GetCharacter("&#xf2db");
+        public static readonly string MicrophoneAltSlash = FontHelper.GetCharacter("&#xf539");
+        public static readonly string MicrophoneAlt = FontHelper.GetCharacter("&#xf3c9");
+        public static readonly string MicrophoneSlash = FontHelper.GetCharacter("&#xf131");
+        public static readonly string Microphone = FontHelper.GetCharacter("&#xf130");
+        public static readonly string Microscope = FontHelper.GetCharacter("&#xf610");
+        public static readonly string MindShare = FontHelper.GetCharacter("&#xf677");
+        public static readonly string MinusCircle = FontHelper.GetCharacter("&#xf056");
+        public static readonly string MinusHexagon = FontHelper.GetCharacter("&#xf307");
+        public static readonly string MinusOctagon = FontHelper.GetCharacter("&#xf308");
+        public static readonly string MinusSquare = FontHelper.GetCharacter("&#xf146");
+        /// <summary>
+        /// Minus is also the target of the Remove alias at the end of the class. Removing or
+        /// renaming this field breaks that alias at compile time. Moving it below the alias would
+        /// leave Remove reading a field that has not been initialized yet.
+        /// </summary>
+        public static readonly string Minus = FontHelper.GetCharacter("&#xf068");
+        public static readonly string MobileAlt = FontHelper.GetCharacter("&#xf3cd");
+        public static readonly string MobileAndroidAlt = FontHelper.GetCharacter("&#xf3cf");
+        public static readonly string MobileAndroid = FontHelper.GetCharacter("&#xf3ce");
+        public static readonly string Mobile = FontHelper.GetCharacter("&#xf10b");
+        public static readonly string MoneyBillAlt = FontHelper.GetCharacter("&#xf3d1");
+        public static readonly string MoneyBillWaveAlt = FontHelper.GetCharacter("&#xf53b");
+        public static readonly string MoneyBillWave = FontHelper.GetCharacter("&#xf53a");
+        public static readonly string MoneyBill = FontHelper.GetCharacter("&#xf0d6");
+        public static readonly string MoneyCheckAlt = FontHelper.GetCharacter("&#xf53d");
+        public static readonly string MoneyCheck = FontHelper.GetCharacter("&#xf53c");
+        public static readonly string MonitorHeartRate = FontHelper.GetCharacter("&#xf611");
+        public static readonly string Monument = FontHelper.GetCharacter("&#xf5a6");
+        public static readonly string Moon = FontHelper.GetCharacter("&#xf186");
+        public static readonly string MortarPestle = FontHelper.GetCharacter("&#xf5a7");
+        public static readonly string Mosque = FontHelper.GetCharacter("&#xf678");
+        public static readonly string Motorcycle = FontHelper.GetCharacter("&#xf21c");
+        public static readonly string MousePointer = FontHelper.GetCharacter("&#xf245");
+        public static readonly string Music = FontHelper.GetCharacter("&#xf001");
+        public static readonly string Neuter = FontHelper.GetCharacter("&#xf22c");
+        public static readonly string Newspaper = FontHelper.GetCharacter("&#xf1ea");
+        public static readonly string NotEqual = FontHelper.GetCharacter("&#xf53e");
+        public static readonly string NotesMedical = FontHelper.GetCharacter("&#xf481");
+        public static readonly string ObjectGroup = FontHelper.GetCharacter("&#xf247");
+        public static readonly string ObjectUngroup = FontHelper.GetCharacter("&#xf248");
+        public static readonly string Octagon = FontHelper.GetCharacter("&#xf306");
+        public static readonly string OilCan = FontHelper.GetCharacter("&#xf613");
+        public static readonly string OilTemp = FontHelper.GetCharacter("&#xf614");
+        public static readonly string Om = FontHelper.GetCharacter("&#xf679");
+        public static readonly string Omega = FontHelper.GetCharacter("&#xf67a");
+        public static readonly string Outdent = FontHelper.GetCharacter("&#xf03b");
+        public static readonly string PaintBrushAlt = FontHelper.GetCharacter("&#xf5a9");
+        public static readonly string PaintBrush = FontHelper.GetCharacter("&#xf1fc");
+        public static readonly string PaintRoller = FontHelper.GetCharacter("&#xf5aa");
+        public static readonly string Palette = FontHelper.GetCharacter("&#xf53f");
+        public static readonly string PalletAlt = FontHelper.GetCharacter("&#xf483");
+        public static readonly string Pallet = FontHelper.GetCharacter("&#xf482");
+        public static readonly string PaperPlane = FontHelper.GetCharacter("&#xf1d8");
+        public static readonly string Paperclip = FontHelper.GetCharacter("&#xf0c6");
+        public static readonly string ParachuteBox = FontHelper.GetCharacter("&#xf4cd");
+        public static readonly string Paragraph = FontHelper.GetCharacter("&#xf1dd");
+        public static readonly string ParkingCircleSlash = FontHelper.GetCharacter("&#xf616");
+        public static readonly string ParkingCircle = FontHelper.GetCharacter("&#xf615");
+        public static readonly string ParkingSlash = FontHelper.GetCharacter("&#xf617");
+        public static readonly string Parking = FontHelper.GetCharacter("&#xf540");
+        public static readonly string Passport = FontHelper.GetCharacter("&#xf5ab");
+        public static readonly string Pastafarianism = FontHelper.GetCharacter("&#xf67b");
+        public static readonly string Paste = FontHelper.GetCharacter("&#xf0ea");
+        public static readonly string PauseCircle = FontHelper.GetCharacter("&#xf28b");
+        public static readonly string Pause = FontHelper.GetCharacter("&#xf04c");
+        public static readonly string Paw = FontHelper.GetCharacter("&#xf1b0");
+        public static readonly string Peace = FontHelper.GetCharacter("&#xf67c");
+        public static readonly string PenAlt = FontHelper.GetCharacter("&#xf305");
+        public static readonly string PenFancy = FontHelper.GetCharacter("&#xf5ac");
+        public static readonly string PenNib = FontHelper.GetCharacter("&#xf5ad");
+        public static readonly string PenSquare = FontHelper.GetCharacter("&#xf14b");
+        public static readonly string Pen = FontHelper.GetCharacter("&#xf304");
+        public static readonly string PencilAlt = FontHelper.GetCharacter("&#xf303");
+        public static readonly string PencilPaintbrush = FontHelper.GetCharacter("&#xf618");
+        public static readonly string PencilRuler = FontHelper.GetCharacter("&#xf5ae");
+        public static readonly string Pencil = FontHelper.GetCharacter("&#xf040");
+        public static readonly string Pennant = FontHelper.GetCharacter("&#xf456");
+        public static readonly string PeopleCarry = FontHelper.GetCharacter("&#xf4ce");
+        public static readonly string Percent = FontHelper.GetCharacter("&#xf295");
+        public static readonly string Percentage = FontHelper.GetCharacter("&#xf541");
+        public static readonly string PersonCarry = FontHelper.GetCharacter("&#xf4cf");
+        public static readonly string PersonDollyEmpty = FontHelper.GetCharacter("&#xf4d1");
+        public static readonly string PersonDolly = FontHelper.GetCharacter("&#xf4d0");
+        public static readonly string PhoneOffice = FontHelper.GetCharacter("&#xf67d");
+        public static readonly string PhonePlus = FontHelper.GetCharacter("&#xf4d2");
+        public static readonly string PhoneSlash = FontHelper.GetCharacter("&#xf3dd");
+        public static readonly string PhoneSquare = FontHelper.GetCharacter("&#xf098");
+        public static readonly string PhoneVolume = FontHelper.GetCharacter("&#xf2a0");
+        public static readonly string Phone = FontHelper.GetCharacter("&#xf095");
+        public static readonly string Pi = FontHelper.GetCharacter("&#xf67e");
+        public static readonly string PiggyBank = FontHelper.GetCharacter("&#xf4d3");
+        public static readonly string Pills = FontHelper.GetCharacter("&#xf484");
+        public static readonly string PlaceOfWorship = FontHelper.GetCharacter("&#xf67f");
+        public static readonly string PlaneAlt = FontHelper.GetCharacter("&#xf3de");
+        public static readonly string PlaneArrival = FontHelper.GetCharacter("&#xf5af");
+        public static readonly string PlaneDeparture = FontHelper.GetCharacter("&#xf5b0");
+        public static readonly string Plane = FontHelper.GetCharacter("&#xf072");
+        public static readonly string PlayCircle = FontHelper.GetCharacter("&#xf144");
+        public static readonly string Play = FontHelper.GetCharacter("&#xf04b");
+        public static readonly string Plug = FontHelper.GetCharacter("&#xf1e6");
+        public static readonly string PlusCircle = FontHelper.GetCharacter("&#xf055");
+        public static readonly string PlusHexagon = FontHelper.GetCharacter("&#xf300");
+        public static readonly string PlusOctagon = FontHelper.GetCharacter("&#xf301");
+        public static readonly string PlusSquare = FontHelper.GetCharacter("&#xf0fe");
+        /// <summary>
+        /// Plus is the target of the Add alias. Both fields end up holding the very same string
+        /// reference, so object.ReferenceEquals(Add, Plus) is true, not merely string equality.
+        /// </summary>
+        public static readonly string Plus = FontHelper.GetCharacter("&#xf067");
+        public static readonly string Podcast = FontHelper.GetCharacter("&#xf2ce");
+        public static readonly string Podium = FontHelper.GetCharacter("&#xf680");
+        public static readonly string PollH = FontHelper.GetCharacter("&#xf682");
+        public static readonly string Poll = FontHelper.GetCharacter("&#xf681");
+        public static readonly string Poo = FontHelper.GetCharacter("&#xf2fe");
+        public static readonly string Poop = FontHelper.GetCharacter("&#xf619");
+        public static readonly string Portrait = FontHelper.GetCharacter("&#xf3e0");
+        public static readonly string PoundSign = FontHelper.GetCharacter("&#xf154");
+        public static readonly string PowerOff = FontHelper.GetCharacter("&#xf011");
+        public static readonly string Pray = FontHelper.GetCharacter("&#xf683");
+        public static readonly string PrayingHands = FontHelper.GetCharacter("&#xf684");
+        public static readonly string PrescriptionBottleAlt = FontHelper.GetCharacter("&#xf486");
+        public static readonly string PrescriptionBottle = FontHelper.GetCharacter("&#xf485");
+        public static readonly string Prescription = FontHelper.GetCharacter("&#xf5b1");
+        public static readonly string Presentation = FontHelper.GetCharacter("&#xf685");
+        public static readonly string PrintSlash = FontHelper.GetCharacter("&#xf686");
+        public static readonly string Print = FontHelper.GetCharacter("&#xf02f");
+        public static readonly string Procedures = FontHelper.GetCharacter("&#xf487");
+        public static readonly string ProjectDiagram = FontHelper.GetCharacter("&#xf542");
+        public static readonly string PuzzlePiece = FontHelper.GetCharacter("&#xf12e");
+        public static readonly string Qrcode = FontHelper.GetCharacter("&#xf029");
+        public static readonly string QuestionCircle = FontHelper.GetCharacter("&#xf059");
+        public static readonly string QuestionSquare = FontHelper.GetCharacter("&#xf2fd");
+        public static readonly string Question = FontHelper.GetCharacter("&#xf128");
+        public static readonly string Quidditch = FontHelper.GetCharacter("&#xf458");
+        public static readonly string QuoteLeft = FontHelper.GetCharacter("&#xf10d");
+        public static readonly string QuoteRight = FontHelper.GetCharacter("&#xf10e");
+        public static readonly string Quran = FontHelper.GetCharacter("&#xf687");
+        public static readonly string Racquet = FontHelper.GetCharacter("&#xf45a");
+        public static readonly string RampLoading = FontHelper.GetCharacter("&#xf4d4");
+        /// <summary>
+        /// Inside this class the simple name Random denotes this string field, so any random-number
+        /// code added here must write System.Random in full. Outside the class the field is always
+        /// reached as FontAwesome5.Random and no clash arises.
+        /// </summary>
+        public static readonly string Random = FontHelper.GetCharacter("&#xf074");
+        public static readonly string Receipt = FontHelper.GetCharacter("&#xf543");
+        public static readonly string RectangleLandscape = FontHelper.GetCharacter("&#xf2fa");
+        public static readonly string RectanglePortrait = FontHelper.GetCharacter("&#xf2fb");
+        public static readonly string RectangleWide = FontHelper.GetCharacter("&#xf2fc");
+        public static readonly string Recycle = FontHelper.GetCharacter("&#xf1b8");
+        public static readonly string RedoAlt = FontHelper.GetCharacter("&#xf2f9");
+        public static readonly string Redo = FontHelper.GetCharacter("&#xf01e");
+        public static readonly string Registered = FontHelper.GetCharacter("&#xf25d");
+        public static readonly string Repeat1Alt = FontHelper.GetCharacter("&#xf366");
+        public static readonly string Repeat1 = FontHelper.GetCharacter("&#xf365");
+        public static readonly string RepeatAlt = FontHelper.GetCharacter("&#xf364");
+        public static readonly string Repeat = FontHelper.GetCharacter("&#xf363");
+        public static readonly string ReplyAll = FontHelper.GetCharacter("&#xf122");
+        public static readonly string Reply = FontHelper.GetCharacter("&#xf3e5");
+        public static readonly string RetweetAlt = FontHelper.GetCharacter("&#xf361");
+        public static readonly string Retweet = FontHelper.GetCharacter("&#xf079");
+        public static readonly string Ribbon = FontHelper.GetCharacter("&#xf4d6");
+        public static readonly string Road = FontHelper.GetCharacter("&#xf018");
+        public static readonly string Robot = FontHelper.GetCharacter("&#xf544");
+        public static readonly string Rocket = FontHelper.GetCharacter("&#xf135");
+        public static readonly string RouteHighway = FontHelper.GetCharacter("&#xf61a");
+        public static readonly string RouteInterstate = FontHelper.GetCharacter("&#xf61b");
+        public static readonly string Route = FontHelper.GetCharacter("&#xf4d7");
+        public static readonly string RssSquare = FontHelper.GetCharacter("&#xf143");
+        public static readonly string Rss = FontHelper.GetCharacter("&#xf09e");
+        public static readonly string RubleSign = FontHelper.GetCharacter("&#xf158");
+        public static readonly string RulerCombined = FontHelper.GetCharacter("&#xf546");
+        public static readonly string RulerHorizontal = FontHelper.GetCharacter("&#xf547");
+        public static readonly string RulerTriangle = FontHelper.GetCharacter("&#xf61c");
+        public static readonly string RulerVertical = FontHelper.GetCharacter("&#xf548");
+        public static readonly string Ruler = FontHelper.GetCharacter("&#xf545");
+        public static readonly string RupeeSign = FontHelper.GetCharacter("&#xf156");
+        public static readonly string SadCry = FontHelper.GetCharacter("&#xf5b3");
+        public static readonly string SadTear = FontHelper.GetCharacter("&#xf5b4");
+        public static readonly string Save = FontHelper.GetCharacter("&#xf0c7");
+        public static readonly string ScalpelPath = FontHelper.GetCharacter("&#xf61e");
+        public static readonly string Scalpel = FontHelper.GetCharacter("&#xf61d");
+        public static readonly string ScannerKeyboard = FontHelper.GetCharacter("&#xf489");
+        public static readonly string ScannerTouchscreen = FontHelper.GetCharacter("&#xf48a");
+        public static readonly string Scanner = FontHelper.GetCharacter("&#xf488");
+        public static readonly string School = FontHelper.GetCharacter("&#xf549");
+        public static readonly string Screwdriver = FontHelper.GetCharacter("&#xf54a");
+        public static readonly string Scrubber = FontHelper.GetCharacter("&#xf2f8");
+        public static readonly string SearchDollar = FontHelper.GetCharacter("&#xf688");
+        public static readonly string SearchLocation = FontHelper.GetCharacter("&#xf689");
+        public static readonly string SearchMinus = FontHelper.GetCharacter("&#xf010");
+        public static readonly string SearchPlus = FontHelper.GetCharacter("&#xf00e");
+        public static readonly string Search = FontHelper.GetCharacter("&#xf002");
+        public static readonly string Seedling = FontHelper.GetCharacter("&#xf4d8");
+        public static readonly string Server = FontHelper.GetCharacter("&#xf233");
+        public static readonly string Shapes = FontHelper.GetCharacter("&#xf61f");
+        public static readonly string ShareAll = FontHelper.GetCharacter("&#xf367");
+        public static readonly string ShareAltSquare = FontHelper.GetCharacter("&#xf1e1");
+        public static readonly string ShareAlt = FontHelper.GetCharacter("&#xf1e0");
+        public static readonly string ShareSquare = FontHelper.GetCharacter("&#xf14d");
+        public static readonly string Share = FontHelper.GetCharacter("&#xf064");
+        public static readonly string ShekelSign = FontHelper.GetCharacter("&#xf20b");
+        public static readonly string ShieldAlt = FontHelper.GetCharacter("&#xf3ed");
+        public static readonly string ShieldCheck = FontHelper.GetCharacter("&#xf2f7");
+        public static readonly string Shield = FontHelper.GetCharacter("&#xf132");
+        public static readonly string Ship = FontHelper.GetCharacter("&#xf21a");
+        public static readonly string ShippingFast = FontHelper.GetCharacter("&#xf48b");
+        public static readonly string ShippingTimed = FontHelper.GetCharacter("&#xf48c");
+        public static readonly string ShoePrints = FontHelper.GetCharacter("&#xf54b");
+        public static readonly string ShoppingBag = FontHelper.GetCharacter("&#xf290");
+        public static readonly string ShoppingBasket = FontHelper.GetCharacter("&#xf291");
+        public static readonly string ShoppingCart = FontHelper.GetCharacter("&#xf07a");
+        public static readonly string Shower = FontHelper.GetCharacter("&#xf2cc");
+        public static readonly string Shredder = FontHelper.GetCharacter("&#xf68a");
+        public static readonly string ShuttleVan = FontHelper.GetCharacter("&#xf5b6");
+        public static readonly string Shuttlecock = FontHelper.GetCharacter("&#xf45b");
+        public static readonly string Sigma = FontHelper.GetCharacter("&#xf68b");
+        public static readonly string SignInAlt = FontHelper.GetCharacter("&#xf2f6");
+        public static readonly string SignIn = FontHelper.GetCharacter("&#xf090");
+        public static readonly string SignLanguage = FontHelper.GetCharacter("&#xf2a7");
+        public static readonly string SignOutAlt = FontHelper.GetCharacter("&#xf2f5");
+        public static readonly string SignOut = FontHelper.GetCharacter("&#xf08b");
+        public static readonly string Sign = FontHelper.GetCharacter("&#xf4d9");
+        public static readonly string Signal1 = FontHelper.GetCharacter("&#xf68c");
+        public static readonly string Signal2 = FontHelper.GetCharacter("&#xf68d");
+        public static readonly string Signal3 = FontHelper.GetCharacter("&#xf68e");
+        public static readonly string Signal4 = FontHelper.GetCharacter("&#xf68f");
+        public static readonly string SignalAlt1 = FontHelper.GetCharacter("&#xf691");
+        public static readonly string SignalAlt2 = FontHelper.GetCharacter("&#xf692");
+        public static readonly string SignalAlt3 = FontHelper.GetCharacter("&#xf693");
+        public static readonly string SignalAltSlash = FontHelper.GetCharacter("&#xf694");
+        public static readonly string SignalAlt = FontHelper.GetCharacter("&#xf690");
+        public static readonly string SignalSlash = FontHelper.GetCharacter("&#xf695");
+        public static readonly string Signal = FontHelper.GetCharacter("&#xf012");
+        public static readonly string Signature = FontHelper.GetCharacter("&#xf5b7");
+        public static readonly string Sitemap = FontHelper.GetCharacter("&#xf0e8");
+        public static readonly string Skeleton = FontHelper.GetCharacter("&#xf620");
+        public static readonly string Skull = FontHelper.GetCharacter("&#xf54c");
+        public static readonly string SlidersHSquare = FontHelper.GetCharacter("&#xf3f0");
+        public static readonly string SlidersH = FontHelper.GetCharacter("&#xf1de");
+        public static readonly string SlidersVSquare = FontHelper.GetCharacter("&#xf3f2");
+        public static readonly string SlidersV = FontHelper.GetCharacter("&#xf3f1");
+        public static readonly string SmileBeam = FontHelper.GetCharacter("&#xf5b8");
+        public static readonly string SmilePlus = FontHelper.GetCharacter("&#xf5b9");
+        public static readonly string SmileWink = FontHelper.GetCharacter("&#xf4da");
+        public static readonly string Smile = FontHelper.GetCharacter("&#xf118");
+        public static readonly string SmokingBan = FontHelper.GetCharacter("&#xf54d");
+        public static readonly string Smoking = FontHelper.GetCharacter("&#xf48d");
+        public static readonly string Snowflake = FontHelper.GetCharacter("&#xf2dc");
+        public static readonly string Socks = FontHelper.GetCharacter("&#xf696");
+        public static readonly string SolarPanel = FontHelper.GetCharacter("&#xf5ba");
+        public static readonly string SortAlphaDown = FontHelper.GetCharacter("&#xf15d");
+        public static readonly string SortAlphaUp = FontHelper.GetCharacter("&#xf15e");
+        public static readonly string SortAmountDown = FontHelper.GetCharacter("&#xf160");
+        public static readonly string SortAmountUp = FontHelper.GetCharacter("&#xf161");
+        public static readonly string SortDown = FontHelper.GetCharacter("&#xf0dd");
+        public static readonly string SortNumericDown = FontHelper.GetCharacter("&#xf162");
+        public static readonly string SortNumericUp = FontHelper.GetCharacter("&#xf163");
+        public static readonly string SortUp = FontHelper.GetCharacter("&#xf0de");
+        public static readonly string Sort = FontHelper.GetCharacter("&#xf0dc");
+        public static readonly string Spa = FontHelper.GetCharacter("&#xf5bb");
+        public static readonly string SpaceShuttle = FontHelper.GetCharacter("&#xf197");
+        public static readonly string Spade = FontHelper.GetCharacter("&#xf2f4");
+        public static readonly string SpinnerThird = FontHelper.GetCharacter("&#xf3f4");
+        public static readonly string Spinner = FontHelper.GetCharacter("&#xf110");
+        public static readonly string Splotch = FontHelper.GetCharacter("&#xf5bc");
+        public static readonly string SprayCan = FontHelper.GetCharacter("&#xf5bd");
+        public static readonly string SquareFull = FontHelper.GetCharacter("&#xf45c");
+        public static readonly string SquareRootAlt = FontHelper.GetCharacter("&#xf698");
+        public static readonly string SquareRoot = FontHelper.GetCharacter("&#xf697");
+        public static readonly string Square = FontHelper.GetCharacter("&#xf0c8");
+        public static readonly string Stamp = FontHelper.GetCharacter("&#xf5bf");
+        public static readonly string StarAndCrescent = FontHelper.GetCharacter("&#xf699");
+        public static readonly string StarExclamation = FontHelper.GetCharacter("&#xf2f3");
+        public static readonly string StarHalfAlt = FontHelper.GetCharacter("&#xf5c0");
+        public static readonly string StarHalf = FontHelper.GetCharacter("&#xf089");
+        public static readonly string StarOfDavid = FontHelper.GetCharacter("&#xf69a");
+        public static readonly string StarOfLife = FontHelper.GetCharacter("&#xf621");
+        public static readonly string Star = FontHelper.GetCharacter("&#xf005");
+        public static readonly string SteeringWheel = FontHelper.GetCharacter("&#xf622");
+        public static readonly string StepBackward = FontHelper.GetCharacter("&#xf048");
+        public static readonly string StepForward = FontHelper.GetCharacter("&#xf051");
+        public static readonly string Stethoscope = FontHelper.GetCharacter("&#xf0f1");
+        public static readonly string StickyNote = FontHelper.GetCharacter("&#xf249");
+        public static readonly string Stomach = FontHelper.GetCharacter("&#xf623");
+        public static readonly string StopCircle = FontHelper.GetCharacter("&#xf28d");
+        public static readonly string Stop = FontHelper.GetCharacter("&#xf04d");
+        public static readonly string Stopwatch = FontHelper.GetCharacter("&#xf2f2");
+        public static readonly string StoreAlt = FontHelper.GetCharacter("&#xf54f");
+        public static readonly string Store = FontHelper.GetCharacter("&#xf54e");
+        /// <summary>
+        /// A field named Stream shadows System.IO.Stream for unqualified names used inside this
+        /// class. Stream-handling code added here would need the full type name.
+        /// </summary>
+        public static readonly string Stream = FontHelper.GetCharacter("&#xf550");
+        public static readonly string StreetView = FontHelper.GetCharacter("&#xf21d");
+        public static readonly string Strikethrough = FontHelper.GetCharacter("&#xf0cc");
+        public static readonly string Stroopwafel = FontHelper.GetCharacter("&#xf551");
+        public static readonly string Subscript = FontHelper.GetCharacter("&#xf12c");
+        public static readonly string Subway = FontHelper.GetCharacter("&#xf239");
+        public static readonly string SuitcaseRolling = FontHelper.GetCharacter("&#xf5c1");
+        public static readonly string Suitcase = FontHelper.GetCharacter("&#xf0f2");
+        public static readonly string Sun = FontHelper.GetCharacter("&#xf185");
+        public static readonly string Superscript = FontHelper.GetCharacter("&#xf12b");
+        public static readonly string Surprise = FontHelper.GetCharacter("&#xf5c2");
+        public static readonly string Swatchbook = FontHelper.GetCharacter("&#xf5c3");
+        public static readonly string Swimmer = FontHelper.GetCharacter("&#xf5c4");
+        public static readonly string SwimmingPool = FontHelper.GetCharacter("&#xf5c5");
+        public static readonly string Synagogue = FontHelper.GetCharacter("&#xf69b");
+        public static readonly string SyncAlt = FontHelper.GetCharacter("&#xf2f1");
+        /// <summary>
+        /// Sync is the target of the Refresh alias, so it must stay declared above the alias
+        /// section for Refresh to receive its value.
+        /// </summary>
+        public static readonly string Sync = FontHelper.GetCharacter("&#xf021");
+        public static readonly string Syringe = FontHelper.GetCharacter("&#xf48e");
+        public static readonly string TableTennis = FontHelper.GetCharacter("&#xf45d");
+        public static readonly string Table = FontHelper.GetCharacter("&#xf0ce");
+        public static readonly string TabletAlt = FontHelper.GetCharacter("&#xf3fa");
+        public static readonly string TabletAndroidAlt = FontHelper.GetCharacter("&#xf3fc");
+        public static readonly string TabletAndroid = FontHelper.GetCharacter("&#xf3fb");
+        public static readonly string TabletRugged = FontHelper.GetCharacter("&#xf48f");
+        public static readonly string Tablet = FontHelper.GetCharacter("&#xf10a");
+        public static readonly string Tablets = FontHelper.GetCharacter("&#xf490");
+        public static readonly string TachometerAltAverage = FontHelper.GetCharacter("&#xf624");
+        public static readonly string TachometerAltFast = FontHelper.GetCharacter("&#xf625");
+        public static readonly string TachometerAltFastest = FontHelper.GetCharacter("&#xf626");
+        public static readonly string TachometerAltSlow = FontHelper.GetCharacter("&#xf627");
+        public static readonly string TachometerAltSlowest = FontHelper.GetCharacter("&#xf628");
+        public static readonly string TachometerAlt = FontHelper.GetCharacter("&#xf3fd");
+        public static readonly string TachometerAverage = FontHelper.GetCharacter("&#xf629");
+        public static readonly string TachometerFast = FontHelper.GetCharacter("&#xf62a");
+        public static readonly string TachometerFastest = FontHelper.GetCharacter("&#xf62b");
+        public static readonly string TachometerSlow = FontHelper.GetCharacter("&#xf62c");
+        public static readonly string TachometerSlowest = FontHelper.GetCharacter("&#xf62d");
+        public static readonly string Tachometer = FontHelper.GetCharacter("&#xf0e4");
+        public static readonly string Tag = FontHelper.GetCharacter("&#xf02b");
+        public static readonly string Tags = FontHelper.GetCharacter("&#xf02c");
+        public static readonly string Tally = FontHelper.GetCharacter("&#xf69c");
+        public static readonly string Tape = FontHelper.GetCharacter("&#xf4db");
+        public static readonly string Tasks = FontHelper.GetCharacter("&#xf0ae");
+        public static readonly string Taxi = FontHelper.GetCharacter("&#xf1ba");
+        public static readonly string TeethOpen = FontHelper.GetCharacter("&#xf62f");
+        public static readonly string Teeth = FontHelper.GetCharacter("&#xf62e");
+        public static readonly string TennisBall = FontHelper.GetCharacter("&#xf45e");
+        public static readonly string Terminal = FontHelper.GetCharacter("&#xf120");
+        public static readonly string TextHeight = FontHelper.GetCharacter("&#xf034");
+        public static readonly string TextWidth = FontHelper.GetCharacter("&#xf035");
+        public static readonly string ThLarge = FontHelper.GetCharacter("&#xf009");
+        public static readonly string ThList = FontHelper.GetCharacter("&#xf00b");
+        public static readonly string Th = FontHelper.GetCharacter("&#xf00a");
+        public static readonly string TheaterMasks = FontHelper.GetCharacter("&#xf630");
+        public static readonly string ThermometerEmpty = FontHelper.GetCharacter("&#xf2cb");
+        public static readonly string ThermometerFull = FontHelper.GetCharacter("&#xf2c7");
+        public static readonly string ThermometerHalf = FontHelper.GetCharacter("&#xf2c9");
+        public static readonly string ThermometerQuarter = FontHelper.GetCharacter("&#xf2ca");
+        public static readonly string ThermometerThreeQuarters = FontHelper.GetCharacter("&#xf2c8");
+        public static readonly string Thermometer = FontHelper.GetCharacter("&#xf491");
+        public static readonly string Theta = FontHelper.GetCharacter("&#xf69e");
+        public static readonly string ThumbsDown = FontHelper.GetCharacter("&#xf165");
+        public static readonly string ThumbsUp = FontHelper.GetCharacter("&#xf164");
+        public static readonly string Thumbtack = FontHelper.GetCharacter("&#xf08d");
+        public static readonly string TicketAlt = FontHelper.GetCharacter("&#xf3ff");
+        public static readonly string Ticket = FontHelper.GetCharacter("&#xf145");
+        public static readonly string Tilde = FontHelper.GetCharacter("&#xf69f");
+        public static readonly string TimesCircle = FontHelper.GetCharacter("&#xf057");
+        public static readonly string TimesHexagon = FontHelper.GetCharacter("&#xf2ee");
+        public static readonly string TimesOctagon = FontHelper.GetCharacter("&#xf2f0");
+        public static readonly string TimesSquare = FontHelper.GetCharacter("&#xf2d3");
+        /// <summary>
+        /// Times is the target of the Clear alias. The alias copies this field's reference once at
+        /// initialization. Because this field is readonly and never reassigned, Clear and Times
+        /// always hold the same string.
+        /// </summary>
+        public static readonly string Times = FontHelper.GetCharacter("&#xf00d");
+        public static readonly string TintSlash = FontHelper.GetCharacter("&#xf5c7");
+        public static readonly string Tint = FontHelper.GetCharacter("&#xf043");
+        public static readonly string TireFlat = FontHelper.GetCharacter("&#xf632");
+        public static readonly string TirePressureWarning = FontHelper.GetCharacter("&#xf633");
+        public static readonly string TireRugged = FontHelper.GetCharacter("&#xf634");
+        public static readonly string Tire = FontHelper.GetCharacter("&#xf631");
+        public static readonly string Tired = FontHelper.GetCharacter("&#xf5c8");
+        public static readonly string ToggleOff = FontHelper.GetCharacter("&#xf204");
+        public static readonly string ToggleOn = FontHelper.GetCharacter("&#xf205");
+        public static readonly string Toolbox = FontHelper.GetCharacter("&#xf552");
+        public static readonly string Tooth = FontHelper.GetCharacter("&#xf5c9");
+        public static readonly string Toothbrush = FontHelper.GetCharacter("&#xf635");
+        public static readonly string Torah = FontHelper.GetCharacter("&#xf6a0");
+        public static readonly string ToriiGate = FontHelper.GetCharacter("&#xf6a1");
+        public static readonly string Trademark = FontHelper.GetCharacter("&#xf25c");
+        public static readonly string TrafficCone = FontHelper.GetCharacter("&#xf636");
+        public static readonly string TrafficLightGo = FontHelper.GetCharacter("&#xf638");
+        public static readonly string TrafficLightSlow = FontHelper.GetCharacter("&#xf639");
+        public static readonly string TrafficLightStop = FontHelper.GetCharacter("&#xf63a");
+        public static readonly string TrafficLight = FontHelper.GetCharacter("&#xf637");
+        public static readonly string Train = FontHelper.GetCharacter("&#xf238");
+        public static readonly string TransgenderAlt = FontHelper.GetCharacter("&#xf225");
+        public static readonly string Transgender = FontHelper.GetCharacter("&#xf224");
+        public static readonly string TrashAlt = FontHelper.GetCharacter("&#xf2ed");
+        public static readonly string Trash = FontHelper.GetCharacter("&#xf1f8");
+        public static readonly string TreeAlt = FontHelper.GetCharacter("&#xf400");
+        public static readonly string Tree = FontHelper.GetCharacter("&#xf1bb");
+        public static readonly string Triangle = FontHelper.GetCharacter("&#xf2ec");
+        public static readonly string TrophyAlt = FontHelper.GetCharacter("&#xf2eb");
+        public static readonly string Trophy = FontHelper.GetCharacter("&#xf091");
+        public static readonly string TruckContainer = FontHelper.GetCharacter("&#xf4dc");
+        public static readonly string TruckCouch = FontHelper.GetCharacter("&#xf4dd");
+        public static readonly string TruckLoading = FontHelper.GetCharacter("&#xf4de");
+        public static readonly string TruckMonster = FontHelper.GetCharacter("&#xf63b");
+        public static readonly string TruckMoving = FontHelper.GetCharacter("&#xf4df");
+        public static readonly string TruckPickup = FontHelper.GetCharacter("&#xf63c");
+        public static readonly string TruckRamp = FontHelper.GetCharacter("&#xf4e0");
+        public static readonly string Truck = FontHelper.GetCharacter("&#xf0d1");
+        public static readonly string Tshirt = FontHelper.GetCharacter("&#xf553");
+        public static readonly string Tty = FontHelper.GetCharacter("&#xf1e4");
+        public static readonly string TvRetro = FontHelper.GetCharacter("&#xf401");
+        public static readonly string Tv = FontHelper.GetCharacter("&#xf26c");
+        public static readonly string UmbrellaBeach = FontHelper.GetCharacter("&#xf5ca");
+        public static readonly string Umbrella = FontHelper.GetCharacter("&#xf0e9");
+        public static readonly string Underline = FontHelper.GetCharacter("&#xf0cd");
+        public static readonly string UndoAlt = FontHelper.GetCharacter("&#xf2ea");
+        public static readonly string Undo = FontHelper.GetCharacter("&#xf0e2");
+        public static readonly string Union = FontHelper.GetCharacter("&#xf6a2");
+        public static readonly string UniversalAccess = FontHelper.GetCharacter("&#xf29a");
+        public static readonly string University = FontHelper.GetCharacter("&#xf19c");
+        public static readonly string Unlink = FontHelper.GetCharacter("&#xf127");
+        public static readonly string UnlockAlt = FontHelper.GetCharacter("&#xf13e");
+        public static readonly string Unlock = FontHelper.GetCharacter("&#xf09c");
+        public static readonly string Upload = FontHelper.GetCharacter("&#xf093");
+        public static readonly string UsdCircle = FontHelper.GetCharacter("&#xf2e8");
+        public static readonly string UsdSquare = FontHelper.GetCharacter("&#xf2e9");
+        public static readonly string UserAltSlash = FontHelper.GetCharacter("&#xf4fa");
+        public static readonly string UserAlt = FontHelper.GetCharacter("&#xf406");
+        public static readonly string UserAstronaut = FontHelper.GetCharacter("&#xf4fb");
+        public static readonly string UserChart = FontHelper.GetCharacter("&#xf6a3");
+        public static readonly string UserCheck = FontHelper.GetCharacter("&#xf4fc");
+        public static readonly string UserCircle = FontHelper.GetCharacter("&#xf2bd");
+        public static readonly string UserClock = FontHelper.GetCharacter("&#xf4fd");
+        public static readonly string UserCog = FontHelper.GetCharacter("&#xf4fe");
+        public static readonly string UserCrown = FontHelper.GetCharacter("&#xf6a4");
+        public static readonly string UserEdit = FontHelper.GetCharacter("&#xf4ff");
+        public static readonly string UserFriends = FontHelper.GetCharacter("&#xf500");
+        public static readonly string UserGraduate = FontHelper.GetCharacter("&#xf501");
+        public static readonly string UserLock = FontHelper.GetCharacter("&#xf502");
+        public static readonly string UserMd = FontHelper.GetCharacter("&#xf0f0");
+        public static readonly string UserMinus = FontHelper.GetCharacter("&#xf503");
+        public static readonly string UserNinja = FontHelper.GetCharacter("&#xf504");
+        public static readonly string UserPlus = FontHelper.GetCharacter("&#xf234");
+        public static readonly string UserSecret = FontHelper.GetCharacter("&#xf21b");
+        public static readonly string UserShield = FontHelper.GetCharacter("&#xf505");
+        public static readonly string UserSlash = FontHelper.GetCharacter("&#xf506");
+        public static readonly string UserTag = FontHelper.GetCharacter("&#xf507");
+        public static readonly string UserTie = FontHelper.GetCharacter("&#xf508");
+        public static readonly string UserTimes = FontHelper.GetCharacter("&#xf235");
+        public static readonly string User = FontHelper.GetCharacter("&#xf007");
+        public static readonly string UsersClass = FontHelper.GetCharacter("&#xf63d");
+        public static readonly string UsersCog = FontHelper.GetCharacter("&#xf509");
+        public static readonly string UsersCrown = FontHelper.GetCharacter("&#xf6a5");
+        public static readonly string Users = FontHelper.GetCharacter("&#xf0c0");
+        public static readonly string UtensilFork = FontHelper.GetCharacter("&#xf2e3");
+        public static readonly string UtensilKnife = FontHelper.GetCharacter("&#xf2e4");
+        public static readonly string UtensilSpoon = FontHelper.GetCharacter("&#xf2e5");
+        public static readonly string UtensilsAlt = FontHelper.GetCharacter("&#xf2e6");
+        public static readonly string Utensils = FontHelper.GetCharacter("&#xf2e7");
+        public static readonly string ValueAbsolute = FontHelper.GetCharacter("&#xf6a6");
+        public static readonly string VectorSquare = FontHelper.GetCharacter("&#xf5cb");
+        public static readonly string VenusDouble = FontHelper.GetCharacter("&#xf226");
+        public static readonly string VenusMars = FontHelper.GetCharacter("&#xf228");
+        public static readonly string Venus = FontHelper.GetCharacter("&#xf221");
+        public static readonly string Vial = FontHelper.GetCharacter("&#xf492");
+        public static readonly string Vials = FontHelper.GetCharacter("&#xf493");
+        public static readonly string VideoPlus = FontHelper.GetCharacter("&#xf4e1");
+        public static readonly string VideoSlash = FontHelper.GetCharacter("&#xf4e2");
+        public static readonly string Video = FontHelper.GetCharacter("&#xf03d");
+        public static readonly string Vihara = FontHelper.GetCharacter("&#xf6a7");
+        public static readonly string VolleyballBall = FontHelper.GetCharacter("&#xf45f");
+        public static readonly string VolumeDown = FontHelper.GetCharacter("&#xf027");
+        public static readonly string VolumeMute = FontHelper.GetCharacter("&#xf6a9");
+        public static readonly string VolumeOff = FontHelper.GetCharacter("&#xf026");
+        public static readonly string VolumeSlash = FontHelper.GetCharacter("&#xf2e2");
+        public static readonly string VolumeUp = FontHelper.GetCharacter("&#xf028");
+        public static readonly string Volume = FontHelper.GetCharacter("&#xf6a8");
+        public static readonly string Walking = FontHelper.GetCharacter("&#xf554");
+        public static readonly string Wallet = FontHelper.GetCharacter("&#xf555");
+        public static readonly string WarehouseAlt = FontHelper.GetCharacter("&#xf495");
+        public static readonly string Warehouse = FontHelper.GetCharacter("&#xf494");
+        public static readonly string WatchFitness = FontHelper.GetCharacter("&#xf63e");
+        public static readonly string Watch = FontHelper.GetCharacter("&#xf2e1");
+        public static readonly string WeightHanging = FontHelper.GetCharacter("&#xf5cd");
+        public static readonly string Weight = FontHelper.GetCharacter("&#xf496");
+        public static readonly string Wheelchair = FontHelper.GetCharacter("&#xf193");
+        public static readonly string Whistle = FontHelper.GetCharacter("&#xf460");
+        public static readonly string Wifi1 = FontHelper.GetCharacter("&#xf6aa");
+        public static readonly string Wifi2 = FontHelper.GetCharacter("&#xf6ab");
+        public static readonly string WifiSlash = FontHelper.GetCharacter("&#xf6ac");
+        public static readonly string Wifi = FontHelper.GetCharacter("&#xf1eb");
+        public static readonly string WindowAlt = FontHelper.GetCharacter("&#xf40f");
+        public static readonly string WindowClose = FontHelper.GetCharacter("&#xf410");
+        public static readonly string WindowMaximize = FontHelper.GetCharacter("&#xf2d0");
+        public static readonly string WindowMinimize = FontHelper.GetCharacter("&#xf2d1");
+        public static readonly string WindowRestore = FontHelper.GetCharacter("&#xf2d2");
+        /// <summary>
+        /// Inside this class Window refers to this string field, so code placed here that works
+        /// with System.Windows.Window must use the fully qualified name.
+        /// </summary>
+        public static readonly string Window = FontHelper.GetCharacter("&#xf40e");
+        public static readonly string WineGlassAlt = FontHelper.GetCharacter("&#xf5ce");
+        public static readonly string WineGlass = FontHelper.GetCharacter("&#xf4e3");
+        public static readonly string WonSign = FontHelper.GetCharacter("&#xf159");
+        public static readonly string Wrench = FontHelper.GetCharacter("&#xf0ad");
+        public static readonly string XRay = FontHelper.GetCharacter("&#xf497");
+        public static readonly string YenSign = FontHelper.GetCharacter("&#xf157");
+        public static readonly string YinYang = FontHelper.GetCharacter("&#xf6ad");
+
+        #region Aliases
+
+        /// <summary>
+        /// Static field initializers run in the order they are written, and a static field read
+        /// before its own initializer has run still holds null. Every alias therefore has to come
+        /// after its target. With Add placed below Plus, Plus is filled first and Add receives the
+        /// same reference. If Add were moved above Plus, it would copy null, and icons using Add
+        /// would show nothing, without any compile error.
+        /// </summary>
+        public static readonly string Add = Plus;
+        /// <summary>
+        /// Clear shares the string held by Times rather than calling GetCharacter again, so the two
+        /// names always show the same glyph. Pointing Clear at a different icon means changing only
+        /// this right-hand side.
+        /// </summary>
+        public static readonly string Clear = Times;
+        /// <summary>
+        /// Gears is a second name for the Cogs entry. Cogs is declared above, so the rule that a
+        /// target must precede its alias holds. A screen can use either name and get the identical
+        /// reference.
+        /// </summary>
+        public static readonly string Gears = Cogs;
+        /// <summary>
+        /// Refresh copies the reference held by Sync. If Refresh is ever meant to use SyncAlt
+        /// instead, only this right-hand side changes, and the chosen field must still be declared
+        /// above this line.
+        /// </summary>
+        public static readonly string Refresh = Sync;
+        /// <summary>
+        /// Remove takes Minus's string at initialization. Like the other aliases, it is readonly,
+        /// so later code cannot repoint it. Any change of glyph for Remove has to be made here in
+        /// source.
+        /// </summary>
+        public static readonly string Remove = Minus;
+
+        #endregion
+    }
+}

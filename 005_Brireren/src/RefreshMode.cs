@@ -1,0 +1,10 @@
+/*
+ * Chooses whether a refresh starts by excluding everything or by including everything.
+ */
+namespace Brireren;
+
+public enum RefreshMode
+{
+    ExcludeAll,
+    IncludeAll
+}
