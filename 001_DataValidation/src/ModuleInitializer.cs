@@ -1,11 +1,15 @@
+using Catel.IoC;
+using Brireren.DataValidation.Services;
+
 /// <summary>
-/// Initialize has an empty body, so calling it has no effect.
+/// Registers the data source factories that the validator looks up.
 /// </summary>
 public static class ModuleInitializer
 {
     #region Methods
     public static void Initialize()
     {
+        ServiceLocator.Default.RegisterType<IDataSourceFactory, DelimitedFileDataSourceFactory>();
     }
     #endregion
 }

@@ -81,6 +81,13 @@ namespace Brireren.DataValidation
 
                 var value = GetValue(entityLine.Value);
 
+                // An empty cell of a nullable field without DefaultIfNull holds nothing to
+                // compare, so the line passes.
+                if (value is null && ParentField.IsNullable)
+                {
+                    continue;
+                }
+
                 // The culture comes from the field's entity, not from the context's Culture.
                 var culture = validationContext.Field.Entity.Culture;
 

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Threading.Tasks;
-using System.Windows.Markup;
+using Portable.Xaml.Markup;
 using Catel.Data;
 using Catel.Logging;
 

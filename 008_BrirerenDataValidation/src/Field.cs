@@ -10,7 +10,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows.Markup;
+using Portable.Xaml.Markup;
 using Catel.Data;
 using Brireren.DataValidation.Converters;
 

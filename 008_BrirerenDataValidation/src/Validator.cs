@@ -13,7 +13,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows.Markup;
+using Portable.Xaml.Markup;
 using System.Xml.Serialization;
 using Catel.Data;
 using Catel.IoC;

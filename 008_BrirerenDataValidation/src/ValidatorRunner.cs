@@ -8,7 +8,7 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
-using System.Xaml;
+using Portable.Xaml;
 using System.Xml;
 using Catel;
 using Catel.Data;

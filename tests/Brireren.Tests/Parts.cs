@@ -1,0 +1,24 @@
+using System;
+using System.Linq;
+
+namespace Brireren.Tests
+{
+    /// <summary>
+    /// Starts parts the way the program does: each part's global ModuleInitializer, lowest part first.
+    /// </summary>
+    public static class Parts
+    {
+        private static readonly object Lock = new object();
+
+        public static void Initialize(params Type[] typesOfParts)
+        {
+            lock (Lock)
+            {
+                foreach (var assembly in typesOfParts.Select(x => x.Assembly).Distinct())
+                {
+                    assembly.GetType("ModuleInitializer", true).GetMethod("Initialize").Invoke(null, null);
+                }
+            }
+        }
+    }
+}
