@@ -1,5 +1,9 @@
 using System;
 using System.Linq;
+using Xunit;
+
+// The parts share one default service locator, as in the program: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Brireren.Tests
 {

@@ -59,27 +59,29 @@ namespace Orc.LicenseManager
 
         public event EventHandler<EventArgs> CurrentLicenseChanged;
 
-        public bool LicenseExists(LicenseMode licenseMode = LicenseMode.CurrentUser) => File.Exists(GetLicensePath(licenseMode));
+        public bool LicenseExists(LicenseMode licenseMode = LicenseMode.CurrentUser) => !string.IsNullOrEmpty(LoadLicense(licenseMode));
 
         public string LoadExistingLicense()
         {
-            foreach (var licenseMode in new[] { LicenseMode.CurrentUser, LicenseMode.MachineWide })
+            var license = LoadLicense(LicenseMode.CurrentUser);
+            return string.IsNullOrEmpty(license) ? LoadLicense(LicenseMode.MachineWide) : license;
+        }
+
+        private string LoadLicense(LicenseMode licenseMode)
+        {
+            var path = GetLicensePath(licenseMode);
+            if (!File.Exists(path))
             {
-                var path = GetLicensePath(licenseMode);
-                if (!File.Exists(path))
-                {
-                    continue;
-                }
-
-                var license = File.ReadAllText(path);
-                if (IsSignatureValid(license))
-                {
-                    return license;
-                }
-
-                Log.Warning("The licence in '{0}' has no signature that verifies, it is ignored", path);
+                return string.Empty;
             }
 
+            var license = File.ReadAllText(path);
+            if (IsSignatureValid(license))
+            {
+                return license;
+            }
+
+            Log.Warning("The licence in '{0}' has no signature that verifies, it is ignored", path);
             return string.Empty;
         }
 
