@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Brireren.DataValidation;
 using Brireren.Licensing;
 using Catel.IoC;
+using Catel.Reflection;
 using Orc.LicenseManager;
 using Xunit;
 
@@ -11,29 +12,33 @@ namespace Brireren.Tests.Licensing
 {
     public class LicensingTests
     {
-        private const string UnsignedLicense = "<License><Attribute name=\"Licensed to\">Tester</Attribute><Attribute name=\"Expiration\">2099-01-01</Attribute><Attribute name=\"MachineID\">X</Attribute></License>";
-
         public LicensingTests()
         {
             Parts.Initialize(typeof(IDataSource), typeof(Brireren.Licensing.LicenseInfo), typeof(Validator));
         }
 
+        private static Brireren.Licensing.LicenseInfo CreateLicenseInfo(string licenseServer = "")
+            => new Brireren.Licensing.LicenseInfo { ApplicationId = "tests", CompanyName = "Brireren.Tests", ProductName = Guid.NewGuid().ToString("N"), LicenseServer = licenseServer };
+
+        private static string License(string expiration, string extra = "")
+            => $"<License><Attribute name=\"Expiration\">{expiration}</Attribute><Attribute name=\"Type\">Yearly</Attribute>{extra}</License>";
+
         [Fact]
-        public async Task StoredLicenceWithoutAVerifiedSignatureIsRefused()
+        public async Task StartUpCheckHandlesAMissingOrUnsignedLicenceAsInvalid()
         {
             var serviceLocator = ServiceLocator.Default;
-            var licenseInfo = new Brireren.Licensing.LicenseInfo { ApplicationId = "tests", CompanyName = "Brireren.Tests", ProductName = Guid.NewGuid().ToString("N") };
-            var service = new LibraryLicenseValidationService(licenseInfo, serviceLocator);
-            await Assert.ThrowsAsync<InvalidLicenseException>(service.CheckLicenseAsync);
-
             var licenseService = serviceLocator.ResolveType<ILicenseService>();
-            licenseService.SaveLicense(UnsignedLicense, LicenseMode.CurrentUser);
+            var service = new RecordingLicenseValidationService(CreateLicenseInfo(), licenseService);
+
+            await service.CheckLicenseAsync();
+            Assert.Equal(1, service.InvalidCount);
+
+            licenseService.SaveLicense(License("2099-01-01"), LicenseMode.CurrentUser);
             try
             {
-                await Assert.ThrowsAsync<InvalidLicenseException>(service.CheckLicenseAsync);
-
-                licenseService.GetLicenseStatus(out var status, out _);
-                Assert.Equal(LicenseStatus.Invalid, status);
+                await service.CheckLicenseAsync();
+                Assert.Equal(2, service.InvalidCount);
+                Assert.False(licenseService.LicenseExists(LicenseMode.CurrentUser));
                 Assert.Equal(DateTime.MaxValue, service.GetLicenseExpirationDateTime());
             }
             finally
@@ -43,14 +48,12 @@ namespace Brireren.Tests.Licensing
         }
 
         [Fact]
-        public void LicenceWhoseExpirationHasPassedIsExpired()
+        public async Task LibraryCheckThrowsWithoutALicence()
         {
-            var licenseService = new FixedLicenseService("<License><Attribute name=\"Expiration\">2001-02-03</Attribute></License>");
+            var service = new LibraryLicenseValidationService(CreateLicenseInfo(), ServiceLocator.Default);
 
-            licenseService.GetLicenseStatus(out var status, out var info);
-
-            Assert.Equal(LicenseStatus.Expired, status);
-            Assert.StartsWith("License expired on", info);
+            var exception = await Assert.ThrowsAsync<InvalidLicenseException>(service.CheckLicenseAsync);
+            Assert.Equal("Cannot find a valid license on this machine", exception.Message);
         }
 
         [Fact]
@@ -59,8 +62,7 @@ namespace Brireren.Tests.Licensing
             var serviceLocator = ServiceLocator.Default;
             var applicationIdService = serviceLocator.ResolveType<IApplicationIdService>();
             applicationIdService.ApplicationId = null;
-            var licenseInfo = new Brireren.Licensing.LicenseInfo { ApplicationId = "app-id", ProductName = "Product", LogoUri = "/logo.png" };
-            serviceLocator.RegisterInstance(licenseInfo);
+            serviceLocator.RegisterInstance(new Brireren.Licensing.LicenseInfo { ApplicationId = "app-id", ProductName = "Product", LogoUri = "/logo.png" });
 
             var header = serviceLocator.ResolveType<ILicenseInfoService>().GetLicenseInfo();
 
@@ -70,10 +72,64 @@ namespace Brireren.Tests.Licensing
         }
 
         [Fact]
-        public void DerivedUseNeedsTheLicensedProductAndAMatchingEntryAssembly()
+        public void StatusFollowsTheLicenceFields()
+        {
+            void AssertStatus(LicenseStatus expected, FakeLicenseService licenseService)
+            {
+                licenseService.GetLicenseStatus(out var status, out _);
+                Assert.Equal(expected, status);
+            }
+
+            AssertStatus(LicenseStatus.Invalid, new FakeLicenseService(null));
+            AssertStatus(LicenseStatus.Expired, new FakeLicenseService(License("2001-02-03")));
+            AssertStatus(LicenseStatus.ExpiringSoon, new FakeLicenseService(License(DateTime.Now.AddDays(13).ToString("s"))));
+            AssertStatus(LicenseStatus.Valid, new FakeLicenseService(License(DateTime.Now.AddDays(15).ToString("s"))));
+
+            var licensed = new FakeLicenseService(License("2099-01-01", "<Attribute name=\"FirstName\">Ann</Attribute><Attribute name=\"LastName\">Lee</Attribute><Attribute name=\"Email\">ann@example.org</Attribute>"));
+            Assert.Equal("Ann Lee (ann@example.org)", licensed.GetLicensedTo());
+            Assert.Equal("Yearly", licensed.GetLicenseType());
+            Assert.Equal("not available", new FakeLicenseService(null).GetLicenseType());
+        }
+
+        [Fact]
+        public async Task ServerIsAskedOnlyWhenOneIsSet()
+        {
+            var licenseService = new FakeLicenseService(License("2099-01-01"));
+
+            var withoutServer = new RecordingLicenseValidationService(CreateLicenseInfo(), licenseService);
+            await withoutServer.CheckLicenseAsync();
+            Assert.Equal(0, withoutServer.InvalidCount);
+
+            var withServer = new RecordingLicenseValidationService(CreateLicenseInfo("https://licence.invalid/api"), licenseService);
+            await withServer.CheckLicenseAsync();
+            Assert.Equal(1, withServer.InvalidCount);
+        }
+
+        [Fact]
+        public async Task LibraryLicenceNeedsAMachineId()
         {
             var serviceLocator = ServiceLocator.Default;
-            var applicationIdService = serviceLocator.ResolveType<IApplicationIdService>();
+            var orcValidation = serviceLocator.ResolveType<Orc.LicenseManager.ILicenseValidationService>();
+            var withoutMachineId = new FakeLicenseService(License("2099-01-01"));
+            serviceLocator.RegisterInstance<ILicenseService>(withoutMachineId);
+            try
+            {
+                var library = typeof(LibraryLicenseValidationService).Assembly;
+                var licenseInfo = new Brireren.Licensing.LicenseInfo { CompanyName = library.Company(), ProductName = library.Title(), LicenseServer = "" };
+                var service = new LibraryLicenseValidationService(licenseInfo, serviceLocator, orcValidation, withoutMachineId);
+                var exception = await Assert.ThrowsAsync<InvalidLicenseException>(service.CheckLicenseAsync);
+                Assert.Contains("requires a machine ID", exception.Message);
+            }
+            finally
+            {
+                serviceLocator.RegisterType<ILicenseService, LicenseService>();
+            }
+        }
+
+        [Fact]
+        public void DerivedUseNeedsTheLicensedProductAndAMatchingEntryAssembly()
+        {
+            var applicationIdService = ServiceLocator.Default.ResolveType<IApplicationIdService>();
             applicationIdService.CompanyName = "Company";
             applicationIdService.ProductName = "Suite";
             var service = new NoLicenseValidationService();
@@ -84,19 +140,38 @@ namespace Brireren.Tests.Licensing
             Assert.True(service.HasValidLicenseForAnyDerivedLicense("Company", "Library", new[] { new DerivedLicenseUsage("Suite", ".*", "Company") }));
         }
 
-        private sealed class FixedLicenseService : ILicenseService
+        private sealed class RecordingLicenseValidationService : DefaultLicenseValidationService
+        {
+            public RecordingLicenseValidationService(Brireren.Licensing.LicenseInfo licenseInfo, ILicenseService licenseService)
+                : base(licenseInfo, Catel.IoC.ServiceLocator.Default, Catel.IoC.ServiceLocator.Default.ResolveType<Orc.LicenseManager.ILicenseValidationService>(), licenseService)
+            {
+            }
+
+            public int InvalidCount { get; private set; }
+
+            protected override Task HandleInvalidLicenseAsync()
+            {
+                InvalidCount++;
+                return base.HandleInvalidLicenseAsync();
+            }
+        }
+
+        /// <summary>
+        /// A licence service that holds a licence text as if its signature verified: for the rules behind the checks only.
+        /// </summary>
+        private sealed class FakeLicenseService : ILicenseService
         {
             private readonly string _license;
 
-            public FixedLicenseService(string license) => _license = license;
+            public FakeLicenseService(string license) => _license = license;
 
             public string CurrentLicense => _license;
 
             public event EventHandler<EventArgs> CurrentLicenseChanged { add { } remove { } }
 
-            public bool LicenseExists(LicenseMode licenseMode = LicenseMode.CurrentUser) => true;
+            public bool LicenseExists(LicenseMode licenseMode = LicenseMode.CurrentUser) => _license is not null;
 
-            public string LoadExistingLicense() => _license;
+            public string LoadExistingLicense() => _license ?? string.Empty;
 
             public void SaveLicense(string license, LicenseMode licenseMode = LicenseMode.CurrentUser) => throw new NotSupportedException();
 
