@@ -1,0 +1,113 @@
+// Stand-in for Catel's CommandManager (Catel.MVVM), written for this project; holds only the members the project calls.
+// Named commands: each name gets one CompositeCommand and an optional gesture; command containers register their
+// commands under the name. Creating a name that already exists keeps the existing command (callers create some twice).
+using System;
+using System.Collections.Generic;
+using System.Windows.Input;
+using Catel.Logging;
+using InputGesture = Catel.Windows.Input.InputGesture;
+
+namespace Catel.MVVM
+{
+    public class CommandManager : ICommandManager
+    {
+        private static readonly ILog Log = LogManager.GetCurrentClassLogger();
+
+        private readonly Dictionary<string, CompositeCommand> _commands = new Dictionary<string, CompositeCommand>();
+        private readonly Dictionary<string, InputGesture> _gestures = new Dictionary<string, InputGesture>();
+        private readonly object _lock = new object();
+
+        public void CreateCommand(string commandName, InputGesture inputGesture = null)
+        {
+            Argument.IsNotNullOrWhitespace(nameof(commandName), commandName);
+
+            lock (_lock)
+            {
+                if (_commands.ContainsKey(commandName))
+                {
+                    Log.Debug("Command '{0}' is already created, keeping the existing command", commandName);
+                    return;
+                }
+
+                Log.Debug("Creating command '{0}' with gesture '{1}'", commandName, inputGesture?.ToString() ?? string.Empty);
+
+                _commands[commandName] = new CompositeCommand();
+                _gestures[commandName] = inputGesture;
+            }
+        }
+
+        public bool IsCommandCreated(string commandName)
+        {
+            lock (_lock)
+            {
+                return _commands.ContainsKey(commandName);
+            }
+        }
+
+        public ICommand GetCommand(string commandName)
+        {
+            lock (_lock)
+            {
+                return _commands.TryGetValue(commandName, out var command) ? command : null;
+            }
+        }
+
+        public InputGesture GetInputGesture(string commandName)
+        {
+            lock (_lock)
+            {
+                return _gestures.TryGetValue(commandName, out var gesture) ? gesture : null;
+            }
+        }
+
+        public void RegisterCommand(string commandName, ICommand command)
+        {
+            Argument.IsNotNull(nameof(command), command);
+
+            GetCompositeCommand(commandName).RegisterCommand(command);
+        }
+
+        public void UnregisterCommand(string commandName, ICommand command)
+        {
+            Argument.IsNotNull(nameof(command), command);
+
+            GetCompositeCommand(commandName).UnregisterCommand(command);
+        }
+
+        public void ExecuteCommand(string commandName)
+        {
+            var command = GetCompositeCommand(commandName);
+            if (command.CanExecute(null))
+            {
+                command.Execute(null);
+            }
+        }
+
+        public void InvalidateCommands()
+        {
+            List<CompositeCommand> commands;
+            lock (_lock)
+            {
+                commands = new List<CompositeCommand>(_commands.Values);
+            }
+
+            foreach (var command in commands)
+            {
+                command.RaiseCanExecuteChanged();
+            }
+        }
+
+        private CompositeCommand GetCompositeCommand(string commandName)
+        {
+            lock (_lock)
+            {
+                if (!_commands.TryGetValue(commandName, out var command))
+                {
+                    throw Log.ErrorAndCreateException<InvalidOperationException>("Command '{0}' is not yet created", commandName);
+                }
+
+                return command;
+            }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for Catel's ICommandManager (Catel.MVVM), written for this project; holds only the members the project calls.
+using System.Windows.Input;
+using InputGesture = Catel.Windows.Input.InputGesture;
+
+namespace Catel.MVVM
+{
+    public interface ICommandManager
+    {
+        void CreateCommand(string commandName, InputGesture inputGesture = null);
+
+        bool IsCommandCreated(string commandName);
+
+        ICommand GetCommand(string commandName);
+
+        InputGesture GetInputGesture(string commandName);
+
+        void RegisterCommand(string commandName, ICommand command);
+
+        void UnregisterCommand(string commandName, ICommand command);
+
+        void ExecuteCommand(string commandName);
+
+        void InvalidateCommands();
+    }
+}

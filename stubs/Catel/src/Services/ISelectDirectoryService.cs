@@ -1,0 +1,24 @@
+// Stand-in for Catel's ISelectDirectoryService (Catel.Services), written for this project; holds only the members the project calls.
+using System.Threading.Tasks;
+
+namespace Catel.Services
+{
+    public interface ISelectDirectoryService
+    {
+        Task<DetermineDirectoryResult> DetermineDirectoryAsync(DetermineDirectoryContext context);
+    }
+
+    public class DetermineDirectoryContext
+    {
+        public string Title { get; set; }
+
+        public string InitialDirectory { get; set; }
+    }
+
+    public class DetermineDirectoryResult
+    {
+        public bool Result { get; set; }
+
+        public string DirectoryName { get; set; }
+    }
+}

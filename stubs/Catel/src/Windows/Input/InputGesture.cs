@@ -1,0 +1,52 @@
+// Stand-in for Catel's InputGesture (Catel.Windows.Input), written for this project; holds only the members the project calls.
+// A key with optional modifiers; ToString gives the text shown to users, e.g. "Ctrl+L".
+using System.Collections.Generic;
+using System.Windows.Input;
+
+namespace Catel.Windows.Input
+{
+    public class InputGesture
+    {
+        public InputGesture(Key key)
+            : this(key, ModifierKeys.None)
+        {
+        }
+
+        public InputGesture(Key key, ModifierKeys modifiers)
+        {
+            Key = key;
+            Modifiers = modifiers;
+        }
+
+        public Key Key { get; }
+
+        public ModifierKeys Modifiers { get; }
+
+        public override string ToString()
+        {
+            var parts = new List<string>();
+            if (Modifiers.HasFlag(ModifierKeys.Control))
+            {
+                parts.Add("Ctrl");
+            }
+
+            if (Modifiers.HasFlag(ModifierKeys.Shift))
+            {
+                parts.Add("Shift");
+            }
+
+            if (Modifiers.HasFlag(ModifierKeys.Alt))
+            {
+                parts.Add("Alt");
+            }
+
+            if (Modifiers.HasFlag(ModifierKeys.Windows))
+            {
+                parts.Add("Windows");
+            }
+
+            parts.Add(Key.ToString());
+            return string.Join("+", parts);
+        }
+    }
+}
