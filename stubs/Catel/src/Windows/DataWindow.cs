@@ -70,6 +70,10 @@ namespace Catel.Windows
             _buttons.Add(dataWindowButton);
         }
 
+        protected virtual void OnViewModelChanged()
+        {
+        }
+
         protected virtual bool OnOkCanExecute() => ViewModel is null || !ViewModel.IsClosed;
 
         protected virtual async Task OnOkExecuteAsync()
@@ -143,6 +147,8 @@ namespace Catel.Windows
                     Title = viewModel.Title;
                 }
             }
+
+            OnViewModelChanged();
         }
 
         private void OnViewModelClosed(object sender, ViewModelClosedEventArgs e) => CloseWindow(e.Result);

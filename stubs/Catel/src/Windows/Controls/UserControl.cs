@@ -42,6 +42,14 @@ namespace Catel.Windows.Controls
         {
         }
 
+        protected virtual void OnLoaded(EventArgs e)
+        {
+        }
+
+        protected virtual void OnUnloaded(EventArgs e)
+        {
+        }
+
         protected virtual void OnViewModelPropertyChanged(PropertyChangedEventArgs e)
         {
         }
@@ -53,6 +61,8 @@ namespace Catel.Windows.Controls
                 SetViewModel(DetermineViewModel());
             }
 
+            OnLoaded(EventArgs.Empty);
+
             if (_viewModel is not null)
             {
                 await _viewModel.InitializeViewModelAsync();
@@ -61,6 +71,8 @@ namespace Catel.Windows.Controls
 
         private async void OnUnloaded(object sender, RoutedEventArgs e)
         {
+            OnUnloaded(EventArgs.Empty);
+
             var viewModel = _viewModel;
             if (viewModel is not null && _createdViewModel)
             {
