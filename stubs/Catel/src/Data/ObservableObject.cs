@@ -9,15 +9,22 @@ namespace Catel.Data
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        protected void RaisePropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
+        protected void RaisePropertyChanged(string propertyName) => RaisePropertyChanged(this, new AdvancedPropertyChangedEventArgs(this, propertyName));
 
         protected void RaisePropertyChanged<TProperty>(Expression<Func<TProperty>> propertyExpression)
         {
             var member = propertyExpression.Body as MemberExpression;
             RaisePropertyChanged(member?.Member.Name ?? string.Empty);
+        }
+
+        protected void RaisePropertyChanged(object sender, AdvancedPropertyChangedEventArgs e)
+        {
+            OnPropertyChanged(e);
+            PropertyChanged?.Invoke(sender, e);
+        }
+
+        protected virtual void OnPropertyChanged(AdvancedPropertyChangedEventArgs e)
+        {
         }
     }
 }
