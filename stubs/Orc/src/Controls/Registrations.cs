@@ -1,0 +1,15 @@
+// Stand-in for Orc.Controls' default service registrations, written for this project.
+using System.Runtime.CompilerServices;
+using Catel.IoC;
+
+namespace Orc.Controls
+{
+    internal static class ControlsRegistrations
+    {
+        [ModuleInitializer]
+        internal static void Register()
+        {
+            ServiceLocator.Default.RegisterTypeIfNotYetRegistered<ICalloutManager, CalloutManager>();
+        }
+    }
+}

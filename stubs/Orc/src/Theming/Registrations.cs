@@ -1,0 +1,17 @@
+// Stand-in for Orc.Theming's default service registrations, written for this project.
+using System.Runtime.CompilerServices;
+using Catel.IoC;
+
+namespace Orc.Theming
+{
+    internal static class ThemingRegistrations
+    {
+        [ModuleInitializer]
+        internal static void Register()
+        {
+            var serviceLocator = ServiceLocator.Default;
+            serviceLocator.RegisterTypeIfNotYetRegistered<IAccentColorService, AccentColorService>();
+            serviceLocator.RegisterTypeIfNotYetRegistered<IBaseColorSchemeService, BaseColorSchemeService>();
+        }
+    }
+}
