@@ -15,6 +15,7 @@ namespace Orc.LicenseManager
             serviceLocator.RegisterTypeIfNotYetRegistered<ILicenseValidationService, LicenseValidationService>();
             serviceLocator.RegisterTypeIfNotYetRegistered<INetworkLicenseService, NetworkLicenseService>();
             serviceLocator.RegisterTypeIfNotYetRegistered<ILicenseInfoService, LicenseInfoService>();
+            serviceLocator.RegisterTypeIfNotYetRegistered<ILicenseVisualizerService, DialogLicenseVisualizerService>();
         }
     }
 }
