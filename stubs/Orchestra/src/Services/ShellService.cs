@@ -1,0 +1,87 @@
+// Stand-in for Orchestra's shell service, written for this project; holds only the members the project calls.
+// Creates the ribbon shell (ribbon, main view and status bar from the registered IRibbonService) and
+// runs the registered IApplicationInitializationService's five stages in their order around it.
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using Catel.IoC;
+using Catel.Logging;
+using Fluent;
+
+namespace Orchestra.Services
+{
+    public class ShellService : IShellService
+    {
+        private static readonly ILog Log = LogManager.GetLogger(typeof(ShellService));
+
+        private readonly IServiceLocator _serviceLocator;
+
+        public ShellService(IServiceLocator serviceLocator)
+        {
+            _serviceLocator = serviceLocator;
+        }
+
+        public Window Shell { get; private set; }
+
+        public async Task<Window> CreateAsync()
+        {
+            var initializationService = _serviceLocator.IsTypeRegistered<IApplicationInitializationService>()
+                ? _serviceLocator.ResolveType<IApplicationInitializationService>()
+                : null;
+
+            if (initializationService is not null)
+            {
+                await initializationService.InitializeBeforeShowingSplashScreenAsync();
+                await initializationService.InitializeBeforeCreatingShellAsync();
+            }
+
+            Log.Debug("Creating the shell");
+
+            var ribbonService = _serviceLocator.ResolveType<IRibbonService>();
+            var dockPanel = new DockPanel();
+            AddToDock(dockPanel, ribbonService.GetRibbon(), Dock.Top);
+            AddToDock(dockPanel, ribbonService.GetStatusBar(), Dock.Bottom);
+            var mainView = ribbonService.GetMainView();
+            if (mainView is not null)
+            {
+                dockPanel.Children.Add(mainView);
+            }
+
+            Shell = new RibbonWindow { Content = dockPanel, WindowStartupLocation = WindowStartupLocation.CenterScreen };
+            var application = Application.Current;
+            if (application is not null)
+            {
+                application.MainWindow = Shell;
+            }
+
+            if (initializationService is not null)
+            {
+                await initializationService.InitializeAfterCreatingShellAsync();
+                await initializationService.InitializeBeforeShowingShellAsync();
+            }
+
+            if (initializationService?.ShowShell ?? true)
+            {
+                Shell.Show();
+            }
+
+            if (initializationService is not null)
+            {
+                await initializationService.InitializeAfterShowingShellAsync();
+            }
+
+            return Shell;
+        }
+
+        private static void AddToDock(DockPanel dockPanel, FrameworkElement element, Dock dock)
+        {
+            if (element is null)
+            {
+                return;
+            }
+
+            DockPanel.SetDock(element, dock);
+            dockPanel.Children.Add(element);
+        }
+    }
+}
