@@ -1,4 +1,5 @@
 // Stand-in for Orc.Controls' default service registrations, written for this project.
+using System.IO;
 using System.Runtime.CompilerServices;
 using Catel.IoC;
 
@@ -9,7 +10,20 @@ namespace Orc.Controls
         [ModuleInitializer]
         internal static void Register()
         {
-            ServiceLocator.Default.RegisterTypeIfNotYetRegistered<ICalloutManager, CalloutManager>();
+            try
+            {
+                RegisterWpfServices(ServiceLocator.Default);
+            }
+            catch (FileNotFoundException)
+            {
+                // These services are WPF types; without the WPF assemblies (the Linux tests) they are not registered.
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void RegisterWpfServices(IServiceLocator serviceLocator)
+        {
+            serviceLocator.RegisterTypeIfNotYetRegistered<ICalloutManager, CalloutManager>();
         }
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for Orc.Theming's default service registrations, written for this project.
+using System.IO;
 using System.Runtime.CompilerServices;
 using Catel.IoC;
 
@@ -9,7 +10,19 @@ namespace Orc.Theming
         [ModuleInitializer]
         internal static void Register()
         {
-            var serviceLocator = ServiceLocator.Default;
+            try
+            {
+                RegisterWpfServices(ServiceLocator.Default);
+            }
+            catch (FileNotFoundException)
+            {
+                // These services are WPF types; without the WPF assemblies (the Linux tests) they are not registered.
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void RegisterWpfServices(IServiceLocator serviceLocator)
+        {
             serviceLocator.RegisterTypeIfNotYetRegistered<IAccentColorService, AccentColorService>();
             serviceLocator.RegisterTypeIfNotYetRegistered<IBaseColorSchemeService, BaseColorSchemeService>();
         }
