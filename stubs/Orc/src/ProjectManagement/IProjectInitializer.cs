@@ -1,0 +1,10 @@
+// Stand-in for Orc.ProjectManagement, written for this project; holds only the members the project calls.
+using System.Collections.Generic;
+
+namespace Orc.ProjectManagement
+{
+    public interface IProjectInitializer
+    {
+        IEnumerable<string> GetInitialLocations();
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for Orc.ProjectManagement, written for this project; holds only the members the project calls.
+namespace Orc.ProjectManagement
+{
+    public interface IProjectRefresherSelector
+    {
+        IProjectRefresher GetProjectRefresher(string location);
+    }
+}

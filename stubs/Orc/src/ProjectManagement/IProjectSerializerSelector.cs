@@ -1,0 +1,10 @@
+// Stand-in for Orc.ProjectManagement, written for this project; holds only the members the project calls.
+namespace Orc.ProjectManagement
+{
+    public interface IProjectSerializerSelector
+    {
+        IProjectReader GetReader(string location);
+
+        IProjectWriter GetWriter(string location);
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for Orc.ProjectManagement, written for this project; holds only the members the project calls.
+namespace Orc.ProjectManagement
+{
+    public enum ProjectManagementType
+    {
+        SingleDocument,
+        MultipleDocuments,
+        SingleProject,
+        MultipleProjects
+    }
+}
