@@ -1,0 +1,7 @@
+// Stand-in for Catel's serialization (Catel.Runtime.Serialization.Xml), written for this project; holds only the members the project calls.
+namespace Catel.Runtime.Serialization.Xml
+{
+    public interface IXmlSerializer
+    {
+    }
+}
