@@ -1,0 +1,11 @@
+// Stand-in for Catel's IncludeInSerializationAttribute (Catel.Runtime.Serialization), written for this
+// project; holds only the members the project calls. Marks a plain property for the XML serializer.
+using System;
+
+namespace Catel.Runtime.Serialization
+{
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+    public class IncludeInSerializationAttribute : Attribute
+    {
+    }
+}
