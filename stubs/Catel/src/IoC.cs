@@ -271,7 +271,9 @@ namespace Catel.IoC
                 {
                     try
                     {
-                        return constructor.Invoke(values);
+                        var instance = constructor.Invoke(values);
+                        (instance as INeedCustomInitialization)?.Initialize();
+                        return instance;
                     }
                     catch (TargetInvocationException ex) when (ex.InnerException is not null)
                     {

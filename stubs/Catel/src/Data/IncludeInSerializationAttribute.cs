@@ -1,8 +1,8 @@
-// Stand-in for Catel's IncludeInSerializationAttribute (Catel.Runtime.Serialization), written for this
+// Stand-in for Catel's IncludeInSerializationAttribute (Catel.Data), written for this
 // project; holds only the members the project calls. Marks a plain property for the XML serializer.
 using System;
 
-namespace Catel.Runtime.Serialization
+namespace Catel.Data
 {
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
     public class IncludeInSerializationAttribute : Attribute
