@@ -1,6 +1,7 @@
 // Stand-in for Catel's task helpers (Catel.Threading), written for this project; holds only the
 // members the project calls.
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Catel.Threading
@@ -12,6 +13,10 @@ namespace Catel.Threading
         public static Task Run(Action action, bool configureAwait = false) => Task.Run(action);
 
         public static Task<T> Run<T>(Func<T> func, bool configureAwait = false) => Task.Run(func);
+
+        public static Task Run(Func<Task> func, bool configureAwait = false) => Task.Run(func);
+
+        public static Task RunAndWaitAsync(params Action[] actions) => Task.WhenAll(actions.Select(Task.Run));
     }
 
     public static class TaskHelper<T>

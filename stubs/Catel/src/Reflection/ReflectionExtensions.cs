@@ -1,0 +1,51 @@
+// Stand-in for Catel's reflection extension methods (Catel.Reflection), written for this project;
+// holds only the members the project calls.
+using System;
+using System.Linq;
+using System.Reflection;
+
+namespace Catel.Reflection
+{
+    public static class ReflectionExtensions
+    {
+        public static Assembly GetAssemblyEx(this Type type) => type.Assembly;
+
+        public static bool IsClassEx(this Type type) => type.IsClass;
+
+        public static bool IsAbstractEx(this Type type) => type.IsAbstract;
+
+        public static bool IsAssignableFromEx(this Type type, Type typeToCheck) => type.IsAssignableFrom(typeToCheck);
+
+        public static bool ImplementsInterfaceEx<TInterface>(this Type type) => typeof(TInterface).IsAssignableFrom(type) && type != typeof(TInterface);
+
+        public static string GetSafeFullName(this Type type, bool fullyQualifiedAssemblyName)
+            => fullyQualifiedAssemblyName ? $"{type.FullName}, {type.Assembly.GetName().Name}" : type.FullName;
+
+        public static FieldInfo GetFieldEx(this Type type, string name, BindingFlags bindingFlags) => type.GetField(name, bindingFlags);
+
+        public static MethodInfo GetMethodEx(this Type type, string name, Type[] types) => type.GetMethod(name, types);
+
+        /// <summary>
+        /// The public property with the given name, from the type or (with <paramref name="flattenHierarchy"/>) its base
+        /// types; static properties only when allowed; else an explicitly implemented interface property when allowed.
+        /// </summary>
+        public static PropertyInfo GetPropertyEx(this Type type, string name, bool flattenHierarchy, bool allowStaticProperties, bool allowExplicitInterfaceProperties)
+        {
+            var flags = BindingFlags.Public | BindingFlags.Instance;
+            if (allowStaticProperties)
+            {
+                flags |= BindingFlags.Static;
+            }
+
+            flags |= flattenHierarchy ? BindingFlags.FlattenHierarchy : BindingFlags.DeclaredOnly;
+
+            var property = type.GetProperties(flags).FirstOrDefault(x => x.Name == name);
+            if (property is null && allowExplicitInterfaceProperties)
+            {
+                property = type.GetInterfaces().Select(x => x.GetProperty(name)).FirstOrDefault(x => x is not null);
+            }
+
+            return property;
+        }
+    }
+}
