@@ -1,4 +1,5 @@
-// Stand-in for Catel's CatelEnvironment (Catel.Core), written for this project; the project only names the type (typeof).
+// Stand-in for Catel's CatelEnvironment (Catel), written for this project. The project only names the
+// type (to load the assembly).
 namespace Catel
 {
     public static class CatelEnvironment

@@ -1,4 +1,5 @@
-// Stand-in for Catel's LanguageHelper (Catel), written for this project; holds only the members the project calls.
+// Stand-in for Catel's LanguageHelper (Catel), written for this project; holds only the members the
+// project calls. Looks strings up through the registered ILanguageService.
 using Catel.IoC;
 using Catel.Services;
 
@@ -6,10 +7,7 @@ namespace Catel
 {
     public static class LanguageHelper
     {
-        /// <summary>
-        /// The string from the registered language service, or the resource name itself when no source has it.
-        /// </summary>
         public static string GetString(string resourceName)
-            => ServiceLocator.Default.ResolveType<ILanguageService>().GetString(resourceName) ?? resourceName;
+            => ServiceLocator.Default.ResolveType<ILanguageService>().GetString(resourceName);
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for Catel's PropertyChangedEventArgs extensions (Catel), written for this project; holds only the members the project calls.
+// Stand-in for Catel's PropertyChangedEventArgs extension methods (Catel), written for this project;
+// holds only the members the project calls.
 using System.ComponentModel;
 
 namespace Catel
@@ -6,7 +7,7 @@ namespace Catel
     public static class PropertyChangedEventArgsExtensions
     {
         /// <summary>
-        /// True when the event is about the given property, or about all properties (empty name).
+        /// True when the named property changed, or when all properties changed (empty name).
         /// </summary>
         public static bool HasPropertyChanged(this PropertyChangedEventArgs e, string propertyName)
             => string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == propertyName;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Brireren.Hotfixing;
@@ -59,7 +60,9 @@ namespace Brireren.Tests.Ui
     {
         private readonly List<string> _started = new List<string>();
 
-        void IProcessService.StartProcess(string fileName, string arguments) => _started.Add(fileName + " " + arguments);
+        void IProcessService.StartProcess(ProcessContext processContext, Action<int> processCompletedCallback) => _started.Add(processContext.FileName + " " + processContext.Arguments);
+
+        Task<ProcessResult> IProcessService.RunAsync(ProcessContext processContext) => throw new NotSupportedException();
 
         public ServiceTests()
         {

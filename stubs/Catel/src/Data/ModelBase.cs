@@ -1,32 +1,79 @@
-// Stand-in for Catel's ModelBase (Catel.Data), written for this project; holds only the members the project calls.
-// A property bag: properties registered with RegisterProperty are stored per instance, SetValue notifies
-// (the registered callback first, then PropertyChanged), and Validate collects field and business rule results.
+// Stand-in for Catel's ModelBase (Catel.Data), written for this project; holds only the members the
+// project calls. Properties registered with RegisterProperty live in a per-model property bag; a
+// change raises PropertyChanged, calls the registered change handler and marks the model dirty.
+// Validate collects the results of ValidateFields and ValidateBusinessRules into ValidationContext.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace Catel.Data
 {
     public class ModelBase : ObservableObject
     {
+        private static readonly ConcurrentDictionary<Type, PropertyData[]> RegisteredProperties = new ConcurrentDictionary<Type, PropertyData[]>();
+
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
-        private readonly object _lock = new object();
-        private IValidationContext _validationContext = new ValidationContext();
+        private int _changeCallbacksSuspended;
+        private bool _isValidated;
 
-        public bool HasErrors => _validationContext.HasErrors;
+        public ModelBase()
+        {
+            foreach (var property in GetRegisteredProperties(GetType()))
+            {
+                _values[property.Name] = property.GetDefaultValue();
+            }
+        }
 
-        public bool HasWarnings => _validationContext.HasWarnings;
+        public bool IsDirty { get; protected set; }
 
-        protected bool IsValidated { get; private set; }
+        /// <summary>
+        /// The results of the last <see cref="Validate"/> call.
+        /// </summary>
+        public IValidationContext ValidationContext { get; private set; } = new ValidationContext();
 
-        public static PropertyData RegisterProperty(string name, Type type, object defaultValue = null, EventHandler<AdvancedPropertyChangedEventArgs> propertyChangedEventHandler = null)
-            => new PropertyData(name, type, () => defaultValue, propertyChangedEventHandler);
+        public bool HasErrors => ValidationContext.HasErrors;
 
-        public static PropertyData RegisterProperty(string name, Type type, Func<object> createDefaultValue, EventHandler<AdvancedPropertyChangedEventArgs> propertyChangedEventHandler = null)
-            => new PropertyData(name, type, createDefaultValue, propertyChangedEventHandler);
+        public bool HasWarnings => ValidationContext.HasWarnings;
 
-        public static PropertyData RegisterProperty<TValue>(string name, Func<TValue> createDefaultValue = null, EventHandler<AdvancedPropertyChangedEventArgs> propertyChangedEventHandler = null)
-            => new PropertyData(name, typeof(TValue), createDefaultValue is null ? null : () => createDefaultValue(), propertyChangedEventHandler);
+        protected bool HideValidationResults { get; set; }
+
+        public static PropertyData RegisterProperty(string name, Type type, object defaultValue = null,
+            EventHandler<AdvancedPropertyChangedEventArgs> propertyChangedEventHandler = null, bool includeInSerialization = true)
+            => new PropertyData(name, type, defaultValue is null ? null : () => defaultValue, propertyChangedEventHandler, includeInSerialization);
+
+        public static PropertyData RegisterProperty(string name, Type type, Func<object> createDefaultValue,
+            EventHandler<AdvancedPropertyChangedEventArgs> propertyChangedEventHandler = null, bool includeInSerialization = true)
+            => new PropertyData(name, type, createDefaultValue, propertyChangedEventHandler, includeInSerialization);
+
+        public static PropertyData RegisterProperty<TValue>(string name, Func<TValue> createDefaultValue = null,
+            EventHandler<AdvancedPropertyChangedEventArgs> propertyChangedEventHandler = null, bool includeInSerialization = true)
+            => new PropertyData(name, typeof(TValue), createDefaultValue is null ? null : () => createDefaultValue(), propertyChangedEventHandler, includeInSerialization);
+
+        /// <summary>
+        /// The properties registered by the type and its base types (their static PropertyData fields).
+        /// </summary>
+        public static IReadOnlyList<PropertyData> GetRegisteredProperties(Type type)
+            => RegisteredProperties.GetOrAdd(type, t =>
+            {
+                var result = new List<PropertyData>();
+                for (var current = t; current is not null && current != typeof(object); current = current.BaseType)
+                {
+                    foreach (var field in current.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                                                  .Where(x => x.FieldType == typeof(PropertyData)))
+                    {
+                        if (field.GetValue(null) is PropertyData data && result.All(x => x.Name != data.Name))
+                        {
+                            result.Add(data);
+                        }
+                    }
+                }
+
+                return result.ToArray();
+            });
+
+        public bool IsPropertyRegistered(string name) => _values.ContainsKey(name);
 
         protected TValue GetValue<TValue>(PropertyData property)
         {
@@ -38,80 +85,96 @@ namespace Catel.Data
         {
             Argument.IsNotNull(nameof(property), property);
 
-            lock (_lock)
+            if (!_values.TryGetValue(property.Name, out var value))
             {
-                if (!_values.TryGetValue(property.Name, out var value))
-                {
-                    value = property.GetDefaultValue();
-                    _values[property.Name] = value;
-                }
-
-                return value;
-            }
-        }
-
-        protected void SetValue(PropertyData property, object value)
-        {
-            Argument.IsNotNull(nameof(property), property);
-
-            object oldValue;
-            lock (_lock)
-            {
-                oldValue = _values.TryGetValue(property.Name, out var existing) ? existing : property.GetDefaultValue();
-                if (Equals(oldValue, value))
-                {
-                    _values[property.Name] = value;
-                    return;
-                }
-
+                value = property.GetDefaultValue();
                 _values[property.Name] = value;
             }
 
-            var e = new AdvancedPropertyChangedEventArgs(this, property.Name, oldValue, value);
-            property.PropertyChangedEventHandler?.Invoke(this, e);
-            RaisePropertyChanged(this, e);
+            return value;
         }
 
-        public void Validate(bool force = false)
+        protected void SetValue<TValue>(PropertyData property, TValue value, bool notifyOnChange = true)
+            => SetValue(property, (object)value, notifyOnChange);
+
+        protected void SetValue(PropertyData property, object value, bool notifyOnChange = true)
         {
-            if (IsValidated && !force)
+            Argument.IsNotNull(nameof(property), property);
+
+            var oldValue = GetValue(property);
+            if (Equals(oldValue, value))
             {
                 return;
             }
 
-            var fieldResults = new List<IFieldValidationResult>();
-            ValidateFields(fieldResults);
+            _values[property.Name] = value;
+            _isValidated = false;
+            IsDirty = true;
 
-            var businessRuleResults = new List<IBusinessRuleValidationResult>();
-            ValidateBusinessRules(businessRuleResults);
+            if (notifyOnChange)
+            {
+                var e = new AdvancedPropertyChangedEventArgs(this, property.Name, oldValue, value);
+                RaisePropertyChanged(e);
+                if (_changeCallbacksSuspended == 0)
+                {
+                    property.PropertyChangedEventHandler?.Invoke(this, e);
+                }
+            }
+        }
+
+        internal object GetValueForSerialization(PropertyData property) => GetValue(property);
+
+        internal void SetValueForSerialization(PropertyData property, object value) => SetValue(property, value);
+
+        /// <summary>
+        /// While the returned token lives, registered change handlers are not called (PropertyChanged is still raised).
+        /// </summary>
+        protected IDisposable SuspendChangeCallbacks()
+        {
+            _changeCallbacksSuspended++;
+            return new DisposableToken(() => _changeCallbacksSuspended--);
+        }
+
+        /// <summary>
+        /// Runs the field and business rule validation. Without <paramref name="force"/> nothing happens when no
+        /// property changed since the last validation.
+        /// </summary>
+        public void Validate(bool force = false)
+        {
+            if (_isValidated && !force)
+            {
+                return;
+            }
 
             var context = new ValidationContext();
+
+            OnValidatingFields(context);
+            var fieldResults = new List<IFieldValidationResult>();
+            ValidateFields(fieldResults);
             foreach (var result in fieldResults)
             {
                 context.Add(result);
             }
 
+            OnValidatingBusinessRules(context);
+            var businessRuleResults = new List<IBusinessRuleValidationResult>();
+            ValidateBusinessRules(businessRuleResults);
             foreach (var result in businessRuleResults)
             {
                 context.Add(result);
             }
 
-            OnValidatingBusinessRules(context);
-
-            _validationContext = context;
-            IsValidated = true;
-
-            RaisePropertyChanged(nameof(HasErrors));
-            RaisePropertyChanged(nameof(HasWarnings));
+            _isValidated = true;
+            ValidationContext = context;
+            OnValidated(context);
+            RaisePropertyChanged(nameof(ValidationContext));
         }
 
-        protected IValidationContext GetValidationContext() => _validationContext;
-
-        protected virtual void ValidateFields(List<IFieldValidationResult> validationResults)
+        protected virtual void OnValidatingFields(IValidationContext validationContext)
         {
         }
 
-        protected virtual void ValidateBusinessRules(List<IBusinessRuleValidationResult> validationResults)
+        protected virtual void ValidateFields(List<IFieldValidationResult> validationResults)
         {
         }
 
@@ -119,16 +182,28 @@ namespace Catel.Data
         {
         }
 
-        protected override void OnPropertyChanged(AdvancedPropertyChangedEventArgs e)
+        protected virtual void ValidateBusinessRules(List<IBusinessRuleValidationResult> validationResults)
         {
-            base.OnPropertyChanged(e);
-
-            if (e.PropertyName != nameof(HasErrors) && e.PropertyName != nameof(HasWarnings))
-            {
-                IsValidated = false;
-            }
         }
 
-        internal IEnumerable<IValidationResult> GetErrorsInternal() => _validationContext.GetValidations().Where(x => x.ValidationResultType == ValidationResultType.Error);
+        protected virtual void OnValidated(IValidationContext validationContext)
+        {
+        }
+
+        private sealed class DisposableToken : IDisposable
+        {
+            private Action _dispose;
+
+            public DisposableToken(Action dispose)
+            {
+                _dispose = dispose;
+            }
+
+            public void Dispose()
+            {
+                _dispose?.Invoke();
+                _dispose = null;
+            }
+        }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for Catel's ObservableObject (Catel.Data), written for this project; holds only the members the project calls.
+// Stand-in for Catel's ObservableObject (Catel.Data), written for this project; holds only the
+// members the project calls.
 using System;
 using System.ComponentModel;
 using System.Linq.Expressions;
@@ -9,22 +10,26 @@ namespace Catel.Data
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        protected void RaisePropertyChanged(string propertyName) => RaisePropertyChanged(this, new AdvancedPropertyChangedEventArgs(this, propertyName));
+        protected void RaisePropertyChanged(string propertyName)
+            => RaisePropertyChanged(new AdvancedPropertyChangedEventArgs(this, propertyName));
 
         protected void RaisePropertyChanged<TProperty>(Expression<Func<TProperty>> propertyExpression)
-        {
-            var member = propertyExpression.Body as MemberExpression;
-            RaisePropertyChanged(member?.Member.Name ?? string.Empty);
-        }
+            => RaisePropertyChanged(((MemberExpression)propertyExpression.Body).Member.Name);
 
-        protected void RaisePropertyChanged(object sender, AdvancedPropertyChangedEventArgs e)
+        protected void RaisePropertyChanged(string propertyName, object oldValue, object newValue)
+            => RaisePropertyChanged(new AdvancedPropertyChangedEventArgs(this, propertyName, oldValue, newValue));
+
+        protected void RaisePropertyChanged(AdvancedPropertyChangedEventArgs e)
         {
             OnPropertyChanged(e);
-            PropertyChanged?.Invoke(sender, e);
         }
 
+        /// <summary>
+        /// Raises <see cref="PropertyChanged"/>; overrides call the base to keep listeners informed.
+        /// </summary>
         protected virtual void OnPropertyChanged(AdvancedPropertyChangedEventArgs e)
         {
+            PropertyChanged?.Invoke(this, e);
         }
     }
 }

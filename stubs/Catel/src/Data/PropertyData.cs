@@ -1,30 +1,40 @@
-// Stand-in for Catel's PropertyData (Catel.Data), written for this project; holds only the members the project calls.
-// Describes a property registered on a model: its name, type, default value and change callback.
+// Stand-in for Catel's PropertyData (Catel.Data), written for this project; holds only the members
+// the project calls. Describes one property registered with ModelBase.RegisterProperty.
 using System;
 
 namespace Catel.Data
 {
     public class PropertyData
     {
-        public PropertyData(string name, Type type, Func<object> createDefaultValue, EventHandler<AdvancedPropertyChangedEventArgs> propertyChangedEventHandler)
+        private readonly Func<object> _createDefaultValue;
+
+        public PropertyData(string name, Type type, Func<object> createDefaultValue, EventHandler<AdvancedPropertyChangedEventArgs> propertyChangedEventHandler, bool includeInSerialization)
         {
+            Argument.IsNotNullOrWhitespace(nameof(name), name);
+            Argument.IsNotNull(nameof(type), type);
+
             Name = name;
             Type = type;
-            CreateDefaultValue = createDefaultValue;
+            _createDefaultValue = createDefaultValue;
             PropertyChangedEventHandler = propertyChangedEventHandler;
+            IncludeInSerialization = includeInSerialization;
         }
 
         public string Name { get; }
 
         public Type Type { get; }
 
-        internal Func<object> CreateDefaultValue { get; }
+        public bool IncludeInSerialization { get; }
 
-        internal EventHandler<AdvancedPropertyChangedEventArgs> PropertyChangedEventHandler { get; }
+        public EventHandler<AdvancedPropertyChangedEventArgs> PropertyChangedEventHandler { get; }
 
-        internal object GetDefaultValue()
+        /// <summary>
+        /// The default value for a new model: the registered default (created anew for each model), or the
+        /// type's default when none was registered.
+        /// </summary>
+        public object GetDefaultValue()
         {
-            var value = CreateDefaultValue?.Invoke();
+            var value = _createDefaultValue?.Invoke();
             if (value is null && Type.IsValueType && Nullable.GetUnderlyingType(Type) is null)
             {
                 value = Activator.CreateInstance(Type);
@@ -32,5 +42,7 @@ namespace Catel.Data
 
             return value;
         }
+
+        public override string ToString() => Name;
     }
 }

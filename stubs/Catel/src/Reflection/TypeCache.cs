@@ -1,6 +1,5 @@
-// Stand-in for Catel's type cache (Catel.Reflection), written for this project; holds only the members the project calls.
-// Scans the types of the assemblies loaded in the app domain; types that cannot load (for example WPF types
-// where WPF is absent) are skipped.
+// Stand-in for Catel's TypeCache (Catel.Reflection), written for this project; holds only the members
+// the project calls. Looks through the types of the assemblies loaded in the application domain.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,43 +9,44 @@ namespace Catel.Reflection
 {
     public static class TypeCache
     {
-        public static Type[] GetTypes(Func<Type, bool> predicate = null, bool allowInitialization = true)
-        {
-            var types = new List<Type>();
-            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(x => !x.IsDynamic))
-            {
-                foreach (var type in GetLoadableTypes(assembly))
-                {
-                    try
-                    {
-                        if (predicate is null || predicate(type))
-                        {
-                            types.Add(type);
-                        }
-                    }
-                    catch (Exception ex) when (ex is TypeLoadException || ex is System.IO.FileNotFoundException)
-                    {
-                        // A type whose base or interfaces cannot load is not a candidate.
-                    }
-                }
-            }
+        public static Type[] GetTypes(Func<Type, bool> predicate = null, bool allowInitialization = false)
+            => GetAllTypes().Where(x => predicate is null || predicate(x)).ToArray();
 
-            return types.ToArray();
+        public static Type[] GetTypesImplementingInterface(Type interfaceType)
+        {
+            Argument.IsNotNull(nameof(interfaceType), interfaceType);
+
+            return GetAllTypes().Where(x => x != interfaceType && interfaceType.IsAssignableFrom(x)).ToArray();
         }
 
-        private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+        /// <summary>
+        /// The loaded type with the given full name, whatever its assembly; null when none.
+        /// </summary>
+        public static Type GetTypeWithoutAssembly(string typeName)
         {
-            try
+            Argument.IsNotNullOrWhitespace(nameof(typeName), typeName);
+
+            return GetAllTypes().FirstOrDefault(x => x.FullName == typeName);
+        }
+
+        private static IEnumerable<Type> GetAllTypes()
+        {
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(x => !x.IsDynamic))
             {
-                return assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException ex)
-            {
-                return ex.Types.Where(x => x is not null);
-            }
-            catch (Exception ex) when (ex is TypeLoadException || ex is System.IO.FileNotFoundException)
-            {
-                return Array.Empty<Type>();
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException ex)
+                {
+                    types = ex.Types.Where(x => x is not null).ToArray();
+                }
+
+                foreach (var type in types)
+                {
+                    yield return type;
+                }
             }
         }
     }

@@ -1,28 +1,74 @@
-// Stand-in for Catel's process service (Catel.Services), written for this project; holds only the members the project calls.
-// Starts a file, program or web address through the shell; registered as the default at module load.
+// Stand-in for Catel's ProcessService (Catel.Services), written for this project; holds only the
+// members the project calls. Starts processes with System.Diagnostics.Process (shell execute unless
+// the context says otherwise) and reports the exit code when the process ends.
+using System;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
-using Catel.IoC;
+using System.Threading.Tasks;
 using Catel.Logging;
 
 namespace Catel.Services
 {
     public class ProcessService : IProcessService
     {
-        private static readonly ILog Log = LogManager.GetLogger(typeof(ProcessService));
+        private static readonly ILog Log = LogManager.GetCurrentClassLogger();
 
-        public void StartProcess(string fileName, string arguments = "")
+        public void StartProcess(ProcessContext processContext, Action<int> processCompletedCallback = null)
         {
-            Argument.IsNotNullOrWhitespace(nameof(fileName), fileName);
+            var process = Start(processContext);
+            if (processCompletedCallback is null)
+            {
+                return;
+            }
 
-            Log.Debug("Starting process '{0}' with arguments '{1}'", fileName, arguments);
-            Process.Start(new ProcessStartInfo(fileName, arguments ?? string.Empty) { UseShellExecute = true });
+            if (process is null)
+            {
+                // The shell handed the file to an already running process: nothing to wait for.
+                processCompletedCallback(0);
+                return;
+            }
+
+            process.EnableRaisingEvents = true;
+            process.Exited += (sender, e) => processCompletedCallback(process.ExitCode);
+            if (process.HasExited)
+            {
+                processCompletedCallback(process.ExitCode);
+            }
         }
 
-        [ModuleInitializer]
-        internal static void RegisterDefault()
+        public async Task<ProcessResult> RunAsync(ProcessContext processContext)
         {
-            ServiceLocator.Default.RegisterTypeIfNotYetRegistered<IProcessService, ProcessService>();
+            var process = Start(processContext);
+            if (process is null)
+            {
+                return new ProcessResult(processContext, 0);
+            }
+
+            await process.WaitForExitAsync();
+            return new ProcessResult(processContext, process.ExitCode);
+        }
+
+        private static Process Start(ProcessContext processContext)
+        {
+            Argument.IsNotNull(nameof(processContext), processContext);
+            Argument.IsNotNullOrWhitespace(nameof(processContext.FileName), processContext.FileName);
+
+            var startInfo = new ProcessStartInfo(processContext.FileName, processContext.Arguments ?? string.Empty)
+            {
+                UseShellExecute = processContext.UseShellExecute,
+            };
+
+            if (!string.IsNullOrWhiteSpace(processContext.WorkingDirectory))
+            {
+                startInfo.WorkingDirectory = processContext.WorkingDirectory;
+            }
+
+            if (!string.IsNullOrWhiteSpace(processContext.Verb))
+            {
+                startInfo.Verb = processContext.Verb;
+            }
+
+            Log.Debug("Starting process '{0}' with arguments '{1}'", processContext.FileName, processContext.Arguments);
+            return Process.Start(startInfo);
         }
     }
 }

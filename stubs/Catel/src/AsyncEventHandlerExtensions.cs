@@ -1,15 +1,13 @@
-// Stand-in for Catel's async events (Catel.Core), written for this project; holds only the members the project calls.
-using System;
+// Stand-in for Catel's async event helpers (Catel), written for this project; holds only the members
+// the project calls.
 using System.Threading.Tasks;
 
 namespace Catel
 {
-    public delegate Task AsyncEventHandler<TEventArgs>(object sender, TEventArgs e);
-
     public static class AsyncEventHandlerExtensions
     {
         /// <summary>
-        /// Awaits every subscriber in turn; returns false when there were none.
+        /// Awaits every subscriber in turn; false when there is no subscriber.
         /// </summary>
         public static async Task<bool> SafeInvokeAsync<TEventArgs>(this AsyncEventHandler<TEventArgs> handler, object sender, TEventArgs e)
         {
@@ -18,9 +16,9 @@ namespace Catel
                 return false;
             }
 
-            foreach (var subscriber in handler.GetInvocationList())
+            foreach (AsyncEventHandler<TEventArgs> subscriber in handler.GetInvocationList())
             {
-                await ((AsyncEventHandler<TEventArgs>)subscriber)(sender, e);
+                await subscriber(sender, e);
             }
 
             return true;
