@@ -134,7 +134,7 @@ namespace Brireren.Printing
             // No colour or print quality list is built for this printer, so those collections stay
             // empty.
             AddResolutionsForPrinter(printer, ImagePrinterAdapter.AvailableResolutions);
-            printer.PageSizes.Add(GeneratePageSize("A4", new PageMediaSize(PageMediaSizeName.ISOA2, DpiExtensions.ConvertCentimeterToDots(21d), DpiExtensions.ConvertCentimeterToDots(29.7d))));
+            printer.PageSizes.Add(GeneratePageSize("A4", new PageMediaSize(PageMediaSizeName.ISOA4, DpiExtensions.ConvertCentimeterToDots(21d), DpiExtensions.ConvertCentimeterToDots(29.7d))));
             printer.PageSizes.Add(GeneratePageSize("A3", new PageMediaSize(PageMediaSizeName.ISOA3, DpiExtensions.ConvertCentimeterToDots(29.7d), DpiExtensions.ConvertCentimeterToDots(42d))));
             printer.PageSizes.Add(GeneratePageSize("Letter", new PageMediaSize(PageMediaSizeName.NorthAmericaLetter, DpiExtensions.ConvertCentimeterToDots(21.6d), DpiExtensions.ConvertCentimeterToDots(27.9d))));
 
@@ -145,7 +145,7 @@ namespace Brireren.Printing
                 var name = $"{i}x{i}";
                 double size = DpiExtensions.ConvertCentimeterToDots(i);
 
-                printer.PageSizes.Add(GeneratePageSize(name, new PageMediaSize(PageMediaSizeName.UserDefined, size, size)));
+                printer.PageSizes.Add(GeneratePageSize(name, new PageMediaSize(PageMediaSizeName.Unknown, size, size)));
             }
 
             return printer;
@@ -174,10 +174,10 @@ namespace Brireren.Printing
             {
                 // Imageable-area origin values are converted to centimetres and rounded to two
                 // decimals before they become the minimum margin passed to the presets.
-                var bottomRound = Math.Round(imageableArea.OriginWidth.ConvertDipToCentimeters(), 2);
-                var rightRound = bottomRound;
+                var leftRound = Math.Round(imageableArea.OriginWidth.ConvertDipToCentimeters(), 2);
+                var rightRound = leftRound;
                 var topRound = Math.Round(imageableArea.OriginHeight.ConvertDipToCentimeters(), 2);
-                var leftRound = topRound;
+                var bottomRound = topRound;
                 margin = new Thickness(leftRound, topRound, rightRound, bottomRound);
             }
             AddMarginsForPrinter(printer, margin);

@@ -21,7 +21,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Catel;
 using Catel.Data;
-using Catel.Linq;
 using Catel.Logging;
 using Catel.MVVM;
 using Catel.Windows;

@@ -11,7 +11,6 @@ namespace Brireren.Printing.ViewModels
     using System.Threading.Tasks;
     using System.Windows;
     using Catel;
-    using Catel.Configuration;
     using Catel.IoC;
     using Catel.Logging;
     using Catel.MVVM;

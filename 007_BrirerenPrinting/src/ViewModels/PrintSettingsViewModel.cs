@@ -110,10 +110,15 @@ namespace Brireren.Printing.ViewModels
         public PrintPageRangeSelection PageRangeSelection { get; set; }
 
         /// <summary>
-        /// Not mapped to Settings; by the Catel.Fody convention, a change to this property calls
-        /// OnPageRangeStringChanged.
+        /// Not mapped to Settings; a change to this property calls OnPageRangeStringChanged.
         /// </summary>
-        public string PageRangeString { get; set; }
+        public string PageRangeString
+        {
+            get { return GetValue<string>(PageRangeStringProperty); }
+            set { SetValue(PageRangeStringProperty, value); }
+        }
+
+        public static readonly PropertyData PageRangeStringProperty = RegisterProperty(nameof(PageRangeString), typeof(string), null, (s, e) => ((PrintSettingsViewModel)s).OnPageRangeStringChanged());
 
         protected override async Task InitializeAsync()
         {

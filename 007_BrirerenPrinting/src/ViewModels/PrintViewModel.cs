@@ -2,7 +2,7 @@
  * Backs the print dialog: it takes a print context and a print service, and exposes the context's
  * resource provider and settings for binding. InitializeAsync asks the provider for extra options
  * and adds those that have values to the settings. SaveAsync fetches every resource for those same
- * settings and keeps the pages the chosen range mode picks. It then appends them to the context
+ * settings and keeps the pages the chosen range mode picks. It then puts them in the context
  * and hands the context to the print service, all inside one batch export. Both methods work on
  * the single Settings object taken from the context, so options and ranges the user edits in
  * between shape the resource request.
@@ -142,7 +142,8 @@ namespace Brireren.Printing.ViewModels
                         throw new NotSupportedException();
                 }
 
-                // The picks are appended to whatever Resources the context already holds.
+                // The picks replace whatever Resources an earlier print left in the context.
+                PrintContext.Resources.Clear();
                 PrintContext.Resources.AddRange(resourcesToPrint);
 
                 // An empty selection skips the print service but still completes the save.

@@ -1,0 +1,51 @@
+// Stand-in for Catel's behavior base (Catel.Windows.Interactivity), written for this project; holds only the members the project calls.
+// Attach hooks the element's Loaded/Unloaded events and calls the On...Loaded/Unloaded overrides.
+using System.Windows;
+
+namespace Catel.Windows.Interactivity
+{
+    public abstract class BehaviorBase<T> : DependencyObject
+        where T : FrameworkElement
+    {
+        public T AssociatedObject { get; private set; }
+
+        public void Attach(T associatedObject)
+        {
+            Argument.IsNotNull(nameof(associatedObject), associatedObject);
+
+            AssociatedObject = associatedObject;
+            associatedObject.Loaded += OnLoaded;
+            associatedObject.Unloaded += OnUnloaded;
+
+            if (associatedObject.IsLoaded)
+            {
+                OnAssociatedObjectLoaded();
+            }
+        }
+
+        public void Detach()
+        {
+            var associatedObject = AssociatedObject;
+            if (associatedObject is null)
+            {
+                return;
+            }
+
+            associatedObject.Loaded -= OnLoaded;
+            associatedObject.Unloaded -= OnUnloaded;
+            AssociatedObject = null;
+        }
+
+        protected virtual void OnAssociatedObjectLoaded()
+        {
+        }
+
+        protected virtual void OnAssociatedObjectUnloaded()
+        {
+        }
+
+        private void OnLoaded(object sender, RoutedEventArgs e) => OnAssociatedObjectLoaded();
+
+        private void OnUnloaded(object sender, RoutedEventArgs e) => OnAssociatedObjectUnloaded();
+    }
+}
