@@ -94,10 +94,11 @@ namespace Catel.Data
             return value;
         }
 
-        protected void SetValue<TValue>(PropertyData property, TValue value, bool notifyOnChange = true)
+        // Validation runs when asked for (Validate), so the moment of validation is not chosen here.
+        protected void SetValue<TValue>(PropertyData property, TValue value, bool notifyOnChange = true, bool validateSynchronously = true)
             => SetValue(property, (object)value, notifyOnChange);
 
-        protected void SetValue(PropertyData property, object value, bool notifyOnChange = true)
+        protected void SetValue(PropertyData property, object value, bool notifyOnChange = true, bool validateSynchronously = true)
         {
             Argument.IsNotNull(nameof(property), property);
 

@@ -26,8 +26,11 @@ namespace Catel.Windows
         {
         }
 
-        public DataWindow(DataWindowMode mode)
-            : this(null, mode)
+        public DataWindow(DataWindowMode mode, IEnumerable<DataWindowButton> additionalButtons = null,
+            DataWindowDefaultButton defaultButton = DataWindowDefaultButton.OK, bool setOwnerAndFocus = true,
+            InfoBarMessageControlGenerationMode infoBarMessageControlGenerationMode = InfoBarMessageControlGenerationMode.Inline,
+            bool focusFirstControl = true)
+            : this(null, mode, additionalButtons, defaultButton, setOwnerAndFocus, infoBarMessageControlGenerationMode, focusFirstControl)
         {
         }
 
