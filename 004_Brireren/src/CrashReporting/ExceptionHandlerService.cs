@@ -1,6 +1,6 @@
 /*
  * Sends unhandled exceptions and Error-level log messages to Sentry whenever the crash reporting
- * mode is not Off. Both entry points build a SentryEvent, attach the newest in-memory log lines
+ * mode is not Disabled. Both entry points build a SentryEvent, attach the newest in-memory log lines
  * through AddLoggingAsync, and pass the event to SubmitAsync. On first use, SubmitAsync builds the
  * Sentry client and collects tags from every crash reporting provider. The client and the tags are
  * shared state: a mode change clears both, so the next submission rebuilds them. Exception reports
@@ -70,7 +70,7 @@ namespace Brireren.CrashReporting
         #endregion
 
         #region Properties
-        public bool IsEnabled => _crashReportingModeService.Mode != CrashReportingMode.Off;
+        public bool IsEnabled => _crashReportingModeService.Mode != CrashReportingMode.Disabled;
         #endregion
 
         public async Task HandleExceptionAsync(Exception exception)

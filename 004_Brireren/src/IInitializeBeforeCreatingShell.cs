@@ -1,0 +1,9 @@
+/*
+ * Marks an initializer that InitializationHelper runs at the "before creating shell" startup phase.
+ */
+namespace Brireren
+{
+    public interface IInitializeBeforeCreatingShell : IInitializer
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Scope service that filter consumers listen to.
+ */
+namespace Brireren.Services
+{
+    public interface IFilterScopeService : IScopeService
+    {
+    }
+}

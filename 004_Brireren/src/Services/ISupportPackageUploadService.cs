@@ -1,0 +1,12 @@
+/*
+ * Uploads a support package file.
+ */
+namespace Brireren.Services
+{
+    using System.Threading.Tasks;
+
+    public interface ISupportPackageUploadService
+    {
+        Task UploadAsync(string filePath);
+    }
+}

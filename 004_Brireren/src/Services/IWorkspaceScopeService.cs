@@ -1,0 +1,9 @@
+/*
+ * Scope service that workspace consumers listen to.
+ */
+namespace Brireren.Services
+{
+    public interface IWorkspaceScopeService : IScopeService
+    {
+    }
+}
