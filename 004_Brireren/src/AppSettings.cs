@@ -119,10 +119,10 @@ namespace Brireren
 
             public const string RefreshMode = "Project.RefreshMode";
             /// <summary>
-            /// Typed enum default ExceptionFiles; the exception file list under the next key
-            /// defaults to empty.
+            /// Typed enum default IncludeAll (every file counts, except the exception files); the
+            /// exception file list under the next key defaults to empty.
             /// </summary>
-            public const Brireren.RefreshMode RefreshModeDefaultValue = Brireren.RefreshMode.ExceptionFiles;
+            public const Brireren.RefreshMode RefreshModeDefaultValue = Brireren.RefreshMode.IncludeAll;
 
             public const string RefreshModeExceptionFiles = "Project.RefreshMode.ExceptionFiles";
             public const string RefreshModeExceptionFilesDefaultValue = "";

@@ -42,7 +42,7 @@ namespace Brireren
             {
                 // Debug is on for any non-public channel or in expert mode. A public build outside
                 // expert mode is the only case that turns it off.
-                fileLogListener.IsDebugEnabled = _applicationInfo.General.DeploymentChannel != DeploymentChannel.Public || _expertModeService.IsInExpertMode;
+                fileLogListener.IsDebugEnabled = _applicationInfo.General.DeploymentChannel != DeploymentChannel.Stable || _expertModeService.IsInExpertMode;
             }
         }
     }

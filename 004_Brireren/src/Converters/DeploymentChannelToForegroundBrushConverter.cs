@@ -17,8 +17,8 @@ namespace Brireren.Converters
         {
             return value switch
             {
-                DeploymentChannel.ALPHA => Brushes.Red,
-                DeploymentChannel.BETA => Brushes.Orange,
+                DeploymentChannel.Alpha => Brushes.Red,
+                DeploymentChannel.Beta => Brushes.Orange,
                 _ => global::Orc.Theming.ThemeManager.Current.GetThemeColorBrush("Orc.Brushes.Black"),
             };
         }

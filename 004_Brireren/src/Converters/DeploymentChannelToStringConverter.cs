@@ -15,9 +15,9 @@ namespace Brireren.Converters
         {
             return value switch
             {
-                DeploymentChannel.ALPHA => "ALPHA",
-                DeploymentChannel.BETA => "BETA",
-                DeploymentChannel.STABLE => null,
+                DeploymentChannel.Alpha => "ALPHA",
+                DeploymentChannel.Beta => "BETA",
+                DeploymentChannel.Stable => null,
                 _ => "UNKNOWN",
             };
         }

@@ -16,7 +16,7 @@ namespace Brireren.Converters
         {
             if (value is DeploymentChannel channel)
             {
-                if (channel == DeploymentChannel.STABLE)
+                if (channel == DeploymentChannel.Stable)
                 {
                     return false;
                 }

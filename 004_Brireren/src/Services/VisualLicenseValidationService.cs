@@ -49,6 +49,24 @@ namespace Brireren.Services
 
         #endregion
 
+        #region Constructors
+        public VisualLicenseValidationService(LicenseInfo licenseInfo, IServiceLocator serviceLocator,
+            Orc.LicenseManager.ILicenseValidationService licenseValidationService, ILicenseService licenseService,
+            IEnsureStartupService ensureStartupService, IMessageService messageService, IUIVisualizerService uiVisualizerService,
+            ICloseApplicationService closeApplicationService, ILicenseInfoService licenseInfoService, IDispatcherService dispatcherService,
+            IAccountService accountService)
+            : base(licenseInfo, serviceLocator, licenseValidationService, licenseService)
+        {
+            _ensureStartupService = ensureStartupService;
+            _messageService = messageService;
+            _uiVisualizerService = uiVisualizerService;
+            _closeApplicationService = closeApplicationService;
+            _licenseInfoService = licenseInfoService;
+            _dispatcherService = dispatcherService;
+            _accountService = accountService;
+        }
+        #endregion
+
         #region Methods.
 
         protected override async Task HandleInvalidLicenseAsync()

@@ -27,6 +27,7 @@ namespace Brireren.Services
     using System.Linq;
     using System.Threading.Tasks;
     using System.Xml.Linq;
+    using Path = System.IO.Path;
 
     public sealed class ZipWorkspacesService : IZipWorkspacesService
     {
@@ -462,7 +463,8 @@ namespace Brireren.Services
         /// Builds the archive folder for an item folder. Inside itemsRoot, the rest of the path
         /// goes after the root marker: itemsRoot C:\P\W and itemDirectory C:\P\W\A give
         /// "[workspacesroot]\A", combined to "workspaces\[workspacesroot]\A". Otherwise the roaming
-        /// application data directory's length is cut off the front of itemDirectory.
+        /// application data directory's length and the separator after it are cut off the front
+        /// of itemDirectory, so the archive path stays under its root folder.
         /// </summary>
         private string GetDirectoryPathInArchive(string itemsRootDirectoryInZip, string itemsRoot, string itemDirectory, string rootInArchive)
         {
@@ -485,7 +487,7 @@ namespace Brireren.Services
             else
             {
                 itemsRoot = _appDataService.GetApplicationDataDirectory(ApplicationDataTarget.UserRoaming);
-                path = itemDirectory.Substring(itemsRoot.Length);
+                path = itemDirectory.Substring(itemsRoot.Length).TrimStart('\\', '/');
             }
 
             return Path.Combine(itemsRootDirectoryInZip, path);
