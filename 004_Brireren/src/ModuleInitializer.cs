@@ -170,7 +170,7 @@ public static class ModuleInitializer
         thirdPartyNoticesService.AddWithTryCatch(() => new ResourceBasedThirdPartyNotice("Lucene.NET", "https://github.com/apache/lucenenet",
             "Brireren.Ui.Apps", "Brireren", "Resources.ThirdPartyNotices.lucene.net.txt"));
         thirdPartyNoticesService.AddWithTryCatch(() => new ResourceBasedThirdPartyNotice("Portable.Licensing", "https://github.com/dnauck/Portable.Licensing",
-            "Brireren.Ui.Apps", "Brireren", "Resources.ThirdPartyNotices.portable.licensingtxt"));
+            "Brireren.Ui.Apps", "Brireren", "Resources.ThirdPartyNotices.portable.licensing.txt"));
         thirdPartyNoticesService.AddWithTryCatch(() => new ResourceBasedThirdPartyNotice("SharpRaven", "https://github.com/getsentry/raven-csharp",
             "Brireren.Ui.Apps", "Brireren", "Resources.ThirdPartyNotices.sharpraven.txt"));
         thirdPartyNoticesService.AddWithTryCatch(() => new ResourceBasedThirdPartyNotice("Squirrel.Windows", "https://github.com/Squirrel/Squirrel.Windows",
