@@ -112,13 +112,15 @@ namespace Brireren.ProjectManagement
 
         /// <summary>
         /// The clear and the load run through the dispatcher service, and this method awaits them
-        /// before going on. The file location is requested with a null scope here, whereas
-        /// InitializeFilterSchemeManagerAsync passes the scope's string.
+        /// before going on. The file location is requested with the scope's string, as in
+        /// InitializeFilterSchemeManagerAsync.
         /// </summary>
         protected async Task LoadFilterSchemesAsync(IFilterSchemeManager filterSchemeManager, IProject project)
         {
             Argument.IsNotNull(() => filterSchemeManager);
             Argument.IsNotNull(() => project);
+
+            var scope = GetServiceLocatorScope(project);
 
             await _dispatcherService.InvokeTaskAsync(async () =>
             {
@@ -126,11 +128,9 @@ namespace Brireren.ProjectManagement
                 // to them.
                 filterSchemeManager.FilterSchemes.Schemes.Clear();
 
-                var filterSchemesFile = _projectSettingLocationService.GetFilterSchemesFile(project, null);
+                var filterSchemesFile = _projectSettingLocationService.GetFilterSchemesFile(project, scope?.ToString());
                 await filterSchemeManager.LoadAsync(filterSchemesFile);
             });
-
-            var scope = _projectScopeService.GetScope(project);
 
             // ToList takes a snapshot, so the loop runs over a fixed copy of the loaded schemes
             // while each one is stamped with the project's scope.
@@ -235,7 +235,7 @@ namespace Brireren.ProjectManagement
         public override Task ClosedAsync(IProject project)
         {
             var serviceLocator = _serviceLocator;
-            var scope = _projectScopeService.GetScope(project);
+            var scope = GetServiceLocatorScope(project);
 
             if (serviceLocator.IsTypeRegistered<IFilterSchemeManager>(scope))
             {
@@ -274,7 +274,7 @@ namespace Brireren.ProjectManagement
                 return true;
             }
 
-            var scope = _projectScopeService.GetScope(project);
+            var scope = GetServiceLocatorScope(project);
             var filterManager = _serviceLocator.ResolveType<IFilterSchemeManager>(scope);
 
             // Schemes are loaded here only the first time the manager is found without a scope.

@@ -9,6 +9,7 @@ namespace Brireren.ProjectManagement
 {
     using System.Collections.Generic;
     using System.Linq;
+    using System.Text.RegularExpressions;
     using System.Xml.Linq;
     using Catel;
     using Catel.IO;
@@ -102,9 +103,9 @@ namespace Brireren.ProjectManagement
 
         /// <summary>
         /// Null, empty or whitespace input is returned unchanged. Otherwise backslashes become
-        /// forward slashes, and every "./" anywhere in the value is replaced by the root. Finally
-        /// every forward slash becomes pathSeparator, so with the default the result uses forward
-        /// slashes throughout.
+        /// forward slashes, and every "./" at the start or after a slash (not the one inside "../")
+        /// is replaced by the root. Finally every forward slash becomes pathSeparator, so with the
+        /// default the result uses forward slashes throughout.
         /// </summary>
         protected virtual string NormalizePathSeparators(string value, string rootDirectory, string pathSeparator = "/")
         {
@@ -113,7 +114,7 @@ namespace Brireren.ProjectManagement
                 value = value.Replace("\\", "/");
                 rootDirectory = rootDirectory.Replace("\\", "/");
 
-                value = value.Replace("./", rootDirectory);
+                value = Regex.Replace(value, "(?<![^/])\\./", _ => rootDirectory);
                 value = value.Replace("/", pathSeparator);
             }
 

@@ -85,12 +85,12 @@ namespace Brireren.Services
             using (await _asyncLock.LockAsync())
             {
                 // Add returns false when the project is already queued, so a repeated change opens
-                // no second dialog; a new project moves the whole queue, including earlier
-                // entries, into this call's prompts.
+                // no second dialog; a new project brings the whole queue, including earlier
+                // entries, into this call's prompts. Entries leave the queue when they are
+                // reloaded or ignored, so Reload All and Ignore All see them.
                 if (_modifiedProjects.Add(project))
                 {
                     projectsToPrompt.AddRange(_modifiedProjects);
-                    _modifiedProjects.Clear();
                 }
             }
 
@@ -98,6 +98,12 @@ namespace Brireren.Services
             // are still prompted.
             foreach (var projectToPrompt in projectsToPrompt)
             {
+                // A project that an earlier dialog's Reload All or Ignore All handled is skipped.
+                if (!_modifiedProjects.Contains(projectToPrompt))
+                {
+                    continue;
+                }
+
                 try
                 {
                     await MakeRequestAsync(projectToPrompt).ConfigureAwait(false);

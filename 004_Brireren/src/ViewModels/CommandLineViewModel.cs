@@ -99,15 +99,19 @@ namespace Brireren.ViewModels
                     return;
                 }
 
-                // Five characters past the match covers ".exe" plus the character after it,
-                // usually a closing quote. For "C:\G.exe" -x, exeIndex is 5 and exeLength is 10,
-                // so the path part is "C:\G.exe" with its quotes, which the trim then removes.
-                var exeLength = exeIndex + 5;
+                // The path part ends after ".exe" and its closing quote when it is quoted. For
+                // "C:\G.exe" -x, exeIndex is 5 and exeLength is 10, so the path part is "C:\G.exe"
+                // with its quotes, which the trim then removes; unquoted C:\G.exe -x gives 8.
+                var exeLength = exeIndex + 4;
+                if (exeLength < commandLine.Length && commandLine[exeLength] == '"')
+                {
+                    exeLength++;
+                }
 
                 var exePath = commandLine.Substring(0, exeLength).Trim('"', ' ');
-                // Continuing the example, Substring(11) skips the separating space and leaves -x
-                // as the arguments.
-                var args = commandLine.Substring(exeLength + 1).Trim('"', ' '); // +1 for path space
+                // Continuing the example, the trim drops the separating space and leaves -x as the
+                // arguments.
+                var args = commandLine.Substring(exeLength).Trim('"', ' ');
 
                 // Creates the shell automation object from its CLSID through COM, then opens the
                 // desktop directory as a shell folder to enumerate its items.

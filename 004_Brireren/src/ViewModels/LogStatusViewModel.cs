@@ -190,9 +190,8 @@ namespace Brireren.ViewModels
             _dispatcherTimer.Interval = TimeSpan.FromSeconds(newIntervalSeconds);
 
             var currentDate = FastDateTime.Now;
-            // The window start is now plus MinutesToMonitor × -1, applied with AddSeconds, so it
-            // lies 60 seconds before now.
-            var oldestDateToConsider = currentDate.AddSeconds(MinutesToMonitor * -1);
+            // The window start lies MinutesToMonitor minutes before now.
+            var oldestDateToConsider = currentDate.AddMinutes(MinutesToMonitor * -1);
 
             if (_logEventTimes[LogEvent.Error] >= oldestDateToConsider)
             {
