@@ -880,8 +880,8 @@ namespace Brireren.ViewModels
                     }
                 }
 
-                await _projectSettingsService.SetValueAsync(activeProjectLocation, "Project.ToolTipRecordGrouping", Grouping, false);
-                await _projectSettingsService.SetValueAsync(activeProjectLocation, "Project.ToolTipRecordSorting", SortByName, false);
+                await _projectSettingsService.SetValueAsync(activeProjectLocation, "Project.ToolTipRecordGrouping", Grouping.ToString(), false);
+                await _projectSettingsService.SetValueAsync(activeProjectLocation, "Project.ToolTipRecordSorting", SortByName.ToString(), false);
                 await _projectSettingsService.SetValueAsync(activeProjectLocation, "Project.ToolTipRecordsFilter", Filter ?? string.Empty, false);
             }
             catch (Exception ex)

@@ -72,11 +72,11 @@ namespace Brireren.Wizards.ImportWorkspaces.Models
             try
             {
                 // This gathers the selections from both pages into one object. The overwrite flag
-                // is taken only from the workspaces page.
+                // is set when either page asked for it (the filters page sets its own).
                 var workspaceSerializationInfo = new WorkspaceSerializationInfo();
                 workspaceSerializationInfo.Filters.AddRange(selectedFilters.SelectedFilters);
                 workspaceSerializationInfo.Workspaces.AddRange(selectWorkspacesPage.SelectedWorkspaces);
-                workspaceSerializationInfo.OverwriteExistingFiles = selectWorkspacesPage.OverwriteExistingFiles;
+                workspaceSerializationInfo.OverwriteExistingFiles = selectWorkspacesPage.OverwriteExistingFiles || selectedFilters.OverwriteExistingFiles;
 
                 // If the import throws, the reload steps below are skipped and only the error path
                 // runs.
