@@ -127,7 +127,7 @@ namespace Brireren.Controls
             for (var i = 0; i < _tabPanel.Children.Count; i++)
             {
                 // The cast requires every panel child to be a TabItem; any other child throws.
-                var tabItem = (TabItem)_tabPanel.Children[i];
+                var tabItem = (System.Windows.Controls.TabItem)_tabPanel.Children[i];
 
                 if (tabItem.DataContext is not ITabItem tabItemViewModel)
                 {

@@ -50,7 +50,7 @@ namespace Brireren.Services
         #endregion
 
         #region Constructors
-        public VisualLicenseValidationService(LicenseInfo licenseInfo, IServiceLocator serviceLocator,
+        public VisualLicenseValidationService(Brireren.Licensing.LicenseInfo licenseInfo, IServiceLocator serviceLocator,
             Orc.LicenseManager.ILicenseValidationService licenseValidationService, ILicenseService licenseService,
             IEnsureStartupService ensureStartupService, IMessageService messageService, IUIVisualizerService uiVisualizerService,
             ICloseApplicationService closeApplicationService, ILicenseInfoService licenseInfoService, IDispatcherService dispatcherService,
