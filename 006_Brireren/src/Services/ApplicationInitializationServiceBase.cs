@@ -129,6 +129,12 @@ public abstract class ApplicationInitializationServiceBase : Orchestra.Services.
     protected bool SkipLicenseChecks { get; set; }
 
     /// <summary>
+    /// Gets or sets a value indicating whether the changelog of the registered changelog providers
+    /// is shown after the shell is shown.
+    /// </summary>
+    protected bool ShowChangelog { get; set; }
+
+    /// <summary>
     /// Gets the <see cref="ITypeFactory"/>.
     /// </summary>
     /// <value>The type factory.</value>
@@ -502,6 +508,27 @@ public abstract class ApplicationInitializationServiceBase : Orchestra.Services.
             var summary = schedulingService.GetSummary();
             Log.Debug(summary);
         });
+    }
+
+    /// <summary>
+    /// Collects the items of every registered changelog provider and shows them in one message;
+    /// nothing is shown when there are no items.
+    /// </summary>
+    protected virtual async Task ShowChangelogAsync()
+    {
+        var changelogItems = new List<Orchestra.Changelog.ChangelogItem>();
+        foreach (var changelogProvider in ServiceLocator.ResolveTypes<Orchestra.Changelog.ChangelogProviderBase>())
+        {
+            changelogItems.AddRange(await changelogProvider.GetChangelogAsync());
+        }
+
+        if (changelogItems.Count == 0)
+        {
+            return;
+        }
+
+        var messageService = ServiceLocator.ResolveType<IMessageService>();
+        await messageService.ShowAsync(string.Join(Environment.NewLine, changelogItems.Select(x => $"{x.Type} - {x.Group}: {x.Name} - {x.Description}")), "Changelog");
     }
 
     /// <summary>

@@ -121,7 +121,8 @@ namespace Brireren.ViewModels
                     throw new NotSupportedException();
             }
 
-            // The picked resources are added to the context's Resources list.
+            // The picked resources replace what an earlier print left in the context's Resources list.
+            PrintContext.Resources.Clear();
             PrintContext.Resources.AddRange(resourcesToBeExported);
 
             // Nothing is sent to the print service when the selection is empty, for example when
