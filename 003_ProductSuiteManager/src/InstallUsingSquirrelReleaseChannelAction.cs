@@ -61,11 +61,11 @@ namespace ProductSuiteManager
         }
 
         /// <summary>
-        /// Serialized with the action. GroupName, not the base DeploymentGroup, selects the
-        /// download folder and the text.
+        /// Serialized with the action; it is stored in the base DeploymentGroup, which the Id reads,
+        /// and selects the download folder and the text.
         /// </summary>
         [IncludeInSerialization]
-        public string GroupName { get; set; }
+        public string GroupName { get { return DeploymentGroup; } set { DeploymentGroup = value; } }
 
         public override List<DownloadInfo> GetDownloads()
         {

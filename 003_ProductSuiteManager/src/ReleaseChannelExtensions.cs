@@ -150,7 +150,8 @@ namespace ProductSuiteManager
                 return new UpdateUsingSquirrelReleaseChannelAction
                 {
                     ReleaseChannel = releaseChannel,
-                    Version = releaseInfo.Version
+                    Version = releaseInfo.Version,
+                    GroupName = releaseInfo.ReleaseGroup.Name
                 };
             }
 

@@ -16,10 +16,10 @@ namespace ProductSuiteManager
         internal static async Task CopyToAsync(this Stream source, Stream destination, IProgress<int> progress, CancellationToken cancellationToken = default, int bufferSize = 4096)
         {
             var buffer = new byte[bufferSize];
-            var totalBytes = source.Length;
+            // Decompressing streams have no Length: their copy reports no percentage.
+            var totalBytes = source.CanSeek ? source.Length : 0L;
             var totalRead = 0L;
 
-            // The percentage is computed from source.Length, so the source must support Length.
             // With 8192 bytes, the default 4096 buffer and reads that fill it, the reports are 50
             // and then 100.
             while (await source.ReadAsync(buffer, 0, buffer.Length, cancellationToken) is int bytesRead && bytesRead > 0)
@@ -27,7 +27,10 @@ namespace ProductSuiteManager
                 await destination.WriteAsync(buffer, 0, bytesRead, cancellationToken);
                 cancellationToken.ThrowIfCancellationRequested();
                 totalRead += bytesRead;
-                progress?.Report((int)((100.0 / totalBytes) * totalRead));
+                if (totalBytes > 0)
+                {
+                    progress?.Report((int)((100.0 / totalBytes) * totalRead));
+                }
             }
         }
 

@@ -36,7 +36,7 @@ namespace ProductSuiteManager
         public bool IsDifferentGroup { get; set; }
 
         [IncludeInSerialization]
-        public string GroupName { get; set; }
+        public string GroupName { get { return DeploymentGroup; } set { DeploymentGroup = value; } }
 
         public override string Name
         {

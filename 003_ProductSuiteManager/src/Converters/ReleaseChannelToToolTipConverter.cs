@@ -41,8 +41,8 @@ namespace ProductSuiteManager.Converters
 
             if (value.IsUpdateAvailable)
             {
-                // The version shown is taken from the last entry returned by GetAvailableUpdates.
-                stringBuilder.AppendLine($"Update available to: {value.GetAvailableUpdates().Last().Version}");
+                // The version shown is the newest of the entries returned by GetAvailableUpdates.
+                stringBuilder.AppendLine($"Update available to: {value.GetAvailableUpdates().First().Version}");
             }
 
             var text = stringBuilder.ToString();

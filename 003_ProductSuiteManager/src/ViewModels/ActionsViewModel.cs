@@ -92,10 +92,11 @@ namespace ProductSuiteManager.ViewModels
         private async void OnActionManagerActionAdded(object? sender, ActionEventArgs e)
         {
             var action = e.Action;
-            // An action that returns false here is never shown, and the flags stay as they were.
+            // An action that returns false here is never shown and is taken out of the manager, so it is not applied.
             var canAdd = await action.CanAddAsync();
             if (!canAdd)
             {
+                _actionManager.RemoveAction(action);
                 return;
             }
 

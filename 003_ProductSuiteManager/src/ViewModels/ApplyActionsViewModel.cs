@@ -315,8 +315,8 @@ namespace ProductSuiteManager.ViewModels
 
                 Progress = localStartProgress;
                 CurrentAction = action;
-                // Tracing the formula, the first three actions get task indexes 1, 3 and 5.
-                CurrentTaskIndex = (local_i * 2) + 1;
+                // Executions follow the downloads: with three actions they get task indexes 4, 5 and 6.
+                CurrentTaskIndex = actions.Length + local_i + 1;
                 Status = $"[{local_i + 1} of {actions.Length}] Applying {action}";
 
                 try
