@@ -13,6 +13,7 @@ namespace ProductSuiteManager
     using Catel.Data;
     using Brireren;
     using Brireren.Deployments;
+    using DeploymentChannel = Brireren.DeploymentChannel;
 
     public class Product : ModelBase
     {
@@ -51,6 +52,8 @@ namespace ProductSuiteManager
             set { SetValue(IconProperty, value); }
         }
 
+        public static readonly PropertyData IconProperty = RegisterProperty(nameof(Icon), typeof(BitmapSource));
+
         /// <summary>
         /// Gets or sets the property value.
         /// </summary>
@@ -59,6 +62,8 @@ namespace ProductSuiteManager
             get { return GetValue<string>(NameProperty); }
             private set { SetValue(NameProperty, value); }
         }
+
+        public static readonly PropertyData NameProperty = RegisterProperty(nameof(Name), typeof(string));
 
         /// <summary>
         /// Gets or sets the property value.
@@ -69,6 +74,8 @@ namespace ProductSuiteManager
             set { SetValue(AbbreviationProperty, value); }
         }
 
+        public static readonly PropertyData AbbreviationProperty = RegisterProperty(nameof(Abbreviation), typeof(string));
+
         /// <summary>
         /// Gets or sets the property value.
         /// </summary>
@@ -77,6 +84,8 @@ namespace ProductSuiteManager
             get { return GetValue<string>(DescriptionProperty); }
             set { SetValue(DescriptionProperty, value); }
         }
+
+        public static readonly PropertyData DescriptionProperty = RegisterProperty(nameof(Description), typeof(string));
 
         /// <summary>
         /// Gets or sets the property value.
@@ -87,6 +96,8 @@ namespace ProductSuiteManager
             set { SetValue(IsFreeProperty, value); }
         }
 
+        public static readonly PropertyData IsFreeProperty = RegisterProperty(nameof(IsFree), typeof(bool));
+
         /// <summary>
         /// Gets or sets the property value.
         /// </summary>
@@ -95,6 +106,8 @@ namespace ProductSuiteManager
             get { return GetValue<string>(WebsiteProperty); }
             set { SetValue(WebsiteProperty, value); }
         }
+
+        public static readonly PropertyData WebsiteProperty = RegisterProperty(nameof(Website), typeof(string));
 
         public bool IsInstalled
         {
@@ -136,6 +149,8 @@ namespace ProductSuiteManager
             set { SetValue(DeploymentCatalogUrlProperty, value); }
         }
 
+        public static readonly PropertyData DeploymentCatalogUrlProperty = RegisterProperty(nameof(DeploymentCatalogUrl), typeof(string));
+
         /// <summary>
         /// Set independently of DeploymentCatalogUrl; nothing in this class loads the catalog from
         /// that address.
@@ -146,11 +161,15 @@ namespace ProductSuiteManager
             set { SetValue(DeploymentCatalogProperty, value); }
         }
 
+        public static readonly PropertyData DeploymentCatalogProperty = RegisterProperty(nameof(DeploymentCatalog), typeof(DeploymentCatalog));
+
         public ValidationContext ValidationContext
         {
             get => GetValue<ValidationContext>(ValidationContextProperty);
             private set => SetValue(ValidationContextProperty, value);
         }
+
+        public static readonly PropertyData ValidationContextProperty = RegisterProperty(nameof(ValidationContext), typeof(ValidationContext));
         #endregion
 
         #region Methods

@@ -85,7 +85,7 @@ namespace ProductSuiteManager
 
             // A product with any validation warning or error gets a FixProductAction aimed at its
             // stable channel, whichever channel is installed. A product with neither gets null.
-            if (product.ValidationContext.HasWarningsOrErrors)
+            if (product.ValidationContext.HasWarningsOrErrors())
             {
                 return new FixProductAction
                 {

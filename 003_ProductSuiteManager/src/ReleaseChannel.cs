@@ -15,6 +15,7 @@ namespace ProductSuiteManager
     using Catel.Data;
     using Brireren;
     using Brireren.Deployments;
+    using DeploymentChannel = Brireren.DeploymentChannel;
 
     public class ReleaseChannel : ModelBase
     {
@@ -53,6 +54,8 @@ namespace ProductSuiteManager
             private set { SetValue(ProductProperty, value); }
         }
 
+        public static readonly PropertyData ProductProperty = RegisterProperty(nameof(Product), typeof(Product));
+
         /// <summary>
         /// Gets or sets the property value.
         /// </summary>
@@ -61,6 +64,8 @@ namespace ProductSuiteManager
             get { return GetValue<string>(UrlProperty); }
             set { SetValue(UrlProperty, value); }
         }
+
+        public static readonly PropertyData UrlProperty = RegisterProperty(nameof(Url), typeof(string));
 
         /// <summary>
         /// Gets or sets the icon of the product. Supported files are .ico, .jpg, .jpeg, .png, .tiff, .bmp, .gif. 
@@ -72,6 +77,8 @@ namespace ProductSuiteManager
             set { SetValue(IconProperty, value); }
         }
 
+        public static readonly PropertyData IconProperty = RegisterProperty(nameof(Icon), typeof(BitmapSource));
+
         /// <summary>
         /// Gets or sets the property value.
         /// </summary>
@@ -80,6 +87,8 @@ namespace ProductSuiteManager
             get { return GetValue<DeploymentChannel>(ChannelProperty); }
             private set { SetValue(ChannelProperty, value); }
         }
+
+        public static readonly PropertyData ChannelProperty = RegisterProperty(nameof(Channel), typeof(DeploymentChannel));
 
         /// <summary>
         /// Uses the same ToDescription helper as the folder name in the constructor, here with ' ('
@@ -98,6 +107,8 @@ namespace ProductSuiteManager
             private set { SetValue(ReleaseTargetsProperty, value); }
         }
 
+        public static readonly PropertyData ReleaseTargetsProperty = RegisterProperty(nameof(ReleaseTargets), typeof(List<ReleaseTarget>));
+
         /// <summary>
         /// Product.IsInstalled is true when any channel has this flag set; UpdateHelper also uses
         /// it to decide whether to look for update.exe in Directory.
@@ -108,11 +119,15 @@ namespace ProductSuiteManager
             set { SetValue(IsInstalledProperty, value); }
         }
 
+        public static readonly PropertyData IsInstalledProperty = RegisterProperty(nameof(IsInstalled), typeof(bool));
+
         public bool IsUpdateAvailable
         {
             get { return GetValue<bool>(IsUpdateAvailableProperty); }
             set { SetValue(IsUpdateAvailableProperty, value); }
         }
+
+        public static readonly PropertyData IsUpdateAvailableProperty = RegisterProperty(nameof(IsUpdateAvailable), typeof(bool));
 
         public SemVersion.SemanticVersion InstalledVersion
         {
@@ -120,11 +135,15 @@ namespace ProductSuiteManager
             set { SetValue(InstalledVersionProperty, value); }
         }
 
+        public static readonly PropertyData InstalledVersionProperty = RegisterProperty(nameof(InstalledVersion), typeof(SemVersion.SemanticVersion));
+
         public InstallationType InstallationType
         {
             get { return GetValue<InstallationType>(InstallationTypeProperty); }
             set { SetValue(InstallationTypeProperty, value); }
         }
+
+        public static readonly PropertyData InstallationTypeProperty = RegisterProperty(nameof(InstallationType), typeof(InstallationType));
 
         public string Path
         {
@@ -132,11 +151,15 @@ namespace ProductSuiteManager
             set { SetValue(PathProperty, value); }
         }
 
+        public static readonly PropertyData PathProperty = RegisterProperty(nameof(Path), typeof(string));
+
         public string Directory
         {
             get { return GetValue<string>(DirectoryProperty); }
             set { SetValue(DirectoryProperty, value); }
         }
+
+        public static readonly PropertyData DirectoryProperty = RegisterProperty(nameof(Directory), typeof(string));
 
         public string AppDataDirectory
         {
@@ -144,11 +167,15 @@ namespace ProductSuiteManager
             private set => SetValue(AppDataDirectoryProperty, value);
         }
 
+        public static readonly PropertyData AppDataDirectoryProperty = RegisterProperty(nameof(AppDataDirectory), typeof(string));
+
         public string ConfigurationFileName
         {
             get => GetValue<string>(ConfigurationFileNameProperty);
             private set => SetValue(ConfigurationFileNameProperty, value);
         }
+
+        public static readonly PropertyData ConfigurationFileNameProperty = RegisterProperty(nameof(ConfigurationFileName), typeof(string));
         #endregion
 
         #region Methods

@@ -60,7 +60,7 @@ namespace ProductSuiteManager
                 // A null channel clears the abbreviation and resets DeploymentChannel to Release.
                 _releaseChannel = value;
                 ProductAbbreviation = value?.Product?.Abbreviation;
-                DeploymentChannel = value?.Channel ?? DeploymentChannel.Release;
+                DeploymentChannel = value?.Channel ?? DeploymentChannel.Stable;
             }
         }
 

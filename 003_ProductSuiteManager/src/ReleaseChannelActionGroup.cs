@@ -34,7 +34,7 @@ namespace ProductSuiteManager
         /// <summary>
         /// Falls back to Release when no channel is assigned.
         /// </summary>
-        public DeploymentChannel DeploymentChannel => ReleaseChannel?.Channel ?? DeploymentChannel.Release;
+        public DeploymentChannel DeploymentChannel => ReleaseChannel?.Channel ?? DeploymentChannel.Stable;
 
         public async Task<bool> CanAddAsync()
         {

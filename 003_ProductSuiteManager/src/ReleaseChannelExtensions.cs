@@ -78,8 +78,8 @@ namespace ProductSuiteManager
                 return results;
             }
 
-            // Only the Client target, matched by its name, is considered for updates.
-            var releaseTarget = releaseChannel.ReleaseTargets.FirstOrDefault(x => x.Name == DeploymentTargetType.Client.GetName());
+            // Only the Squirrel target, matched by its name, is considered for updates.
+            var releaseTarget = releaseChannel.ReleaseTargets.FirstOrDefault(x => x.Name == DeploymentTargetType.Squirrel.GetName());
             if (releaseTarget is null)
             {
                 return results;
@@ -94,7 +94,7 @@ namespace ProductSuiteManager
             }
             else
             {
-                var deploymentGroupFromCatalog = releaseChannel.Product.DeploymentCatalog.GetCurrentDeploymentGroup(DeploymentTargetType.Client, releaseChannel.InstalledVersion.ToString());
+                var deploymentGroupFromCatalog = releaseChannel.Product.DeploymentCatalog.GetCurrentDeploymentGroup(DeploymentTargetType.Squirrel, releaseChannel.InstalledVersion.ToString());
                 if (deploymentGroupFromCatalog is not null)
                 {
                     releaseGroup = releaseTarget.ReleaseGroups.FirstOrDefault(x => x.Name == deploymentGroupFromCatalog.Name);

@@ -10,6 +10,7 @@ namespace ProductSuiteManager
     using Catel.Logging;
     using Brireren;
     using Brireren.Deployments;
+    using DeploymentChannel = Brireren.DeploymentChannel;
     using SemVersion;
 
     public class ReleaseInfo

@@ -31,7 +31,7 @@ namespace ProductSuiteManager.Services
             var releaseChannelActions = new List<IReleaseChannelAction>();
 
             // When this branch is taken, no channel is examined.
-            if (product.ValidationContext.HasWarningsOrErrors)
+            if (product.ValidationContext.HasWarningsOrErrors())
             {
                 releaseChannelActions.Add(new FixProductAction
                 {
@@ -230,8 +230,8 @@ namespace ProductSuiteManager.Services
                         Name = "Installer (with updates)"
                     };
 
-                    // Only the first Browser target is used; any further ones are ignored.
-                    var clickOnceTarget = releaseChannel.ReleaseTargets.FirstOrDefault(x => x.DeploymentTargetType == DeploymentTargetType.Browser);
+                    // Only the first Squirrel target is used; any further ones are ignored.
+                    var clickOnceTarget = releaseChannel.ReleaseTargets.FirstOrDefault(x => x.DeploymentTargetType == DeploymentTargetType.Squirrel);
                     if (clickOnceTarget is not null)
                     {
                         foreach (var releaseGroup in clickOnceTarget.ReleaseGroups.OrderByDescending(x => x.Name))

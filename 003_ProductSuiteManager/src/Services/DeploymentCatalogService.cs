@@ -126,8 +126,8 @@ namespace ProductSuiteManager.Services
                     // Targets, the all group and this channel's entry are ensured only after the
                     // list has been fetched and parsed, so a channel whose download or parse
                     // throws gets no entry.
-                    AddDeploymentTarget(catalog, DeploymentTargetType.Microsoft, channel);
-                    AddDeploymentTarget(catalog, DeploymentTargetType.Dravilin, channel);
+                    AddDeploymentTarget(catalog, DeploymentTargetType.InnoSetup, channel);
+                    AddDeploymentTarget(catalog, DeploymentTargetType.Squirrel, channel);
 
                     foreach (var release in releases)
                     {

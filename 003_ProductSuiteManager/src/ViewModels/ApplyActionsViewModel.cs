@@ -31,7 +31,6 @@ namespace ProductSuiteManager.ViewModels
     using Orc.FileSystem;
     using Orchestra.Services;
     using Services;
-    using Threading;
     using CatelPath = Catel.IO.Path;
 
     public class ApplyActionsViewModel : ViewModelBase

@@ -8,7 +8,6 @@
 
 namespace ProductSuiteManager.ViewModels
 {
-    using ProductSuiteManager.Models;
     using System;
     using System.Collections.ObjectModel;
     using System.Collections.Specialized;

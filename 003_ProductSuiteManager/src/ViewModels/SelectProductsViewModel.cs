@@ -19,12 +19,10 @@ namespace ProductSuiteManager.ViewModels
     using System.Windows;
 
     using Brireren;
-    using Brireren.Catalogs;
     using Brireren.Deployments;
     using Catel;
     using Catel.Configuration;
     using Catel.IoC;
-    using Brireren.IO;
     using Catel.Logging;
     using Catel.MVVM;
     using Catel.Services;
@@ -35,7 +33,6 @@ namespace ProductSuiteManager.ViewModels
     using Services;
     using Catel.Data;
     using Orc.FileSystem;
-    using ProductSuiteManager.Actions;
 
     public class SelectProductsViewModel : ViewModelBase
     {
