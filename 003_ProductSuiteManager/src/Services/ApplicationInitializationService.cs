@@ -22,7 +22,7 @@ namespace ProductSuiteManager.Services
     using Views;
     using Fluent;
 
-    public class ApplicationInitializationService : ApplicationInitializationServiceBase
+    public class ApplicationInitializationService : Brireren.Services.ApplicationInitializationServiceBase
     {
         public ApplicationInitializationService(ITypeFactory typeFactory, IServiceLocator serviceLocator, ICloseApplicationService closeApplicationService)
             : base(typeFactory, serviceLocator, closeApplicationService)

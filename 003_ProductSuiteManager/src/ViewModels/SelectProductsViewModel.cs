@@ -30,6 +30,7 @@ namespace ProductSuiteManager.ViewModels
     using Brireren.Services;
     using Managers;
     using ProductSuiteManager.CommandLine;
+    using IDeploymentCatalogService = ProductSuiteManager.Services.IDeploymentCatalogService;
     using Services;
     using Catel.Data;
     using Orc.FileSystem;
