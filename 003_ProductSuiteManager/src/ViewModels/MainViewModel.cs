@@ -60,6 +60,7 @@ namespace ProductSuiteManager.ViewModels
         private void OnApplicationStateServiceStateChanged(object? sender, ApplicationStateEventArgs e)
         {
             State = e.NewState;
+            RaisePropertyChanged(nameof(State));
         }
     }
 }
