@@ -19,12 +19,10 @@ namespace ProductSuiteManager.ViewModels
     using System.Windows;
 
     using Brireren;
-    using Brireren.Catalogs;
     using Brireren.Deployments;
     using Catel;
     using Catel.Configuration;
     using Catel.IoC;
-    using Brireren.IO;
     using Catel.Logging;
     using Catel.MVVM;
     using Catel.Services;
@@ -32,10 +30,10 @@ namespace ProductSuiteManager.ViewModels
     using Brireren.Services;
     using Managers;
     using ProductSuiteManager.CommandLine;
+    using IDeploymentCatalogService = ProductSuiteManager.Services.IDeploymentCatalogService;
     using Services;
     using Catel.Data;
     using Orc.FileSystem;
-    using ProductSuiteManager.Actions;
 
     public class SelectProductsViewModel : ViewModelBase
     {
