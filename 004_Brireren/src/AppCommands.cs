@@ -10,6 +10,7 @@ namespace Brireren
 {
     using Catel.Windows.Input;
     using System.Windows.Input;
+    using InputGesture = Catel.Windows.Input.InputGesture;
 
     /// <summary>
     /// A command is referenced as AppCommands.Group.Name and its shortcut as

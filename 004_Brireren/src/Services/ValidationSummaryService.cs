@@ -5,7 +5,6 @@
 using System;
 using System.Linq;
 using Catel.Data;
-using Brireren.ValidationRules;
 
 namespace Brireren.Services
 {

@@ -16,7 +16,6 @@ namespace Brireren.ViewModels
     using Catel.IoC;
     using Catel.Logging;
     using Catel.MVVM;
-    using Catel.MVVM.Providers;
     using Catel.Services;
     using Orc.AutomaticSupport;
     using Orc.AutomaticSupport.ViewModels;

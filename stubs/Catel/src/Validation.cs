@@ -85,6 +85,8 @@ namespace Catel.Data
 
         bool HasWarnings { get; }
 
+        long LastModifiedTicks { get; }
+
         void Add(IFieldValidationResult fieldValidationResult);
 
         void Add(IBusinessRuleValidationResult businessRuleValidationResult);
@@ -106,7 +108,13 @@ namespace Catel.Data
 
         public void Add(IBusinessRuleValidationResult businessRuleValidationResult) => AddResult(businessRuleValidationResult);
 
-        public void Remove(IValidationResult validationResult) => _results.Remove(validationResult);
+        public long LastModifiedTicks { get; private set; }
+
+        public void Remove(IValidationResult validationResult)
+        {
+            _results.Remove(validationResult);
+            LastModifiedTicks = DateTime.Now.Ticks;
+        }
 
         public List<IValidationResult> GetValidations() => _results.ToList();
 
@@ -117,6 +125,7 @@ namespace Catel.Data
             if (result is not null && !_results.Contains(result))
             {
                 _results.Add(result);
+                LastModifiedTicks = DateTime.Now.Ticks;
             }
         }
     }
@@ -130,6 +139,8 @@ namespace Catel.Data
         public static List<IFieldValidationResult> GetFieldErrors(this IValidationContext context) => Of(context, ValidationResultType.Error).OfType<IFieldValidationResult>().ToList();
 
         public static List<IFieldValidationResult> GetFieldWarnings(this IValidationContext context) => Of(context, ValidationResultType.Warning).OfType<IFieldValidationResult>().ToList();
+
+        public static List<IBusinessRuleValidationResult> GetBusinessRuleValidations(this IValidationContext context) => context.GetValidations().OfType<IBusinessRuleValidationResult>().ToList();
 
         public static List<IBusinessRuleValidationResult> GetBusinessRuleErrors(this IValidationContext context) => Of(context, ValidationResultType.Error).OfType<IBusinessRuleValidationResult>().ToList();
 

@@ -33,7 +33,7 @@ namespace Catel.MVVM
         public virtual string Title
         {
             get => _title;
-            set
+            protected set
             {
                 if (_title == value)
                 {

@@ -1,10 +1,11 @@
 // Stand-in for Orc.ProjectManagement, written for this project; holds only the members the project calls.
 using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace Orc.ProjectManagement
 {
     public interface IProjectInitializer
     {
-        IEnumerable<string> GetInitialLocations();
+        Task<IEnumerable<string>> GetInitialLocationsAsync();
     }
 }

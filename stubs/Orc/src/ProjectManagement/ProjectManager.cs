@@ -106,7 +106,7 @@ namespace Orc.ProjectManagement
             _isInitialized = true;
             _projectManagementInitializationService.Initialize(this);
 
-            foreach (var location in _projectInitializer.GetInitialLocations().Where(x => !string.IsNullOrWhiteSpace(x)))
+            foreach (var location in (await _projectInitializer.GetInitialLocationsAsync()).Where(x => !string.IsNullOrWhiteSpace(x)))
             {
                 await LoadAsync(location);
             }

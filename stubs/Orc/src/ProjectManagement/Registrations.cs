@@ -14,7 +14,8 @@ namespace Orc.ProjectManagement
             serviceLocator.RegisterTypeIfNotYetRegistered<IProjectUpgrader, EmptyProjectUpgrader>();
             serviceLocator.RegisterTypeIfNotYetRegistered<IProjectRefresherSelector, ProjectRefresherSelector>();
             serviceLocator.RegisterTypeIfNotYetRegistered<IProjectSerializerSelector, ProjectSerializerSelector>();
-            serviceLocator.RegisterTypeIfNotYetRegistered<IProjectInitializer, EmptyProjectInitializer>();
+            serviceLocator.RegisterTypeIfNotYetRegistered<IInitialProjectLocationService, EmptyInitialProjectLocationService>();
+            serviceLocator.RegisterTypeIfNotYetRegistered<IProjectInitializer, DefaultProjectInitializer>();
             serviceLocator.RegisterTypeIfNotYetRegistered<IProjectManagementConfigurationService, ProjectManagementConfigurationService>();
             serviceLocator.RegisterTypeIfNotYetRegistered<IProjectManagementInitializationService, ProjectManagementInitializationService>();
             serviceLocator.RegisterTypeIfNotYetRegistered<IProjectStateService, ProjectStateService>();
