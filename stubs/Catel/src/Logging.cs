@@ -25,6 +25,11 @@ namespace Catel.Logging
 
     public interface ILogListener
     {
+        /// <summary>
+        /// When false, the listener does not receive debug messages.
+        /// </summary>
+        bool IsDebugEnabled { get; set; }
+
         void Write(ILog log, string message, LogEvent logEvent, object extraData, LogData logData, DateTime time);
     }
 
@@ -33,6 +38,8 @@ namespace Catel.Logging
         string Name { get; }
 
         Type TargetType { get; }
+
+        bool IsCatelLogging { get; }
 
         int IndentLevel { get; }
 
@@ -54,6 +61,11 @@ namespace Catel.Logging
         public string Name { get; }
 
         public Type TargetType { get; }
+
+        /// <summary>
+        /// True for the loggers of Catel's own types.
+        /// </summary>
+        public bool IsCatelLogging => TargetType?.Namespace is { } ns && (ns == "Catel" || ns.StartsWith("Catel.", StringComparison.Ordinal));
 
         public int IndentLevel { get; private set; }
 
@@ -80,6 +92,16 @@ namespace Catel.Logging
         private static readonly object Lock = new object();
 
         public static bool? IsDebugEnabled { get; set; }
+
+        /// <summary>
+        /// When true, the listeners do not receive the messages of Catel's own loggers (the LogMessage event still does).
+        /// </summary>
+        public static bool? IgnoreCatelLogging { get; set; }
+
+        /// <summary>
+        /// Raised for every message written, after the listeners.
+        /// </summary>
+        public static event EventHandler<LogMessageEventArgs> LogMessage;
 
         public static ILog GetLogger(Type type)
         {
@@ -136,12 +158,28 @@ namespace Catel.Logging
             }
         }
 
+        /// <summary>
+        /// The listeners here write each message as it comes, so there is nothing left to flush.
+        /// </summary>
+        public static System.Threading.Tasks.Task FlushAllAsync() => System.Threading.Tasks.Task.CompletedTask;
+
         internal static void Write(ILog log, string message, LogEvent logEvent, LogData logData)
         {
-            foreach (var listener in GetListeners())
+            var time = DateTime.Now;
+            if (!(log.IsCatelLogging && IgnoreCatelLogging == true))
             {
-                listener.Write(log, message, logEvent, null, logData, DateTime.Now);
+                foreach (var listener in GetListeners())
+                {
+                    if (logEvent == LogEvent.Debug && !listener.IsDebugEnabled)
+                    {
+                        continue;
+                    }
+
+                    listener.Write(log, message, logEvent, null, logData, time);
+                }
             }
+
+            LogMessage?.Invoke(null, new LogMessageEventArgs(log, message, null, logData, logEvent, time));
         }
     }
 

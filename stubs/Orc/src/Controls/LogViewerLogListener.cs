@@ -32,6 +32,8 @@ namespace Orc.Controls
         private readonly List<LogEntry> _entries = new List<LogEntry>();
         private readonly object _lock = new object();
 
+        public bool IsDebugEnabled { get; set; } = true;
+
         public void Write(ILog log, string message, LogEvent logEvent, object extraData, LogData logData, DateTime time)
         {
             lock (_lock)
