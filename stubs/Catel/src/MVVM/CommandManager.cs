@@ -3,6 +3,7 @@
 // commands under the name. Creating a name that already exists keeps the existing command (callers create some twice).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Input;
 using Catel.Logging;
 using InputGesture = Catel.Windows.Input.InputGesture;
@@ -41,6 +42,14 @@ namespace Catel.MVVM
             lock (_lock)
             {
                 return _commands.ContainsKey(commandName);
+            }
+        }
+
+        public IEnumerable<string> GetCommands()
+        {
+            lock (_lock)
+            {
+                return _commands.Keys.ToArray();
             }
         }
 

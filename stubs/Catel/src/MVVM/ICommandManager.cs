@@ -1,4 +1,5 @@
 // Stand-in for Catel's ICommandManager (Catel.MVVM), written for this project; holds only the members the project calls.
+using System.Collections.Generic;
 using System.Windows.Input;
 using InputGesture = Catel.Windows.Input.InputGesture;
 
@@ -9,6 +10,8 @@ namespace Catel.MVVM
         void CreateCommand(string commandName, InputGesture inputGesture = null);
 
         bool IsCommandCreated(string commandName);
+
+        IEnumerable<string> GetCommands();
 
         ICommand GetCommand(string commandName);
 

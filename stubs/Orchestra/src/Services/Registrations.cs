@@ -13,6 +13,9 @@ namespace Orchestra.Services
             serviceLocator.RegisterTypeIfNotYetRegistered<ICloseApplicationService, CloseApplicationService>();
             serviceLocator.RegisterTypeIfNotYetRegistered<IEnsureStartupService, EnsureStartupService>();
             serviceLocator.RegisterTypeIfNotYetRegistered<IShellService, ShellService>();
+            serviceLocator.RegisterTypeIfNotYetRegistered<IRecentlyUsedItemsService, RecentlyUsedItemsService>();
+            serviceLocator.RegisterTypeIfNotYetRegistered<IThirdPartyNoticesService, ThirdPartyNoticesService>();
+            serviceLocator.RegisterTypeIfNotYetRegistered<IViewActivationService, ViewActivationService>();
         }
     }
 }

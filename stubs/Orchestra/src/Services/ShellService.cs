@@ -1,6 +1,7 @@
 // Stand-in for Orchestra's shell service, written for this project; holds only the members the project calls.
 // Creates the ribbon shell (ribbon, main view and status bar from the registered IRibbonService) and
-// runs the registered IApplicationInitializationService's five stages in their order around it.
+// runs the registered IApplicationInitializationService's five stages in their order around it. The shell gets its saved
+// size back, and is handed to the application watchers (actions queued for its activation) and the close service.
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -48,6 +49,13 @@ namespace Orchestra.Services
             }
 
             Shell = new RibbonWindow { Content = dockPanel, WindowStartupLocation = WindowStartupLocation.CenterScreen };
+            Shell.LoadWindowSize();
+            ApplicationWatcherBase.WatchShell(Shell);
+            if (_serviceLocator.ResolveType<ICloseApplicationService>() is CloseApplicationService closeApplicationService)
+            {
+                closeApplicationService.WatchShell(Shell);
+            }
+
             var application = Application.Current;
             if (application is not null)
             {
