@@ -13,6 +13,7 @@ namespace Brireren
         string TabGroupName { get; }
         bool CanClose { get; }
         object Tag { get; }
+        object ViewModel { get; }
 
         event EventHandler<EventArgs> Closed;
     }

@@ -24,6 +24,7 @@ namespace Brireren
     using Orc.FilterBuilder;
     using Orc.ProjectManagement;
     using Orc.WorkspaceManagement;
+    using WorkspacesStorageService = Brireren.WorkspaceManagement.WorkspacesStorageService;
 
     public class ScopeManager : IScopeManager
     {

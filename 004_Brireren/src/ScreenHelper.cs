@@ -13,7 +13,7 @@ namespace Brireren
         {
             // A null window falls back to the application's main window. The size is the rendered
             // ActualWidth and ActualHeight.
-            window ??= Application.Current.MainWindow;
+            window ??= System.Windows.Application.Current.MainWindow;
             return new Size(window.ActualWidth, window.ActualHeight);
         }
 

@@ -21,6 +21,11 @@ namespace Brireren
         public bool CanClose { get; set; }
         public object Tag { get; set; }
 
+        /// <summary>
+        /// The content's view model: the data context of a view, else the content itself.
+        /// </summary>
+        public object ViewModel => (Content as System.Windows.FrameworkElement)?.DataContext ?? Content;
+
         public event EventHandler<EventArgs> Closed;
 
         public void Close()

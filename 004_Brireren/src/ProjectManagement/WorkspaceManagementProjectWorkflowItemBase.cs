@@ -22,6 +22,7 @@ namespace Brireren.ProjectManagement
     using Brireren.WorkspaceManagement;
     using Orc.ProjectManagement;
     using Orc.WorkspaceManagement;
+    using WorkspacesStorageService = Brireren.WorkspaceManagement.WorkspacesStorageService;
 
     public abstract class WorkspaceManagementProjectWorkflowItemBase : ProjectSettingsProjectWorkflowItemBase
     {

@@ -99,9 +99,10 @@ namespace Brireren.Services
             var dictionary = GetDictionary();
             // The lock covers lookup, name choice and save, so two callers cannot give the same
             // new name to different projects.
+            string dictionaryName;
             lock (dictionary)
             {
-                if (dictionary.TryGetValue(fullName, out var dictionaryName))
+                if (dictionary.TryGetValue(fullName, out dictionaryName))
                 {
                     // Found, use this name
                     return dictionaryName;

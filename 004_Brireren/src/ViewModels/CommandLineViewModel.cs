@@ -23,6 +23,7 @@ namespace Brireren.ViewModels
     using System.Runtime.InteropServices;
     using System.Linq;
     using System.IO;
+    using Path = System.IO.Path;
 
     public class CommandLineViewModel : ViewModelBase
     {

@@ -6,5 +6,7 @@ namespace Orc.ProjectManagement
         string Location { get; }
 
         string Title { get; }
+
+        bool IsDirty { get; }
     }
 }

@@ -10,6 +10,7 @@ namespace Brireren.Wizards.ImportWorkspaces.ViewModels
     using System;
     using System.Collections.Generic;
     using System.IO;
+    using Path = System.IO.Path;
     using System.Linq;
     using Catel;
     using Catel.Data;
