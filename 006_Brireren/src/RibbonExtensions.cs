@@ -157,7 +157,7 @@ namespace Brireren
 
         private static void ResizeWindow(int width, int height)
         {
-            var app = Application.Current;
+            var app = System.Windows.Application.Current;
             if (app is null)
             {
                 return;
