@@ -14,6 +14,7 @@ namespace Orc.FilterBuilder
             serviceLocator.RegisterTypeIfNotYetRegistered<IFilterSchemeManager, FilterSchemeManager>();
             serviceLocator.RegisterTypeIfNotYetRegistered<IFilterService, FilterService>();
             serviceLocator.RegisterTypeIfNotYetRegistered<IFilterCustomizationService, FilterCustomizationService>();
+            serviceLocator.RegisterTypeIfNotYetRegistered<IReflectionService, ReflectionService>();
         }
     }
 }

@@ -1,0 +1,13 @@
+// Stand-in for Orc.Csv, written for this project; holds only the members the project calls.
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using CsvHelper.Configuration;
+
+namespace Orc.Csv
+{
+    public interface ICsvReaderService
+    {
+        Task<IEnumerable<TRecord>> ReadRecordsAsync<TRecord, TMap>(string fileName)
+            where TMap : ClassMap;
+    }
+}

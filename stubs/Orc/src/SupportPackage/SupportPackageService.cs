@@ -1,0 +1,157 @@
+// Stand-in for Orc.SupportPackage, written for this project; holds only the members the project calls.
+// Builds a support package: every ISupportPackageProvider class found in the loaded assemblies writes its
+// files into a temporary folder, which is zipped without the files of the artifacts the user left out,
+// together with the folders of the artifacts the user kept. The artifacts come from every
+// ISupportPackageContentProvider class found the same way.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Threading.Tasks;
+using Catel;
+using Catel.IoC;
+using Catel.Logging;
+using Catel.Reflection;
+
+namespace Orc.SupportPackage
+{
+    public class SupportPackageService
+    {
+        private static readonly ILog Log = LogManager.GetLogger(typeof(SupportPackageService));
+
+        private readonly ITypeFactory _typeFactory;
+
+        public SupportPackageService(ITypeFactory typeFactory)
+        {
+            Argument.IsNotNull(nameof(typeFactory), typeFactory);
+
+            _typeFactory = typeFactory;
+        }
+
+        public List<SupportPackageFileSystemArtifact> GetSupportPackageFileSystemArtifacts()
+        {
+            var artifacts = new List<SupportPackageFileSystemArtifact>();
+
+            foreach (var contentProvider in CreateInstances<ISupportPackageContentProvider>())
+            {
+                try
+                {
+                    artifacts.AddRange(contentProvider.GetSupportPackageFileSystemArtifacts().Where(x => x is not null));
+                }
+                catch (Exception ex)
+                {
+                    Log.Warning(ex, "Content provider '{0}' failed, its artifacts are left out", contentProvider.GetType().Name);
+                }
+            }
+
+            return artifacts;
+        }
+
+        public async Task<bool> CreateSupportPackageAsync(string zipFileName, IEnumerable<SupportPackageFileSystemArtifact> artifacts)
+        {
+            Argument.IsNotNullOrWhitespace(nameof(zipFileName), zipFileName);
+
+            var artifactList = (artifacts ?? Enumerable.Empty<SupportPackageFileSystemArtifact>()).ToList();
+            var excludedPatterns = artifactList.OfType<SupportPackageFileNamePattern>().Where(x => !x.IncludeInSupportPackage).ToList();
+
+            Log.Info("Creating support package '{0}'", zipFileName);
+
+            using (var context = new SupportPackageContext())
+            {
+                foreach (var provider in CreateInstances<ISupportPackageProvider>())
+                {
+                    try
+                    {
+                        await provider.ProvideAsync(context);
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Warning(ex, "Support package provider '{0}' failed", provider.GetType().Name);
+                    }
+                }
+
+                var directory = Path.GetDirectoryName(Path.GetFullPath(zipFileName));
+                Directory.CreateDirectory(directory);
+                if (File.Exists(zipFileName))
+                {
+                    File.Delete(zipFileName);
+                }
+
+                using (var archive = ZipFile.Open(zipFileName, ZipArchiveMode.Create))
+                {
+                    foreach (var fileName in Directory.GetFiles(context.RootDirectory, "*", SearchOption.AllDirectories))
+                    {
+                        if (excludedPatterns.Any(x => x.IsMatch(Path.GetFileName(fileName))))
+                        {
+                            continue;
+                        }
+
+                        AddFile(archive, fileName, Path.GetRelativePath(context.RootDirectory, fileName));
+                    }
+
+                    foreach (var supportPackageDirectory in artifactList.OfType<SupportPackageDirectory>().Where(x => x.IncludeInSupportPackage))
+                    {
+                        var directoryName = supportPackageDirectory.DirectoryName;
+                        if (string.IsNullOrWhiteSpace(directoryName) || !Directory.Exists(directoryName))
+                        {
+                            continue;
+                        }
+
+                        var entryRoot = "directories/" + new DirectoryInfo(directoryName).Name;
+                        foreach (var fileName in Directory.GetFiles(directoryName, "*", SearchOption.AllDirectories))
+                        {
+                            AddFile(archive, fileName, entryRoot + "/" + Path.GetRelativePath(directoryName, fileName));
+                        }
+                    }
+                }
+            }
+
+            return true;
+        }
+
+        private static void AddFile(ZipArchive archive, string fileName, string entryName)
+        {
+            try
+            {
+                using (var source = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+                using (var target = archive.CreateEntry(entryName.Replace('\\', '/')).Open())
+                {
+                    source.CopyTo(target);
+                }
+            }
+            catch (IOException ex)
+            {
+                Log.Warning(ex, "File '{0}' could not be added to the support package", fileName);
+            }
+            catch (UnauthorizedAccessException ex)
+            {
+                Log.Warning(ex, "File '{0}' could not be added to the support package", fileName);
+            }
+        }
+
+        private IEnumerable<T> CreateInstances<T>()
+        {
+            var types = TypeCache.GetTypesImplementingInterface(typeof(T))
+                .Where(x => x.IsClass && !x.IsAbstract && !x.ContainsGenericParameters)
+                .Distinct()
+                .OrderBy(x => x.FullName, StringComparer.Ordinal);
+
+            foreach (var type in types)
+            {
+                T instance;
+                try
+                {
+                    instance = (T)_typeFactory.CreateInstance(type);
+                }
+                catch (Exception ex)
+                {
+                    Log.Warning(ex, "Cannot create '{0}'", type.FullName);
+                    continue;
+                }
+
+                yield return instance;
+            }
+        }
+    }
+}
