@@ -18,14 +18,11 @@ namespace Orc.Snapshots
             Argument.IsNotNull(nameof(serviceLocator), serviceLocator);
 
             SnapshotManager = snapshotManager;
-            ServiceLocator = serviceLocator;
 
             snapshotManager.AddProvider(this);
         }
 
         protected ISnapshotManager SnapshotManager { get; }
-
-        protected IServiceLocator ServiceLocator { get; }
 
         public abstract List<string> GetNames();
 
