@@ -13,6 +13,7 @@ using Brireren.CommandLine;
 using Brireren.CrashReporting;
 using Brireren.ProjectManagement;
 using Brireren.Services;
+using Brireren.SupportPackages;
 using Brireren.ViewModels;
 using Brireren.Views;
 using IdentityModel.OidcClient.Browser;

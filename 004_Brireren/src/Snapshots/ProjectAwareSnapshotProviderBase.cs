@@ -19,6 +19,7 @@ namespace Brireren.Snapshots
     using Catel.Logging;
     using Catel.IoC;
     using Orc.FileSystem;
+    using Orc.Snapshots;
 
     public abstract class ProjectAwareSnapshotProviderBase : SnapshotProviderBase
     {
