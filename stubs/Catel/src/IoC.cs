@@ -32,6 +32,16 @@ namespace Catel.IoC
         object CreateInstanceWithParameters(Type typeToConstruct, params object[] parameters);
 
         object CreateInstanceWithParametersAndAutoCompletion(Type typeToConstruct, params object[] parameters);
+
+        /// <summary>
+        /// Like CreateInstance, but each dependency registered under <paramref name="tag"/> is resolved with that tag.
+        /// </summary>
+        object CreateInstanceWithTag(Type typeToConstruct, object tag);
+
+        /// <summary>
+        /// The stand-in keeps no constructor cache: every instance it creates is new, so there is nothing to clear.
+        /// </summary>
+        void ClearCache();
     }
 
     public interface IServiceLocator : IServiceProvider
@@ -60,6 +70,7 @@ namespace Catel.IoC
             public RegistrationType RegistrationType;
             public object Instance;
             public bool HasInstance;
+            public object Tag;
         }
 
         private static readonly Lazy<ServiceLocator> DefaultInstance = new Lazy<ServiceLocator>(() => new ServiceLocator());
@@ -83,7 +94,7 @@ namespace Catel.IoC
             Argument.IsNotNull(nameof(serviceType), serviceType);
             Argument.IsNotNull(nameof(serviceImplementationType), serviceImplementationType);
 
-            Register(serviceType, tag, new Registration { ImplementationType = serviceImplementationType, RegistrationType = registrationType }, registerIfAlreadyRegistered);
+            Register(serviceType, tag, new Registration { ImplementationType = serviceImplementationType, RegistrationType = registrationType, Tag = tag }, registerIfAlreadyRegistered);
         }
 
         public void RegisterType(Type serviceType, Func<IServiceLocator, object> createServiceFunc, object tag = null, RegistrationType registrationType = RegistrationType.Singleton, bool registerIfAlreadyRegistered = true)
@@ -170,9 +181,12 @@ namespace Catel.IoC
                 return registration.Instance;
             }
 
+            // A type registered under a tag gets its own dependencies from that tag where they are registered there.
             var instance = registration.Create is not null
                 ? registration.Create(this)
-                : TypeFactory.CreateInstance(registration.ImplementationType);
+                : registration.Tag is null
+                    ? TypeFactory.CreateInstance(registration.ImplementationType)
+                    : TypeFactory.CreateInstanceWithTag(registration.ImplementationType, registration.Tag);
 
             if (registration.RegistrationType == RegistrationType.Singleton)
             {
@@ -221,6 +235,15 @@ namespace Catel.IoC
         }
 
         public object CreateInstanceWithParametersAndAutoCompletion(Type typeToConstruct, params object[] parameters)
+            => CreateInstance(typeToConstruct, null, parameters);
+
+        public object CreateInstanceWithTag(Type typeToConstruct, object tag) => CreateInstance(typeToConstruct, tag, null);
+
+        public void ClearCache()
+        {
+        }
+
+        private object CreateInstance(Type typeToConstruct, object tag, object[] parameters)
         {
             parameters ??= Array.Empty<object>();
             Exception lastError = null;
@@ -244,6 +267,12 @@ namespace Catel.IoC
                     }
 
                     var parameter = constructorParameters[i];
+                    if (tag is not null && _serviceLocator.IsTypeRegistered(parameter.ParameterType, tag))
+                    {
+                        values[i] = _serviceLocator.ResolveType(parameter.ParameterType, tag);
+                        continue;
+                    }
+
                     if (_serviceLocator.IsTypeRegistered(parameter.ParameterType) || IsAutoResolvable(parameter.ParameterType))
                     {
                         try
@@ -318,10 +347,10 @@ namespace Catel.IoC
         public static void RegisterInstance<TService>(this IServiceLocator serviceLocator, TService instance, object tag = null)
             => serviceLocator.RegisterInstance(typeof(TService), instance, tag);
 
-        public static void RegisterTypeAndInstantiate<TService>(this IServiceLocator serviceLocator)
+        public static TService RegisterTypeAndInstantiate<TService>(this IServiceLocator serviceLocator)
         {
             serviceLocator.RegisterType(typeof(TService), typeof(TService));
-            serviceLocator.ResolveType(typeof(TService));
+            return (TService)serviceLocator.ResolveType(typeof(TService));
         }
 
         public static bool IsTypeRegistered<TService>(this IServiceLocator serviceLocator, object tag = null)
