@@ -16,12 +16,16 @@ namespace Catel.Threading
 
         public static Task Run(Func<Task> func, bool configureAwait = false) => Task.Run(func);
 
+        public static Task<T> Run<T>(Func<Task<T>> func, bool configureAwait = false) => Task.Run(func);
+
         public static Task RunAndWaitAsync(params Action[] actions) => Task.WhenAll(actions.Select(Task.Run));
     }
 
     public static class TaskHelper<T>
     {
         public static readonly Task<T> Default = Task.FromResult(default(T));
+
+        public static readonly Task<T> DefaultValue = Default;
 
         public static Task<T> FromResult(T value) => Task.FromResult(value);
     }

@@ -146,8 +146,6 @@ namespace Catel.Data
 
         public static List<IBusinessRuleValidationResult> GetBusinessRuleWarnings(this IValidationContext context) => Of(context, ValidationResultType.Warning).OfType<IBusinessRuleValidationResult>().ToList();
 
-        public static bool HasWarningsOrErrors(this IValidationContext context) => context.HasWarnings || context.HasErrors;
-
         public static int GetValidationCount(this IValidationContext context) => context.GetValidations().Count;
 
         public static int GetErrorCount(this IValidationContext context) => context.GetErrors().Count;

@@ -18,6 +18,12 @@ namespace Catel.IO
             return GetApplicationDataDirectory(applicationDataTarget, assembly.Company(), assembly.Product());
         }
 
+        /// <summary>
+        /// The company's roaming folder, without a product folder.
+        /// </summary>
+        public static string GetApplicationDataDirectory(string companyName)
+            => GetApplicationDataDirectory(companyName, string.Empty);
+
         public static string GetApplicationDataDirectory(string companyName, string productName)
             => GetApplicationDataDirectory(ApplicationDataTarget.UserRoaming, companyName, productName);
 
@@ -40,6 +46,8 @@ namespace Catel.IO
             => System.IO.Path.Combine((paths ?? Array.Empty<string>()).Where(x => !string.IsNullOrEmpty(x)).ToArray());
 
         public static string GetFileName(string path) => System.IO.Path.GetFileName(path);
+
+        public static string GetDirectoryName(string path) => System.IO.Path.GetDirectoryName(path);
 
         public static string GetFullPath(string relativePath, string basePath)
             => System.IO.Path.GetFullPath(relativePath, AppendTrailingSlash(basePath));

@@ -17,6 +17,7 @@ namespace Catel.MVVM
     {
         private readonly List<(PropertyInfo ViewModelProperty, PropertyInfo ModelProperty, string ModelPropertyName)> _mappings;
         private readonly HashSet<INotifyPropertyChanged> _subscribedModels = new HashSet<INotifyPropertyChanged>();
+        private readonly List<IViewModel> _childViewModels = new List<IViewModel>();
         private string _title;
         private bool _isSynchronizingModels;
 
@@ -158,6 +159,45 @@ namespace Catel.MVVM
 
             return canceled;
         }
+
+        /// <summary>
+        /// The view models of the views shown inside this view model's view (registered by the stand-in user control),
+        /// until they close.
+        /// </summary>
+        protected IEnumerable<IViewModel> GetChildViewModels()
+        {
+            lock (_childViewModels)
+            {
+                return _childViewModels.ToArray();
+            }
+        }
+
+        internal void RegisterChildViewModel(IViewModel viewModel)
+        {
+            lock (_childViewModels)
+            {
+                if (_childViewModels.Contains(viewModel))
+                {
+                    return;
+                }
+
+                _childViewModels.Add(viewModel);
+            }
+
+            viewModel.Closed += OnChildViewModelClosed;
+        }
+
+        internal void UnregisterChildViewModel(IViewModel viewModel)
+        {
+            lock (_childViewModels)
+            {
+                _childViewModels.Remove(viewModel);
+            }
+
+            viewModel.Closed -= OnChildViewModelClosed;
+        }
+
+        private void OnChildViewModelClosed(object sender, ViewModelClosedEventArgs e) => UnregisterChildViewModel(e.ViewModel);
 
         protected virtual Task InitializeAsync() => TaskHelper.Completed;
 

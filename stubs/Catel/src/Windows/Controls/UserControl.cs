@@ -19,6 +19,7 @@ namespace Catel.Windows.Controls
     {
         private readonly List<(DependencyProperty ViewProperty, string ViewModelPropertyName, ViewToViewModelMappingType MappingType)> _mappings;
         private IViewModel _viewModel;
+        private ViewModelBase _parentViewModel;
         private bool _createdViewModel;
         private bool _isSynchronizing;
 
@@ -35,6 +36,14 @@ namespace Catel.Windows.Controls
                 DependencyPropertyDescriptor.FromProperty(mapping.ViewProperty, GetType())?.AddValueChanged(this, OnViewPropertyChanged);
             }
         }
+
+        /// <summary>
+        /// Start-up settings kept for the callers; the stand-in creates no warning/error validators and searches for no
+        /// info bar controls, whatever they hold.
+        /// </summary>
+        public static bool DefaultCreateWarningAndErrorValidatorForViewModelValue { get; set; } = true;
+
+        public static bool DefaultSkipSearchingForInfoBarMessageControlValue { get; set; }
 
         public IViewModel ViewModel => _viewModel;
 
@@ -128,6 +137,8 @@ namespace Catel.Windows.Controls
             if (_viewModel is not null)
             {
                 _viewModel.PropertyChanged -= OnViewModelPropertyChangedInternal;
+                _parentViewModel?.UnregisterChildViewModel(_viewModel);
+                _parentViewModel = null;
             }
 
             _viewModel = viewModel;
@@ -135,6 +146,10 @@ namespace Catel.Windows.Controls
             if (viewModel is not null)
             {
                 viewModel.PropertyChanged += OnViewModelPropertyChangedInternal;
+
+                // The view model of the nearest enclosing view becomes this view model's parent.
+                _parentViewModel = (this.FindVisualAncestor(x => x is FrameworkElement { DataContext: ViewModelBase parent } && !ReferenceEquals(parent, viewModel)) as FrameworkElement)?.DataContext as ViewModelBase;
+                _parentViewModel?.RegisterChildViewModel(viewModel);
 
                 if (!ReferenceEquals(DataContext, viewModel) && Content is FrameworkElement content)
                 {

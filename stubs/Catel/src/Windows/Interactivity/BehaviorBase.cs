@@ -9,6 +9,11 @@ namespace Catel.Windows.Interactivity
     {
         public T AssociatedObject { get; private set; }
 
+        /// <summary>
+        /// True from the associated object's Loaded until its Unloaded (or until detached).
+        /// </summary>
+        protected bool IsAssociatedObjectLoaded { get; private set; }
+
         public void Attach(T associatedObject)
         {
             Argument.IsNotNull(nameof(associatedObject), associatedObject);
@@ -19,6 +24,7 @@ namespace Catel.Windows.Interactivity
 
             if (associatedObject.IsLoaded)
             {
+                IsAssociatedObjectLoaded = true;
                 OnAssociatedObjectLoaded();
             }
         }
@@ -34,6 +40,7 @@ namespace Catel.Windows.Interactivity
             associatedObject.Loaded -= OnLoaded;
             associatedObject.Unloaded -= OnUnloaded;
             AssociatedObject = null;
+            IsAssociatedObjectLoaded = false;
         }
 
         protected virtual void OnAssociatedObjectLoaded()
@@ -44,8 +51,16 @@ namespace Catel.Windows.Interactivity
         {
         }
 
-        private void OnLoaded(object sender, RoutedEventArgs e) => OnAssociatedObjectLoaded();
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            IsAssociatedObjectLoaded = true;
+            OnAssociatedObjectLoaded();
+        }
 
-        private void OnUnloaded(object sender, RoutedEventArgs e) => OnAssociatedObjectUnloaded();
+        private void OnUnloaded(object sender, RoutedEventArgs e)
+        {
+            IsAssociatedObjectLoaded = false;
+            OnAssociatedObjectUnloaded();
+        }
     }
 }

@@ -7,19 +7,20 @@ namespace Catel.Windows.Threading
     public static class DispatcherExtensions
     {
         /// <summary>
-        /// Runs the action at once on the dispatcher's thread, else queues it there.
+        /// Runs the action at once on the dispatcher's thread (returning null), else queues it there and returns the
+        /// queued operation.
         /// </summary>
-        public static void BeginInvokeIfRequired(this Dispatcher dispatcher, Action action)
+        public static DispatcherOperation BeginInvokeIfRequired(this Dispatcher dispatcher, Action action)
         {
             Argument.IsNotNull(() => action);
 
             if (dispatcher is null || dispatcher.CheckAccess())
             {
                 action();
-                return;
+                return null;
             }
 
-            dispatcher.BeginInvoke(action);
+            return dispatcher.BeginInvoke(action);
         }
     }
 }
