@@ -54,6 +54,16 @@ namespace Orc.Controls
 
         public TimeSpan ShowTime { get; set; }
 
+        /// <summary>
+        /// The element the callout points at; callers pass what FindName gave them, and anything but a UIElement is no
+        /// target.
+        /// </summary>
+        public new object PlacementTarget
+        {
+            get => base.PlacementTarget;
+            set => base.PlacementTarget = value as UIElement;
+        }
+
         public HorizontalAlignment TailHorizontalAlignment { get; set; }
 
         public void Show()

@@ -12,6 +12,8 @@ namespace Orc.FilterBuilder
         private object _scope;
         private bool _isSelected;
         private string _filterGroup;
+        private bool _canEdit = true;
+        private bool _canDelete = true;
 
         public FilterScheme(Type targetType)
             : this(targetType, string.Empty)
@@ -35,6 +37,15 @@ namespace Orc.FilterBuilder
         public bool IsSelected { get => _isSelected; set => Set(ref _isSelected, value); }
 
         public string FilterGroup { get => _filterGroup; set => Set(ref _filterGroup, value); }
+
+        public bool CanEdit { get => _canEdit; set => Set(ref _canEdit, value); }
+
+        public bool CanDelete { get => _canDelete; set => Set(ref _canDelete, value); }
+
+        /// <summary>
+        /// A scheme that cannot be edited is read-only.
+        /// </summary>
+        public bool IsReadOnly => !CanEdit;
 
         public override string ToString() => Title;
 
