@@ -10,6 +10,14 @@ namespace Brireren
 
     public static class TypeExtensions
     {
+        /// <summary>
+        /// The type's name as the field type lists show it to the user.
+        /// </summary>
+        public static string GetUserFriendlyName(this Type type)
+        {
+            return Catel.Reflection.ReflectionExtensions.ConvertToUserFriendlyString(type);
+        }
+
         public static object GetDefaultValue(Type type)
         {
             return type.IsValueType && Nullable.GetUnderlyingType(type) is null ? Activator.CreateInstance(type) : null;

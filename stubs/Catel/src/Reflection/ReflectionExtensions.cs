@@ -8,6 +8,28 @@ namespace Catel.Reflection
 {
     public static class ReflectionExtensions
     {
+        public static Type UnwrapIfNullable(this Type type) => Nullable.GetUnderlyingType(type) ?? type;
+
+        /// <summary>
+        /// The type's name as a reader writes it: "Int32?", "List<String>".
+        /// </summary>
+        public static string ConvertToUserFriendlyString(this Type type)
+        {
+            var underlyingType = Nullable.GetUnderlyingType(type);
+            if (underlyingType is not null)
+            {
+                return underlyingType.ConvertToUserFriendlyString() + "?";
+            }
+
+            if (!type.IsGenericType)
+            {
+                return type.Name;
+            }
+
+            var name = type.Name.Substring(0, type.Name.IndexOf('`'));
+            return $"{name}<{string.Join(", ", System.Linq.Enumerable.Select(type.GetGenericArguments(), x => x.ConvertToUserFriendlyString()))}>";
+        }
+
         public static Assembly GetAssemblyEx(this Type type) => type.Assembly;
 
         public static bool IsClassEx(this Type type) => type.IsClass;

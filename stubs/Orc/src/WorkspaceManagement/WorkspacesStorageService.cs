@@ -24,7 +24,7 @@ namespace Orc.WorkspaceManagement
         private static readonly ILog Log = LogManager.GetLogger(typeof(WorkspacesStorageService));
 
         private readonly IFileService _fileService;
-        private readonly IDirectoryService _directoryService;
+        protected readonly IDirectoryService _directoryService;
 
         public WorkspacesStorageService(ISerializationManager serializationManager, IXmlSerializer xmlSerializer, IFileService fileService, IDirectoryService directoryService)
         {
