@@ -1,19 +1,49 @@
 // Stand-in for Orc.Controls' drop-down button, written for this project; holds only the members the project calls.
-// A toggle button showing its Header; checking it opens the DropDown menu below it, and closing the menu unchecks it.
-using System;
+// A button that shows its Header next to an arrow and opens its DropDown context menu below itself when clicked.
+// With ShowDefaultButton the header part acts as a plain button (Click/Command) and only the arrow opens the menu.
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using System.Windows.Input;
 
 namespace Orc.Controls
 {
-    public class DropDownButton : ToggleButton
+    public class DropDownButton : Button
     {
         public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register(nameof(Header), typeof(object),
-            typeof(DropDownButton), new PropertyMetadata(null, (sender, e) => ((DropDownButton)sender).SetCurrentValue(ContentProperty, e.NewValue)));
+            typeof(DropDownButton), new PropertyMetadata(null));
 
         public static readonly DependencyProperty DropDownProperty = DependencyProperty.Register(nameof(DropDown), typeof(ContextMenu),
-            typeof(DropDownButton), new PropertyMetadata(null, (sender, e) => ((DropDownButton)sender).OnDropDownChanged((ContextMenu)e.OldValue, (ContextMenu)e.NewValue)));
+            typeof(DropDownButton), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty ShowDefaultButtonProperty = DependencyProperty.Register(nameof(ShowDefaultButton), typeof(bool),
+            typeof(DropDownButton), new PropertyMetadata(false));
+
+        public static readonly DependencyProperty ArrowLocationProperty = DependencyProperty.Register(nameof(ArrowLocation), typeof(DropdownArrowLocation),
+            typeof(DropDownButton), new PropertyMetadata(DropdownArrowLocation.Right, (sender, e) => ((DropDownButton)sender).UpdateArrowDock()));
+
+        public static readonly DependencyProperty ArrowMarginProperty = DependencyProperty.Register(nameof(ArrowMargin), typeof(Thickness),
+            typeof(DropDownButton), new PropertyMetadata(default(Thickness)));
+
+        private readonly TextBlock _arrow;
+        private bool _arrowPressed;
+
+        public DropDownButton()
+        {
+            _arrow = new TextBlock { Text = "\u25BE", VerticalAlignment = VerticalAlignment.Center };
+            _arrow.SetBinding(MarginProperty, new Binding(nameof(ArrowMargin)) { Source = this });
+
+            var header = new ContentPresenter();
+            header.SetBinding(ContentPresenter.ContentProperty, new Binding(nameof(Header)) { Source = this });
+
+            var dockPanel = new DockPanel();
+            dockPanel.Children.Add(_arrow);
+            dockPanel.Children.Add(header);
+            Content = dockPanel;
+
+            UpdateArrowDock();
+        }
 
         public object Header
         {
@@ -27,14 +57,45 @@ namespace Orc.Controls
             set { SetValue(DropDownProperty, value); }
         }
 
-        protected override void OnChecked(RoutedEventArgs e)
+        public bool ShowDefaultButton
         {
-            base.OnChecked(e);
+            get { return (bool)GetValue(ShowDefaultButtonProperty); }
+            set { SetValue(ShowDefaultButtonProperty, value); }
+        }
+
+        public DropdownArrowLocation ArrowLocation
+        {
+            get { return (DropdownArrowLocation)GetValue(ArrowLocationProperty); }
+            set { SetValue(ArrowLocationProperty, value); }
+        }
+
+        public Thickness ArrowMargin
+        {
+            get { return (Thickness)GetValue(ArrowMarginProperty); }
+            set { SetValue(ArrowMarginProperty, value); }
+        }
+
+        protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            _arrowPressed = e.OriginalSource is DependencyObject source && (ReferenceEquals(source, _arrow) || _arrow.IsAncestorOf(source));
+
+            base.OnPreviewMouseLeftButtonDown(e);
+        }
+
+        protected override void OnClick()
+        {
+            var arrowPressed = _arrowPressed;
+            _arrowPressed = false;
+
+            if (ShowDefaultButton && !arrowPressed)
+            {
+                base.OnClick();
+                return;
+            }
 
             var dropDown = DropDown;
             if (dropDown is null)
             {
-                SetCurrentValue(IsCheckedProperty, false);
                 return;
             }
 
@@ -43,19 +104,17 @@ namespace Orc.Controls
             dropDown.SetCurrentValue(ContextMenu.IsOpenProperty, true);
         }
 
-        private void OnDropDownChanged(ContextMenu oldDropDown, ContextMenu newDropDown)
+        private void UpdateArrowDock()
         {
-            if (oldDropDown is not null)
+            var dock = ArrowLocation switch
             {
-                oldDropDown.Closed -= OnDropDownClosed;
-            }
+                DropdownArrowLocation.Left => Dock.Left,
+                DropdownArrowLocation.Top => Dock.Top,
+                DropdownArrowLocation.Bottom => Dock.Bottom,
+                _ => Dock.Right
+            };
 
-            if (newDropDown is not null)
-            {
-                newDropDown.Closed += OnDropDownClosed;
-            }
+            DockPanel.SetDock(_arrow, dock);
         }
-
-        private void OnDropDownClosed(object sender, RoutedEventArgs e) => SetCurrentValue(IsCheckedProperty, false);
     }
 }
