@@ -16,7 +16,7 @@ namespace ProductSuiteManager
             base.OnStartup(e);
 
             // ModuleInitializer is a global class in every part, so each is reached through its assembly.
-            foreach (var typeOfPart in new[] { typeof(Brireren.DataValidation.Services.IDataSource), typeof(Brireren.Licensing.LicenseInfo), typeof(Brireren.ShellActivatedActionQueue),
+            foreach (var typeOfPart in new[] { typeof(Brireren.DataValidation.IDataSource), typeof(Brireren.Licensing.LicenseInfo), typeof(Brireren.ShellActivatedActionQueue),
                 typeof(Brireren.DocumentationUrls), typeof(Brireren.Services.IRibbonInteractionService), typeof(Brireren.Printing.PrintContext),
                 typeof(Brireren.DataValidation.Validator), typeof(App) })
             {

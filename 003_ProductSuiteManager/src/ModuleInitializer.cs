@@ -1,3 +1,5 @@
+using Catel.IoC;
+
 /// <summary>
 /// Registers the application info, ribbon service and application initialization service with
 /// Catel's default service locator, so Brireren.ApplicationInfo and the two Orchestra interfaces resolve

@@ -5,6 +5,7 @@
 namespace Brireren.ViewModels
 {
     using Catel;
+    using Catel.Data;
     using Catel.MVVM;
 
     public class OpenProjectViewModel : ViewModelBase
