@@ -231,7 +231,8 @@ namespace Catel.MVVM
                 SynchronizeFromModels();
             }
 
-            if (IsInitialized && !DeferValidationUntilFirstSaveCall && e.PropertyName != nameof(HasErrors) && e.PropertyName != nameof(HasWarnings))
+            if (IsInitialized && !DeferValidationUntilFirstSaveCall && e.PropertyName != nameof(HasErrors) && e.PropertyName != nameof(HasWarnings)
+                && e.PropertyName != nameof(ValidationContext))
             {
                 Validate(true);
             }
