@@ -21,6 +21,9 @@ namespace ProductSuiteManager
         {
             foreach (var deploymentTarget in catalog.Targets)
             {
+                // A target name this version does not know gives no target type: it is skipped.
+                if (deploymentTarget.Target is null) continue;
+
                 // Targets are matched by deployment target type and groups by name. Existing
                 // entries are reused, and only missing ones are created.
                 var releaseTarget = channel.ReleaseTargets.FirstOrDefault(x => x.DeploymentTargetType == deploymentTarget.Target);

@@ -86,7 +86,7 @@ namespace ProductSuiteManager.ViewModels
 
         public List<Advertisement> Advertisements { get; private set; }
 
-        public string Status { get; private set; }
+        public string Status { get; private set { field = value; RaisePropertyChanged(nameof(Status)); } }
 
         /// <summary>
         /// Index into Advertisements that starts at 0, matching the first ad whose Duration seeds
@@ -104,12 +104,12 @@ namespace ProductSuiteManager.ViewModels
         /// </summary>
         public int TotalTasks { get; private set; }
 
-        public double Progress { get; private set; }
+        public double Progress { get; private set { field = value; RaisePropertyChanged(nameof(Progress)); } }
 
         /// <summary>
         /// Scale for Progress at 100 units per task, so 3 actions give 600.
         /// </summary>
-        public double TotalProgress { get; private set; }
+        public double TotalProgress { get; private set { field = value; RaisePropertyChanged(nameof(TotalProgress)); } }
 
         protected override async Task InitializeAsync()
         {

@@ -267,6 +267,8 @@ namespace ProductSuiteManager.ViewModels
             SingleAction = singleAction is not null && singleAction is not ReleaseChannelActionGroup
                 ? singleAction
                 : null;
+
+            RaisePropertyChanged(string.Empty);
         }
     }
 }

@@ -330,6 +330,7 @@ namespace ProductSuiteManager.ViewModels
 
             // Reached only when the scan and restore complete without throwing.
             IsBusy = false;
+            RaisePropertyChanged(string.Empty);
 
             return products;
         }

@@ -58,6 +58,7 @@ namespace ProductSuiteManager.ViewModels
         private void OnSelectReleaseExecute(ReleaseChannel parameter)
         {
             SelectedRelease = parameter;
+            OnSelectedReleaseChanged();
         }
 
         protected override async Task InitializeAsync()
@@ -77,6 +78,7 @@ namespace ProductSuiteManager.ViewModels
             // AvailableReleases stays null until InitializeAsync runs; it keeps only installed
             // channels, ordered by their Channel value.
             AvailableReleases = (from x in Product.Channels where x.IsInstalled orderby x.Channel select x).ToList();
+            RaisePropertyChanged(nameof(AvailableReleases));
         }
         #endregion
     }

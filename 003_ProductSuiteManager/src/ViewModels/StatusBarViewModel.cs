@@ -42,6 +42,7 @@ namespace ProductSuiteManager.ViewModels
             // so a later change to the command-line context is not reflected.
             IsElevated = ElevationHelper.IsRunningElevated;
             IsDryRun = _commandLineContext.IsDryRun;
+            RaisePropertyChanged(string.Empty);
         }
         #endregion
     }

@@ -70,19 +70,19 @@ namespace ProductSuiteManager.ViewModels
         /// Gets or sets the status of the updates.
         /// </summary>
         /// <value>The status of the updates.</value>
-        public string Status { get; private set; }
+        public string Status { get; private set { field = value; RaisePropertyChanged(nameof(Status)); } }
 
         /// <summary>
         /// Gets or sets the updates progress.
         /// </summary>
         /// <value>The updates progress.</value>
-        public int Progress { get; private set; }
+        public int Progress { get; private set { field = value; RaisePropertyChanged(nameof(Progress)); } }
 
         /// <summary>
         /// Gets or sets a value indicating whether the updates progress is visible.
         /// </summary>
         /// <value><c>true</c> if the updates progress is visible; otherwise, <c>false</c>.</value>
-        public bool IsUpdateProgressVisible { get; private set; }
+        public bool IsUpdateProgressVisible { get; private set { field = value; RaisePropertyChanged(nameof(IsUpdateProgressVisible)); } }
         #endregion
 
         #region Methods

@@ -2,6 +2,7 @@
 // Lifecycle: InitializeViewModelAsync runs InitializeAsync once; SaveViewModelAsync validates and runs SaveAsync;
 // CancelViewModelAsync runs CancelAsync; CloseViewModelAsync runs CloseAsync once and raises Closed.
 // [ViewModelToModel] properties take their value from the model when the view model initializes and write changes back.
+// Every property change lets the view model's commands re-evaluate whether they can run.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -211,6 +212,9 @@ namespace Catel.MVVM
         {
             base.OnPropertyChanged(e);
 
+            // A change may enable or disable the view model's commands.
+            ViewModelCommandManager.InvalidateCommands();
+
             if (_isSynchronizingModels || string.IsNullOrEmpty(e.PropertyName))
             {
                 return;
@@ -231,7 +235,8 @@ namespace Catel.MVVM
                 SynchronizeFromModels();
             }
 
-            if (IsInitialized && !DeferValidationUntilFirstSaveCall && e.PropertyName != nameof(HasErrors) && e.PropertyName != nameof(HasWarnings))
+            if (IsInitialized && !DeferValidationUntilFirstSaveCall && e.PropertyName != nameof(HasErrors) && e.PropertyName != nameof(HasWarnings)
+                && e.PropertyName != nameof(ValidationContext))
             {
                 Validate(true);
             }

@@ -1,5 +1,5 @@
 // Stand-in for Catel's UserControl (Catel.Windows.Controls), written for this project; holds only the members the project calls.
-// When loaded, the control takes its view model from its data context, or creates one by name (...Views.XView ->
+// When loaded, the control takes its view model from its data context (when of its own kind), or creates one by name (...Views.XView ->
 // ...ViewModels.XViewModel) with the data context as model, and gives it to its content. [ViewToViewModel] dependency
 // properties are kept in step with the view model properties of the same name. A view model the control created is
 // closed when the control unloads.
@@ -110,13 +110,14 @@ namespace Catel.Windows.Controls
 
         private IViewModel DetermineViewModel()
         {
-            if (DataContext is IViewModel existing)
+            // A view model inherited from an enclosing view of another kind is not this view's: it gets its own.
+            var viewModelType = ResolveViewModelType(GetType());
+            if (DataContext is IViewModel existing && (viewModelType is null || viewModelType.IsInstanceOfType(existing)))
             {
                 _createdViewModel = false;
                 return existing;
             }
 
-            var viewModelType = ResolveViewModelType(GetType());
             if (viewModelType is null)
             {
                 return null;
