@@ -90,6 +90,7 @@ namespace ProductSuiteManager
         /// <value>
         /// The abbreviation of the product.
         /// </value>
+        [IncludeInSerialization]
         public string ProductAbbreviation { get; set; }
 
         public virtual bool RequiresElevatedPermissions => false;

@@ -1,11 +1,14 @@
 // Stand-in for Catel's CommandManager (Catel.MVVM), written for this project; holds only the members the project calls.
 // Named commands: each name gets one CompositeCommand and an optional gesture; command containers register their
-// commands under the name. Creating a name that already exists keeps the existing command (callers create some twice).
+// commands under the name; a newly created name gets its container built by name through the type factory. Creating a
+// name that already exists keeps the existing command (callers create some twice).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
+using Catel.IoC;
 using Catel.Logging;
+using Catel.Reflection;
 using InputGesture = Catel.Windows.Input.InputGesture;
 
 namespace Catel.MVVM
@@ -34,6 +37,14 @@ namespace Catel.MVVM
 
                 _commands[commandName] = new CompositeCommand();
                 _gestures[commandName] = inputGesture;
+            }
+
+            // The command's container is found by name: "Actions.Add" is handled by a type named ActionsAddCommandContainer.
+            var containerName = commandName.Replace(".", string.Empty) + "CommandContainer";
+            var containerType = TypeCache.GetTypes(x => x.Name == containerName && !x.IsAbstract).FirstOrDefault();
+            if (containerType is not null)
+            {
+                TypeFactory.Default.CreateInstanceWithParametersAndAutoCompletion(containerType, this);
             }
         }
 

@@ -1,12 +1,8 @@
 // Stand-in for Catel's command manager extensions (Catel.MVVM), written for this project; holds only the members the project calls.
 // CreateCommandWithGesture reads the command name from the constant field of the container type and the gesture from
-// the static field of the same name plus "InputGesture". A newly created command gets its container by name: "Actions.Add"
-// is handled by a type named ActionsAddCommandContainer, built through the type factory with this command manager.
+// the static field of the same name plus "InputGesture".
 using System;
-using System.Linq;
 using System.Reflection;
-using Catel.IoC;
-using Catel.Reflection;
 using Catel.Windows.Input;
 
 namespace Catel.MVVM
@@ -30,15 +26,7 @@ namespace Catel.MVVM
             var commandName = (string)commandNameField.GetValue(null);
             var inputGesture = containerType.GetField($"{commandNameFieldName}InputGesture", flags)?.GetValue(null) as InputGesture;
 
-            var isNewCommand = !commandManager.IsCommandCreated(commandName);
             commandManager.CreateCommand(commandName, inputGesture);
-
-            var containerName = commandName.Replace(".", string.Empty) + "CommandContainer";
-            var commandContainerType = isNewCommand ? TypeCache.GetTypes(x => x.Name == containerName && !x.IsAbstract).FirstOrDefault() : null;
-            if (commandContainerType is not null)
-            {
-                TypeFactory.Default.CreateInstanceWithParametersAndAutoCompletion(commandContainerType, commandManager);
-            }
         }
     }
 }

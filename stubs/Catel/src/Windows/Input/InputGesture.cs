@@ -14,13 +14,17 @@ namespace Catel.Windows.Input
 
         public InputGesture(Key key, ModifierKeys modifiers)
         {
-            Key = key;
-            Modifiers = modifiers;
+            _key = (int)key;
+            _modifiers = (int)modifiers;
         }
 
-        public Key Key { get; }
+        // Kept as numbers, so that the command manager holding gestures loads no WPF type until a key is read.
+        private readonly int _key;
+        private readonly int _modifiers;
 
-        public ModifierKeys Modifiers { get; }
+        public Key Key => (Key)_key;
+
+        public ModifierKeys Modifiers => (ModifierKeys)_modifiers;
 
         public override string ToString()
         {
