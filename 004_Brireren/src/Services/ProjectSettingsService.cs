@@ -153,7 +153,7 @@ namespace Brireren.Services
 
                 // Without force, the file is written when nothing is cached yet or the cached
                 // value differs, so setting the same value twice writes once.
-                var writeToSettingsFile = force;
+                var writeToSettingsFile = true;
 
                 if (!force && _projectSettingsCacheService.TryGetValue(name, projectLocation, out var cachedValue))
                 {
