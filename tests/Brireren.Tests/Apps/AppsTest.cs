@@ -9,6 +9,7 @@ using Catel.IO;
 using Catel.IoC;
 using Catel.Services;
 using Orc.FileSystem;
+using Orc.FilterBuilder;
 using Orc.ProjectManagement;
 using Xunit;
 
@@ -33,7 +34,7 @@ namespace Brireren.Tests.Apps
             foreach (var variable in Variables)
             {
                 _variables[variable] = Environment.GetEnvironmentVariable(variable);
-                Environment.SetEnvironmentVariable(variable, Directory.CreateDirectory(System.IO.Path.Combine(Root, variable)).FullName + "/");
+                Environment.SetEnvironmentVariable(variable, Directory.CreateDirectory(System.IO.Path.Combine(Root, variable)).FullName);
             }
 
             Environment.CurrentDirectory = Root;
@@ -57,6 +58,7 @@ namespace Brireren.Tests.Apps
             serviceLocator.RegisterType<IProjectSettingsSerializationService, ProjectSettingsSerializationService>();
             serviceLocator.RegisterType<IProjectManager, FileSystemProjectManager>();
             serviceLocator.RegisterType<IProjectReader, ProjectReader>();
+            serviceLocator.RegisterType<IFilterSerializationService, Brireren.Filtering.FilterSerializationService>();
         }
 
         protected static T Resolve<T>() => ServiceLocator.Default.ResolveType<T>();
@@ -88,6 +90,8 @@ namespace Brireren.Tests.Apps
 
         public void Dispose()
         {
+            Restore();
+            ServiceLocator.Default.RegisterType<IAppDataService, Catel.Services.AppDataService>();
             Environment.CurrentDirectory = _currentDirectory;
             foreach (var variable in _variables)
             {
@@ -95,6 +99,13 @@ namespace Brireren.Tests.Apps
             }
 
             Directory.Delete(Root, true);
+        }
+
+        /// <summary>
+        /// Puts back the stand-ins' default services that a test replaced with its fakes.
+        /// </summary>
+        protected virtual void Restore()
+        {
         }
 
         /// <summary>
