@@ -92,6 +92,7 @@ namespace Brireren.Tests.Apps
         {
             Restore();
             ServiceLocator.Default.RegisterType<IAppDataService, Catel.Services.AppDataService>();
+            ServiceLocator.Default.RegisterType<IConfigurationService, ConfigurationService>();
             Environment.CurrentDirectory = _currentDirectory;
             foreach (var variable in _variables)
             {

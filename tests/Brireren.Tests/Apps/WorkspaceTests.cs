@@ -2,13 +2,13 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Brireren.Models;
-using Brireren.Services;
 using Brireren.ProjectManagement;
-using ApplicationDataTarget = Catel.IO.ApplicationDataTarget;
+using Brireren.Services;
 using Catel.IoC;
 using Orc.FilterBuilder;
 using Orc.ProjectManagement;
 using Xunit;
+using ApplicationDataTarget = Catel.IO.ApplicationDataTarget;
 
 namespace Brireren.Tests.Apps
 {
