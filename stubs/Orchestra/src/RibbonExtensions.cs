@@ -20,11 +20,12 @@ namespace Orchestra
             return button;
         }
 
-        public static void AddAboutButton(this Ribbon ribbon)
+        public static Fluent.Button AddAboutButton(this Ribbon ribbon)
         {
-            if (ribbon.ToolBarItems.OfType<Fluent.Button>().Any(x => Equals(x.Tag, "About")))
+            var aboutButton = ribbon.ToolBarItems.OfType<Fluent.Button>().FirstOrDefault(x => Equals(x.Tag, "About"));
+            if (aboutButton is not null)
             {
-                return;
+                return aboutButton;
             }
 
             var button = new Fluent.Button { Content = "?", Tag = "About", ToolTip = "About" };
@@ -38,6 +39,7 @@ namespace Orchestra
             };
 
             ribbon.ToolBarItems.Add(button);
+            return button;
         }
     }
 }

@@ -1,11 +1,15 @@
 // Stand-in for Catel's CommandManager (Catel.MVVM), written for this project; holds only the members the project calls.
 // Named commands: each name gets one CompositeCommand and an optional gesture; command containers register their
 // commands under the name. Creating a name that already exists keeps the existing command (callers create some twice).
+// A new command gets its command container, found by name among the loaded types and created through the type factory:
+// "Application.Exit" is bound by the class ApplicationExitCommandContainer.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
+using Catel.IoC;
 using Catel.Logging;
+using Catel.Reflection;
 using InputGesture = Catel.Windows.Input.InputGesture;
 
 namespace Catel.MVVM
@@ -35,6 +39,8 @@ namespace Catel.MVVM
                 _commands[commandName] = new CompositeCommand();
                 _gestures[commandName] = inputGesture;
             }
+
+            CreateCommandContainer(commandName);
         }
 
         public bool IsCommandCreated(string commandName)
@@ -104,6 +110,33 @@ namespace Catel.MVVM
             {
                 command.RaiseCanExecuteChanged();
             }
+        }
+
+        private void CreateCommandContainer(string commandName)
+        {
+            var containerTypeName = commandName.Replace(".", string.Empty) + "CommandContainer";
+            var containerType = TypeCache.GetTypes(x => x.Name == containerTypeName && !x.IsAbstract && IsCommandContainer(x)).FirstOrDefault();
+            if (containerType is null)
+            {
+                Log.Debug("No command container found for command '{0}'", commandName);
+                return;
+            }
+
+            Log.Debug("Creating command container '{0}' for command '{1}'", containerType.FullName, commandName);
+            this.GetTypeFactory().CreateInstance(containerType);
+        }
+
+        private static bool IsCommandContainer(Type type)
+        {
+            for (var baseType = type.BaseType; baseType is not null; baseType = baseType.BaseType)
+            {
+                if (baseType.IsGenericType && baseType.GetGenericTypeDefinition() == typeof(CommandContainerBase<>))
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
 
         private CompositeCommand GetCompositeCommand(string commandName)

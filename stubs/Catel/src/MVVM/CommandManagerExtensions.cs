@@ -1,8 +1,11 @@
 // Stand-in for Catel's command manager extensions (Catel.MVVM), written for this project; holds only the members the project calls.
 // CreateCommandWithGesture reads the command name from the constant field of the container type and the gesture from
-// the static field of the same name plus "InputGesture".
+// the static field of the same name plus "InputGesture". Gestures are WPF keys: where WPF cannot load (the Linux test run)
+// the command is created without its gesture.
 using System;
+using System.IO;
 using System.Reflection;
+using Catel.Logging;
 using Catel.Windows.Input;
 
 namespace Catel.MVVM
@@ -23,8 +26,17 @@ namespace Catel.MVVM
                 throw new InvalidOperationException($"Type '{containerType.FullName}' has no field '{commandNameFieldName}'");
             }
 
-            var commandName = (string)commandNameField.GetValue(null);
-            var inputGesture = containerType.GetField($"{commandNameFieldName}InputGesture", flags)?.GetValue(null) as InputGesture;
+            // A constant is read without running the type's static constructor, which builds the gestures.
+            var commandName = (string)(commandNameField.IsLiteral ? commandNameField.GetRawConstantValue() : commandNameField.GetValue(null));
+            InputGesture inputGesture = null;
+            try
+            {
+                inputGesture = containerType.GetField($"{commandNameFieldName}InputGesture", flags)?.GetValue(null) as InputGesture;
+            }
+            catch (Exception ex) when (ex.GetBaseException() is FileNotFoundException)
+            {
+                LogManager.GetLogger(typeof(CommandManagerExtensions)).Warning(ex, "WPF is not available, command '{0}' is created without its gesture", commandName);
+            }
 
             commandManager.CreateCommand(commandName, inputGesture);
         }

@@ -26,6 +26,13 @@ namespace Catel.Reflection
                 return null;
             }
 
+            return ExtractLargestIcon(location);
+        }
+
+        // Apart, so that other systems never compile the WPF imaging calls.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static BitmapSource ExtractLargestIcon(string location)
+        {
             var icons = new IntPtr[1];
             var iconIds = new int[1];
             if (PrivateExtractIcons(location, 0, LargestIconSize, LargestIconSize, icons, iconIds, 1, 0) < 1 || icons[0] == IntPtr.Zero)

@@ -55,10 +55,13 @@ namespace Orc.FilterBuilder
             Saved?.Invoke(this, EventArgs.Empty);
         }
 
-        public Task UpdateFiltersAsync()
+        /// <summary>
+        /// Saves the schemes (to the file they were last loaded from or saved to) and tells that they changed.
+        /// </summary>
+        public async Task UpdateFiltersAsync()
         {
+            await SaveAsync();
             Updated?.Invoke(this, EventArgs.Empty);
-            return Task.CompletedTask;
         }
 
         // The serialization service registered for this manager's scope wins over the default one.

@@ -1,11 +1,30 @@
 // Stand-in for Orc.FilterBuilder, written for this project; holds only the members the project calls.
 using System;
+using Catel;
 
 namespace Orc.FilterBuilder
 {
+    /// <summary>
+    /// The selected filter of the schemes of one filter scheme manager: a selected filter that the manager no longer holds
+    /// after it loads or updates its schemes is deselected.
+    /// </summary>
     public class FilterService : IFilterService
     {
+        private readonly IFilterSchemeManager _filterSchemeManager;
         private FilterScheme _selectedFilter;
+
+        public FilterService()
+        {
+        }
+
+        public FilterService(IFilterSchemeManager filterSchemeManager)
+        {
+            Argument.IsNotNull(nameof(filterSchemeManager), filterSchemeManager);
+
+            _filterSchemeManager = filterSchemeManager;
+            _filterSchemeManager.Loaded += OnFilterSchemesChanged;
+            _filterSchemeManager.Updated += OnFilterSchemesChanged;
+        }
 
         public FilterScheme SelectedFilter
         {
@@ -33,5 +52,13 @@ namespace Orc.FilterBuilder
         }
 
         public event EventHandler<EventArgs> SelectedFilterChanged;
+
+        private void OnFilterSchemesChanged(object sender, EventArgs e)
+        {
+            if (_selectedFilter is not null && !_filterSchemeManager.FilterSchemes.Schemes.Contains(_selectedFilter))
+            {
+                SelectedFilter = null;
+            }
+        }
     }
 }

@@ -2,7 +2,7 @@
 // Builds a support package: every ISupportPackageProvider class found in the loaded assemblies writes its
 // files into a temporary folder, which is zipped without the files of the artifacts the user left out,
 // together with the folders of the artifacts the user kept. The artifacts come from every
-// ISupportPackageContentProvider class found the same way.
+// ISupportPackageContentProvider registered in the service locator (under any tag).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,19 +21,22 @@ namespace Orc.SupportPackage
         private static readonly ILog Log = LogManager.GetLogger(typeof(SupportPackageService));
 
         private readonly ITypeFactory _typeFactory;
+        private readonly IServiceLocator _serviceLocator;
 
-        public SupportPackageService(ITypeFactory typeFactory)
+        public SupportPackageService(ITypeFactory typeFactory, IServiceLocator serviceLocator)
         {
             Argument.IsNotNull(nameof(typeFactory), typeFactory);
+            Argument.IsNotNull(nameof(serviceLocator), serviceLocator);
 
             _typeFactory = typeFactory;
+            _serviceLocator = serviceLocator;
         }
 
         public List<SupportPackageFileSystemArtifact> GetSupportPackageFileSystemArtifacts()
         {
             var artifacts = new List<SupportPackageFileSystemArtifact>();
 
-            foreach (var contentProvider in CreateInstances<ISupportPackageContentProvider>())
+            foreach (var contentProvider in _serviceLocator.ResolveTypes<ISupportPackageContentProvider>())
             {
                 try
                 {

@@ -10,6 +10,7 @@ namespace Orchestra.Services
         internal static void Register()
         {
             var serviceLocator = ServiceLocator.Default;
+            serviceLocator.RegisterTypeIfNotYetRegistered<IAboutService, AboutService>();
             serviceLocator.RegisterTypeIfNotYetRegistered<ICloseApplicationService, CloseApplicationService>();
             serviceLocator.RegisterTypeIfNotYetRegistered<IEnsureStartupService, EnsureStartupService>();
             serviceLocator.RegisterTypeIfNotYetRegistered<IShellService, ShellService>();

@@ -1,5 +1,6 @@
 // Stand-in for Catel's InputGesture (Catel.Windows.Input), written for this project; holds only the members the project calls.
-// A key with optional modifiers; ToString gives the text shown to users, e.g. "Ctrl+L".
+// A key with optional modifiers; ToString gives the text shown to users, e.g. "Ctrl+L". The key and modifiers are kept as
+// numbers, so that the type loads where WPF, which defines them, cannot (the Linux test run).
 using System.Collections.Generic;
 using System.Windows.Input;
 
@@ -14,13 +15,17 @@ namespace Catel.Windows.Input
 
         public InputGesture(Key key, ModifierKeys modifiers)
         {
-            Key = key;
-            Modifiers = modifiers;
+            _key = (int)key;
+            _modifiers = (int)modifiers;
         }
 
-        public Key Key { get; }
+        private readonly int _key;
 
-        public ModifierKeys Modifiers { get; }
+        private readonly int _modifiers;
+
+        public Key Key => (Key)_key;
+
+        public ModifierKeys Modifiers => (ModifierKeys)_modifiers;
 
         public override string ToString()
         {
