@@ -54,6 +54,7 @@ public static class ModuleInitializer
         serviceLocator.RegisterType<IAccountLicenseService, AccountLicenseService>();
         serviceLocator.RegisterType<IAccentColorService, Brireren.Services.AccentColorService>();
         serviceLocator.RegisterType<IAboutInfoService, Brireren.Services.AboutInfoService>();
+        serviceLocator.RegisterType<Orchestra.Changelog.ChangelogProviderBase, Brireren.Changelog.ChangelogProvider>();
         serviceLocator.RegisterType<IApplicationTitleService, ApplicationTitleService>();
         serviceLocator.RegisterType<IAccountService, AccountService>();
         serviceLocator.RegisterType<IBrowser, OpenIdConnectBrowserService>();
@@ -108,13 +109,13 @@ public static class ModuleInitializer
         serviceLocator.RegisterType<ICrashReportingModeService, CrashReportingModeService>();
         serviceLocator.RegisterType<IExceptionHandlerService, ExceptionHandlerService>();
         serviceLocator.RegisterType<IRunFindReplaceToolService, RunFindReplaceToolService>();
-        // ProjectScopeService backs five scope interfaces, so filter, snapshot, workspace and
-        // project scope lookups all run the same scope logic.
-        serviceLocator.RegisterType<IFilterScopeService, ProjectScopeService>();
-        serviceLocator.RegisterType<ISnapshotScopeService, ProjectScopeService>();
-        serviceLocator.RegisterType<IWorkspaceScopeService, ProjectScopeService>();
-        serviceLocator.RegisterType<IProjectScopeService, ProjectScopeService>();
-        serviceLocator.RegisterType<IScopeService, ProjectScopeService>();
+        // TabProjectScopeService backs five scope interfaces, so filter, snapshot, workspace and
+        // project scope lookups all take the scope of the selected tab.
+        serviceLocator.RegisterType<IFilterScopeService, TabProjectScopeService>();
+        serviceLocator.RegisterType<ISnapshotScopeService, TabProjectScopeService>();
+        serviceLocator.RegisterType<IWorkspaceScopeService, TabProjectScopeService>();
+        serviceLocator.RegisterType<IProjectScopeService, TabProjectScopeService>();
+        serviceLocator.RegisterType<IScopeService, TabProjectScopeService>();
 
         // Services for application activation and single-instance handling, including the
         // instance-name service that InstanceNameCloseApplicationWatcher disables and re-enables

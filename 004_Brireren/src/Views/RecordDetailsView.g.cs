@@ -108,6 +108,7 @@ namespace Brireren.Views {
             this.Resources["RecordDetailsDragHandler"] = typeFactory.CreateInstance<global::Brireren.DragAndDrop.RecordDetailsDragHandler>();
             this.Resources["RecordDetailsDropHandler"] = typeFactory.CreateInstance<global::Brireren.DragAndDrop.RecordDetailsDropHandler>();
             this.InitializeComponent();
+            this.GetServiceLocator().ResolveType<global::Orc.WorkspaceManagement.IWorkspaceManager>().AddProviderAsync(typeFactory.CreateInstanceWithParametersAndAutoCompletion<global::Brireren.WorkspaceManagement.Providers.TreeListViewWorkspaceProvider>(this.treeListView));
         }
         
         /// <summary>

@@ -49,11 +49,13 @@ using Orc.Squirrel;
 using Orc.Theming;
 using Orc.WorkspaceManagement;
 using Orchestra.Services;
+using ProjectManagement;
 using ProjectManagement.Watchers;
 using Snapshots;
 using Orc.Wizard;
 using Wizards;
 using Wizards.Welcome.Models;
+using WorkspaceManagement;
 
 /// <summary>
 /// Abstract so that a concrete shell supplies RegisterTypes, LoadProjectAsync and the other virtual
@@ -254,6 +256,7 @@ public abstract class ApplicationInitializationServiceBase : Orchestra.Services.
         // rest of start-up rather than waiting for a first resolve.
         ServiceLocator.RegisterTypeAndInstantiate<AppDisplayVersionConfigurationSynchronizer>();
         ServiceLocator.RegisterTypeAndInstantiate<InstanceNameCloseApplicationWatcher>();
+        ServiceLocator.RegisterTypeAndInstantiate<ProjectManagementCloseApplicationWatcher>();
         ServiceLocator.RegisterTypeAndInstantiate<TrimAutomaticSnapshotsWatcher>();
         ServiceLocator.RegisterTypeAndInstantiate<ClearAutomaticSnapshotsOnManualSnapshotRestoreWatcher>();
         ServiceLocator.RegisterTypeAndInstantiate<LoadProjectFromCommandLineWatcher>();
@@ -423,8 +426,8 @@ public abstract class ApplicationInitializationServiceBase : Orchestra.Services.
     }
 
     /// <summary>
-    /// Title and workspace providers need the shell to exist. In this base class
-    /// LoadWorkspaceProvidersAsync only logs, so subclasses supply the real loading.
+    /// Title and workspace providers need the shell to exist: the ribbon workspace provider needs
+    /// the ribbon that the hook-up just before it registers.
     /// </summary>
     [Time]
     public override async Task InitializeAfterCreatingShellAsync()
@@ -563,6 +566,7 @@ public abstract class ApplicationInitializationServiceBase : Orchestra.Services.
         commandManager.CreateCommandWithGesture(typeof(AppCommands.Application), nameof(AppCommands.Application.CheckForUpdates));
         commandManager.CreateCommandWithGesture(typeof(AppCommands.Application), nameof(AppCommands.Application.GenerateCommandLine));
         commandManager.CreateCommandWithGesture(typeof(AppCommands.Application), nameof(AppCommands.Application.About));
+        commandManager.CreateCommandWithGesture(typeof(AppCommands.Application), nameof(AppCommands.Application.FileAssociation));
         commandManager.CreateCommandWithGesture(typeof(AppCommands.FeatureToggles), nameof(AppCommands.FeatureToggles.Manage));
         commandManager.CreateCommandWithGesture(typeof(AppCommands.Logging), nameof(AppCommands.Logging.ShowLogViewer));
         commandManager.CreateCommandWithGesture(typeof(AppCommands.Settings), nameof(AppCommands.Settings.General));
@@ -821,8 +825,8 @@ public abstract class ApplicationInitializationServiceBase : Orchestra.Services.
     }
 
     /// <summary>
-    /// Resolving the workspace manager creates it ahead of its first real use. The two snapshot
-    /// watchers are created only after plugins have initialised.
+    /// Resolving the workspace manager creates it ahead of its first real use. The snapshot and
+    /// project watchers are created only after plugins have initialised.
     /// </summary>
     protected virtual Task InitializeAfterPluginsInstantiationAsync(IServiceLocator serviceLocator)
     {
@@ -830,16 +834,25 @@ public abstract class ApplicationInitializationServiceBase : Orchestra.Services.
 
         // Improves performance at startup time
         ServiceLocator.ResolveType<IWorkspaceManager>();
+        ServiceLocator.RegisterTypeAndInstantiate<SaveChangesWorkspaceWatcher>();
+
+        ServiceLocator.RegisterTypeAndInstantiate<ApplicationTitleProjectWatcher>();
+        ServiceLocator.RegisterTypeAndInstantiate<BusyIndicatorProjectWatcher>();
+        ServiceLocator.RegisterTypeAndInstantiate<CommandsProjectWatcher>();
+        ServiceLocator.RegisterTypeAndInstantiate<FailingProjectWatcher>();
+        ServiceLocator.RegisterTypeAndInstantiate<LogicContextProjectWatcher>();
 
         ServiceLocator.RegisterTypeAndInstantiate<SnapshotNotificationsWatcher>();
         ServiceLocator.RegisterTypeAndInstantiate<LoadSnapshotsOnProjectEventsWatcher>();
+        ServiceLocator.RegisterTypeAndInstantiate<SaveProjectBeforeCreatingSnapshotWatcher>();
+        ServiceLocator.RegisterTypeAndInstantiate<RefreshProjectWatcher>();
 
         return TaskHelper.Completed;
     }
 
     /// <summary>
     /// The configuration initialisation service is optional and is skipped when it is not
-    /// registered. The four synchronizers are always registered and created.
+    /// registered. The seven synchronizers are always registered and created.
     /// </summary>
     protected virtual void InitializeSettings()
     {
@@ -854,6 +867,9 @@ public abstract class ApplicationInitializationServiceBase : Orchestra.Services.
         serviceLocator.RegisterTypeAndInstantiate<CheckForUpdatesConfigurationSynchronizer>();
         serviceLocator.RegisterTypeAndInstantiate<ExpertModeConfigurationSynchronizer>();
         serviceLocator.RegisterTypeAndInstantiate<ThemingBaseColorSchemeConfigurationSynchronizer>();
+        serviceLocator.RegisterTypeAndInstantiate<AutomaticRefreshConfigurationSynchronizer>();
+        serviceLocator.RegisterTypeAndInstantiate<RememberLastProjectLocationConfigurationSynchronizer>();
+        serviceLocator.RegisterTypeAndInstantiate<RecentlyUsedItemsConfigurationSynchronization>();
     }
 
     /// <summary>
@@ -876,6 +892,8 @@ public abstract class ApplicationInitializationServiceBase : Orchestra.Services.
         var channel = updateChannels.FirstOrDefault(x => x.Name.EqualsIgnoreCase(deploymentChannel.ToString()));
         Log.Debug($"Enforcing update channel to '{channel.Name}' because current deployment channel is '{deploymentChannel}'");
         updateService.CurrentChannel = channel;
+
+        ServiceLocator.RegisterTypeAndInstantiate<LocalApplicationUpdateSourcesWatcher>().StartWatching();
     }
 
     /// <summary>
@@ -958,14 +976,17 @@ public abstract class ApplicationInitializationServiceBase : Orchestra.Services.
     }
 
     /// <summary>
-    /// Only logs in this base class; it runs after the shell is created and before that stage's
-    /// hotfix pass.
+    /// Adds the ribbon workspace provider when the ribbon hook-up registered a ribbon; it runs after
+    /// the shell is created and before that stage's hotfix pass.
     /// </summary>
-    protected virtual Task LoadWorkspaceProvidersAsync()
+    protected virtual async Task LoadWorkspaceProvidersAsync()
     {
         Log.Debug("Loading workspace providers");
 
-        return TaskHelper.Completed;
+        if (ServiceLocator.IsTypeRegistered<Fluent.Ribbon>())
+        {
+            await ServiceLocator.ResolveType<IWorkspaceManager>().AddProviderAsync(TypeFactory.CreateInstance<RibbonWorkspaceProvider>());
+        }
     }
 
     /// <summary>

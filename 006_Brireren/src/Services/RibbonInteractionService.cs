@@ -63,7 +63,7 @@ namespace Brireren.Services
             ribbon.AddAccountStatus();
             ribbon.AddDocumentationButton();
             ribbon.AddDeploymentChannel();
-            ribbon.AddAboutButton();
+            ribbon.AddAboutButton().AddWindowResizeContextMenu();
 
             InitializeProjectWatchers();
         }

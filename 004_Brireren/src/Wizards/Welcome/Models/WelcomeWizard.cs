@@ -56,7 +56,7 @@ namespace Brireren.Wizards.Welcome.Models
 
             // Pages appear in the order they are added. The account, update and file-association
             // pages are added only when their conditions hold, so with none of them the wizard has
-            // four pages.
+            // five pages; the licence page is removed again when licence checks are skipped.
             AddPage<WelcomeWizardPage>();
             AddPage<ThemeWizardPage>();
 
@@ -65,6 +65,7 @@ namespace Brireren.Wizards.Welcome.Models
                 AddPage<AccountWizardPage>();
             }
 
+            AddPage<LicenseWizardPage>();
             AddPage<EulaWizardPage>();
             AddPage<CrashReportingWizardPage>();
 
