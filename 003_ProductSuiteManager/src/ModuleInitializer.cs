@@ -1,4 +1,5 @@
 using Catel.IoC;
+using Catel.Logging;
 
 /// <summary>
 /// Registers the application info, ribbon service and application initialization service with
@@ -11,7 +12,22 @@ public static class ModuleInitializer
     {
         var serviceLocator = Catel.IoC.ServiceLocator.Default;
         serviceLocator.RegisterType<Brireren.ApplicationInfo, ProductSuiteManager.ProductSuiteManagerApplicationInfo>();
-        serviceLocator.RegisterType<Orchestra.Services.IRibbonService, ProductSuiteManager.Services.RibbonService>();
         serviceLocator.RegisterType<Orchestra.Services.IApplicationInitializationService, ProductSuiteManager.Services.ApplicationInitializationService>();
+
+        try
+        {
+            RegisterRibbonService(serviceLocator);
+        }
+        catch (System.IO.FileNotFoundException ex)
+        {
+            // The ribbon service builds WPF views: where WPF cannot load (the Linux test run) it is not registered.
+            LogManager.GetLogger(typeof(ModuleInitializer)).Warning(ex, "WPF is not available, IRibbonService is not registered");
+        }
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    private static void RegisterRibbonService(IServiceLocator serviceLocator)
+    {
+        serviceLocator.RegisterType<Orchestra.Services.IRibbonService, ProductSuiteManager.Services.RibbonService>();
     }
 }

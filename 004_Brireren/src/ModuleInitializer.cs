@@ -26,7 +26,10 @@ using Orc.Theming;
 using Orc.WorkspaceManagement;
 using Orchestra;
 using Orchestra.Services;
+using System.IO;
+using System.Runtime.CompilerServices;
 using System.Text;
+using Catel.Logging;
 
 /// <summary>
 /// Used by the ModuleInit. All code inside the Initialize method is lazily executed and will
@@ -52,7 +55,6 @@ public static class ModuleInitializer
         serviceLocator.RegisterType<Brireren.Licensing.ILicenseValidationService, VisualLicenseValidationService>();
         serviceLocator.RegisterType<ILicenseVisualizerService, DialogLicenseVisualizerService>();
         serviceLocator.RegisterType<IAccountLicenseService, AccountLicenseService>();
-        serviceLocator.RegisterType<IAccentColorService, Brireren.Services.AccentColorService>();
         serviceLocator.RegisterType<IAboutInfoService, Brireren.Services.AboutInfoService>();
         serviceLocator.RegisterType<Orchestra.Changelog.ChangelogProviderBase, Brireren.Changelog.ChangelogProvider>();
         serviceLocator.RegisterType<IApplicationTitleService, ApplicationTitleService>();
@@ -133,27 +135,15 @@ public static class ModuleInitializer
         // point.
         var typeFactory = TypeFactory.Default;
 
-        // One UserColorService object is registered under both colour interfaces, so code using
-        // either interface shares the same instance and its state.
-        var userColorService = typeFactory.CreateInstance<UserColorService>();
-        serviceLocator.RegisterInstance(typeof(IUserColorService), userColorService);
-        serviceLocator.RegisterInstance(typeof(IFallbackUserColorService), userColorService);
-
-        // Likewise one TabService object answers for all three tab interfaces, so suspending tab
-        // selection through ISuspendSelectTabService affects the same tabs that ITabService
-        // manages.
-        var tabService = typeFactory.CreateInstance<TabService>();
-        serviceLocator.RegisterInstance(typeof(ITabService), tabService);
-        serviceLocator.RegisterInstance(typeof(ISuspendSelectTabService), tabService);
-        serviceLocator.RegisterInstance(typeof(ISafeTabService), tabService);
-
-        // Pairing each view model with a window lets code show a dialog by its view model alone,
-        // e.g. showing an EulaViewModel opens an EulaWindow.
-        var uiVisualizerService = serviceLocator.ResolveType<IUIVisualizerService>();
-        uiVisualizerService.Register<AccountViewModel, AccountWindow>();
-        uiVisualizerService.Register<EulaViewModel, EulaWindow>();
-        uiVisualizerService.Register<ReleaseNotesViewModel, ReleaseNotesWindow>();
-        uiVisualizerService.Register<ValidationViewModel, ValidationWindow>();
+        try
+        {
+            RegisterWpfServices(serviceLocator, typeFactory);
+        }
+        catch (FileNotFoundException ex)
+        {
+            // The colour and tab services and the dialog windows are WPF types: where WPF cannot load (the Linux test run) they are not registered.
+            LogManager.GetLogger(typeof(ModuleInitializer)).Warning(ex, "WPF is not available, the colour and tab services and the dialogs are not registered");
+        }
 
         // Each notice is passed as a lambda rather than a built object, so its construction
         // happens inside AddWithTryCatch and not here. The last argument names the embedded text
@@ -189,6 +179,34 @@ public static class ModuleInitializer
         // makes legacy code-page encodings, e.g. Windows-1252, available through
         // Encoding.GetEncoding for the whole process.
         Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private static void RegisterWpfServices(IServiceLocator serviceLocator, ITypeFactory typeFactory)
+    {
+        serviceLocator.RegisterType<IAccentColorService, Brireren.Services.AccentColorService>();
+
+        // One UserColorService object is registered under both colour interfaces, so code using
+        // either interface shares the same instance and its state.
+        var userColorService = typeFactory.CreateInstance<UserColorService>();
+        serviceLocator.RegisterInstance(typeof(IUserColorService), userColorService);
+        serviceLocator.RegisterInstance(typeof(IFallbackUserColorService), userColorService);
+
+        // One TabService object answers for all three tab interfaces, so suspending tab
+        // selection through ISuspendSelectTabService affects the same tabs that ITabService
+        // manages.
+        var tabService = typeFactory.CreateInstance<TabService>();
+        serviceLocator.RegisterInstance(typeof(ITabService), tabService);
+        serviceLocator.RegisterInstance(typeof(ISuspendSelectTabService), tabService);
+        serviceLocator.RegisterInstance(typeof(ISafeTabService), tabService);
+
+        // Pairing each view model with a window lets code show a dialog by its view model alone,
+        // e.g. showing an EulaViewModel opens an EulaWindow.
+        var uiVisualizerService = serviceLocator.ResolveType<IUIVisualizerService>();
+        uiVisualizerService.Register<AccountViewModel, AccountWindow>();
+        uiVisualizerService.Register<EulaViewModel, EulaWindow>();
+        uiVisualizerService.Register<ReleaseNotesViewModel, ReleaseNotesWindow>();
+        uiVisualizerService.Register<ValidationViewModel, ValidationWindow>();
     }
     #endregion
 }
