@@ -1,7 +1,8 @@
 // Stand-in for Catel's CommandManager (Catel.MVVM), written for this project; holds only the members the project calls.
 // Named commands: each name gets one CompositeCommand and an optional gesture; command containers register their
-// commands under the name; a newly created name gets its container built by name through the type factory. Creating a
-// name that already exists keeps the existing command (callers create some twice).
+// commands under the name. Creating a name that already exists keeps the existing command (callers create some twice).
+// A new command gets its command container, found by name among the loaded types and created through the type factory:
+// "Application.Exit" is bound by the class ApplicationExitCommandContainer.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,13 +40,7 @@ namespace Catel.MVVM
                 _gestures[commandName] = inputGesture;
             }
 
-            // The command's container is found by name: "Actions.Add" is handled by a type named ActionsAddCommandContainer.
-            var containerName = commandName.Replace(".", string.Empty) + "CommandContainer";
-            var containerType = TypeCache.GetTypes(x => x.Name == containerName && !x.IsAbstract).FirstOrDefault();
-            if (containerType is not null)
-            {
-                TypeFactory.Default.CreateInstanceWithParametersAndAutoCompletion(containerType, this);
-            }
+            CreateCommandContainer(commandName);
         }
 
         public bool IsCommandCreated(string commandName)
@@ -115,6 +110,33 @@ namespace Catel.MVVM
             {
                 command.RaiseCanExecuteChanged();
             }
+        }
+
+        private void CreateCommandContainer(string commandName)
+        {
+            var containerTypeName = commandName.Replace(".", string.Empty) + "CommandContainer";
+            var containerType = TypeCache.GetTypes(x => x.Name == containerTypeName && !x.IsAbstract && IsCommandContainer(x)).FirstOrDefault();
+            if (containerType is null)
+            {
+                Log.Debug("No command container found for command '{0}'", commandName);
+                return;
+            }
+
+            Log.Debug("Creating command container '{0}' for command '{1}'", containerType.FullName, commandName);
+            this.GetTypeFactory().CreateInstanceWithParametersAndAutoCompletion(containerType, this);
+        }
+
+        private static bool IsCommandContainer(Type type)
+        {
+            for (var baseType = type.BaseType; baseType is not null; baseType = baseType.BaseType)
+            {
+                if (baseType.IsGenericType && baseType.GetGenericTypeDefinition() == typeof(CommandContainerBase<>))
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
 
         private CompositeCommand GetCompositeCommand(string commandName)

@@ -1,5 +1,6 @@
 // Stand-in for Catel's InputGesture (Catel.Windows.Input), written for this project; holds only the members the project calls.
-// A key with optional modifiers; ToString gives the text shown to users, e.g. "Ctrl+L".
+// A key with optional modifiers; ToString gives the text shown to users, e.g. "Ctrl+L". The key and modifiers are kept as
+// numbers, so that the type loads where WPF, which defines them, cannot (the Linux test run).
 using System.Collections.Generic;
 using System.Windows.Input;
 
@@ -18,8 +19,8 @@ namespace Catel.Windows.Input
             _modifiers = (int)modifiers;
         }
 
-        // Kept as numbers, so that the command manager holding gestures loads no WPF type until a key is read.
         private readonly int _key;
+
         private readonly int _modifiers;
 
         public Key Key => (Key)_key;
