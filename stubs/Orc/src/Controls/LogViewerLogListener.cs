@@ -6,25 +6,6 @@ using Catel.Logging;
 
 namespace Orc.Controls
 {
-    public class LogEntry
-    {
-        public LogEntry(ILog log, string message, LogEvent logEvent, DateTime time)
-        {
-            Log = log;
-            Message = message;
-            LogEvent = logEvent;
-            Time = time;
-        }
-
-        public ILog Log { get; }
-
-        public string Message { get; }
-
-        public LogEvent LogEvent { get; }
-
-        public DateTime Time { get; }
-    }
-
     public class LogViewerLogListener : ILogListener
     {
         private const int MaximumEntries = 10000;
