@@ -18,18 +18,7 @@ namespace Catel.Windows
         {
             Argument.IsNotNull(nameof(condition), condition);
 
-            var current = startElement is null ? null : GetVisualParent(startElement);
-            while (current is not null)
-            {
-                if (condition(current))
-                {
-                    return current;
-                }
-
-                current = GetVisualParent(current);
-            }
-
-            return null;
+            return FindAncestor(startElement, GetVisualParent, condition);
         }
 
         public static T FindVisualAncestorByType<T>(this DependencyObject startElement)
@@ -68,20 +57,14 @@ namespace Catel.Windows
         /// </summary>
         public static T FindLogicalAncestorByType<T>(this DependencyObject startElement)
             where T : DependencyObject
-        {
-            var current = startElement is null ? null : LogicalTreeHelper.GetParent(startElement);
-            while (current is not null)
-            {
-                if (current is T found)
-                {
-                    return found;
-                }
+            => (T)FindAncestor(startElement, LogicalTreeHelper.GetParent, x => x is T);
 
-                current = LogicalTreeHelper.GetParent(current);
-            }
-
-            return null;
-        }
+        /// <summary>
+        /// Walks up the logical tree, or the visual tree where there is no logical parent, to the first ancestor of the type.
+        /// </summary>
+        public static T FindLogicalOrVisualAncestorByType<T>(this DependencyObject startElement)
+            where T : DependencyObject
+            => (T)FindAncestor(startElement, GetLogicalOrVisualParent, x => x is T);
 
         /// <summary>
         /// The element's parents that are known: its logical parent, its visual parent and its templated parent, each once.
@@ -116,7 +99,34 @@ namespace Catel.Windows
             }
         }
 
+        private static DependencyObject FindAncestor(DependencyObject startElement, Func<DependencyObject, DependencyObject> getParent, Func<DependencyObject, bool> condition)
+        {
+            var current = startElement is null ? null : getParent(startElement);
+            while (current is not null)
+            {
+                if (condition(current))
+                {
+                    return current;
+                }
+
+                current = getParent(current);
+            }
+
+            return null;
+        }
+
         private static DependencyObject GetVisualParent(DependencyObject element)
             => element is Visual || element is Visual3D ? VisualTreeHelper.GetParent(element) : LogicalTreeHelper.GetParent(element);
+
+        private static DependencyObject GetLogicalOrVisualParent(DependencyObject element)
+        {
+            var parent = LogicalTreeHelper.GetParent(element);
+            if (parent is null && (element is Visual || element is Visual3D))
+            {
+                parent = VisualTreeHelper.GetParent(element);
+            }
+
+            return parent;
+        }
     }
 }
