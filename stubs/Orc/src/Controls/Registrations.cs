@@ -1,5 +1,4 @@
 // Stand-in for Orc.Controls' default service registrations, written for this project.
-using System.IO;
 using System.Runtime.CompilerServices;
 using Catel.IoC;
 
@@ -10,20 +9,10 @@ namespace Orc.Controls
         [ModuleInitializer]
         internal static void Register()
         {
-            try
+            WpfRegistration.Register(serviceLocator =>
             {
-                RegisterWpfServices(ServiceLocator.Default);
-            }
-            catch (FileNotFoundException)
-            {
-                // These services are WPF types; without the WPF assemblies (the Linux tests) they are not registered.
-            }
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void RegisterWpfServices(IServiceLocator serviceLocator)
-        {
-            serviceLocator.RegisterTypeIfNotYetRegistered<ICalloutManager, CalloutManager>();
+                serviceLocator.RegisterTypeIfNotYetRegistered<ICalloutManager, CalloutManager>();
+            });
         }
     }
 }

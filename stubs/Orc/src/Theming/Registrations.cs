@@ -1,5 +1,4 @@
 // Stand-in for Orc.Theming's default service registrations, written for this project.
-using System.IO;
 using System.Runtime.CompilerServices;
 using Catel.IoC;
 
@@ -10,21 +9,11 @@ namespace Orc.Theming
         [ModuleInitializer]
         internal static void Register()
         {
-            try
+            WpfRegistration.Register(serviceLocator =>
             {
-                RegisterWpfServices(ServiceLocator.Default);
-            }
-            catch (FileNotFoundException)
-            {
-                // These services are WPF types; without the WPF assemblies (the Linux tests) they are not registered.
-            }
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void RegisterWpfServices(IServiceLocator serviceLocator)
-        {
-            serviceLocator.RegisterTypeIfNotYetRegistered<IAccentColorService, AccentColorService>();
-            serviceLocator.RegisterTypeIfNotYetRegistered<IBaseColorSchemeService, BaseColorSchemeService>();
+                serviceLocator.RegisterTypeIfNotYetRegistered<IAccentColorService, AccentColorService>();
+                serviceLocator.RegisterTypeIfNotYetRegistered<IBaseColorSchemeService, BaseColorSchemeService>();
+            });
         }
     }
 }
