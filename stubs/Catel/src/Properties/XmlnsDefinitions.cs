@@ -5,4 +5,5 @@ using System.Windows.Markup;
 [assembly: XmlnsDefinition("http://schemas.catelproject.com", "Catel.Windows")]
 [assembly: XmlnsDefinition("http://schemas.catelproject.com", "Catel.Windows.Controls")]
 [assembly: XmlnsDefinition("http://schemas.catelproject.com", "Catel.MVVM.Converters")]
+[assembly: XmlnsDefinition("http://schemas.catelproject.com", "Catel.Windows.Interactivity")]
 [assembly: XmlnsPrefix("http://schemas.catelproject.com", "catel")]

@@ -4,7 +4,7 @@ using System.Windows;
 
 namespace Catel.Windows.Interactivity
 {
-    public abstract class BehaviorBase<T> : DependencyObject
+    public abstract class BehaviorBase<T> : DependencyObject, IBehavior
         where T : FrameworkElement
     {
         public T AssociatedObject { get; private set; }
@@ -28,6 +28,8 @@ namespace Catel.Windows.Interactivity
                 OnAssociatedObjectLoaded();
             }
         }
+
+        void IBehavior.Attach(DependencyObject associatedObject) => Attach((T)associatedObject);
 
         public void Detach()
         {
