@@ -1,5 +1,5 @@
 // Validates a folder of delimited files against a .vxml scheme, the way a caller of the library
-// does: start the parts (001, 002, 008, lowest first), then run a ValidatorRunner.
+// does: start the parts (001, 002, 008, each after the parts it references), then run a ValidatorRunner.
 // Usage: ValidateFolder <scheme.vxml> <folder>
 using System;
 using System.Threading.Tasks;

@@ -8,7 +8,7 @@ using Xunit;
 namespace Brireren.Tests
 {
     /// <summary>
-    /// Starts parts the way the program does: each part's global ModuleInitializer, lowest part first.
+    /// Starts parts the way the program does: each part's global ModuleInitializer, in the order given (each part after the parts it references).
     /// </summary>
     public static class Parts
     {

@@ -6,8 +6,10 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Brireren.Services;
 using Catel.IoC;
+using Catel.Logging;
 using Catel.MVVM;
 using Catel.Services;
+using Orc.Controls;
 using Orc.FilterBuilder;
 using Orc.ProjectManagement;
 using Orc.WorkspaceManagement;
@@ -103,14 +105,13 @@ namespace Brireren.Tests.Start
     public static class Program
     {
         /// <summary>
-        /// Runs every part's ModuleInitializer as 003's App does, with the UI fakes and an application info built without its
+        /// Runs 003's App start (log listeners, every part's ModuleInitializer), with the UI fakes and an application info built without its
         /// constructor (which reads the program's icon, a WPF image).
         /// </summary>
         public static async Task<Ui> StartAsync()
         {
-            Parts.Initialize(typeof(Brireren.DataValidation.IDataSource), typeof(Brireren.Licensing.LicenseInfo), typeof(ShellActivatedActionQueue),
-                typeof(DocumentationUrls), typeof(Brireren.Services.IRibbonInteractionService), typeof(Brireren.Printing.PrintContext),
-                typeof(Brireren.DataValidation.Validator), typeof(StartWithoutWpf).BaseType);
+            LogManager.ClearListeners();
+            global::ProductSuiteManager.AppStart.Run();
             var serviceLocator = ServiceLocator.Default;
             var ui = new Ui();
             serviceLocator.RegisterInstance<IDispatcherService>(ui);
@@ -183,6 +184,33 @@ namespace Brireren.Tests.Start
             Assert.Equal(new[] { "Settings.General", "StatusBar.CopyVersion" }, unbound);
             Assert.Contains("Application.FileAssociation", commandManager.GetCommands());
             Assert.Empty(ui.Events);
+        }
+
+        [Fact]
+        public void TheProgramStartsEachPartAfterThePartsItReferences()
+        {
+            var parts = global::ProductSuiteManager.AppStart.Parts.Select(x => x.Assembly.GetName().Name).ToList();
+
+            Assert.Equal(8, parts.Distinct().Count());
+            for (var i = 0; i < parts.Count; i++)
+            {
+                var references = global::ProductSuiteManager.AppStart.Parts[i].Assembly.GetReferencedAssemblies().Select(x => parts.IndexOf(x.Name));
+                Assert.All(references, index => Assert.True(index < i, $"{parts[i]} starts before a part it references"));
+            }
+        }
+
+        [Fact]
+        public async Task TheStartAddsTheLogListenersThatTheProgramReads()
+        {
+            await Program.StartAsync();
+            var line = "Logged for every listener " + Guid.NewGuid();
+
+            LogManager.GetLogger(typeof(StartTests)).Info(line);
+
+            var listeners = LogManager.GetListeners().ToList();
+            Assert.Contains(line, File.ReadAllText(listeners.OfType<FileLogListener>().Single().FilePath));
+            Assert.Contains(listeners.OfType<RollingInMemoryLogListener>().Single().GetLogEntries(), x => x.Message == line);
+            Assert.Contains(listeners.OfType<LogViewerLogListener>().Single().GetLogEntries(), x => x.Message == line);
         }
 
         [Fact]

@@ -78,7 +78,8 @@ namespace Orchestra.Services
 
             await application.Dispatcher.InvokeAsync(() =>
             {
-                if (application.MainWindow is { IsLoaded: true } mainWindow)
+                // Before the shell exists (a first-run window declined), no window's close ends the program.
+                if (application.MainWindow is { IsLoaded: true } mainWindow && application.ShutdownMode == ShutdownMode.OnMainWindowClose)
                 {
                     mainWindow.Close();
                 }

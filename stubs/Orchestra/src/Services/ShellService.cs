@@ -1,7 +1,8 @@
 // Stand-in for Orchestra's shell service, written for this project; holds only the members the project calls.
 // Creates the ribbon shell (ribbon, main view and status bar from the registered IRibbonService) and
 // runs the registered IApplicationInitializationService's five stages in their order around it. The shell gets its saved
-// size back, and is handed to the application watchers (actions queued for its activation) and the close service.
+// size back, and is handed to the application watchers (actions queued for its activation) and the close service; it becomes
+// the main window whose close ends the program (App starts with an explicit shutdown mode).
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -59,7 +60,9 @@ namespace Orchestra.Services
             var application = Application.Current;
             if (application is not null)
             {
+                // Windows shown before the shell (welcome wizard, EULA) end nothing; from here the shell's close ends the program.
                 application.MainWindow = Shell;
+                application.ShutdownMode = ShutdownMode.OnMainWindowClose;
             }
 
             if (initializationService is not null)
