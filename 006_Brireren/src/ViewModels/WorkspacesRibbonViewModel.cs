@@ -65,8 +65,13 @@ namespace Brireren.ViewModels
         public IWorkspace CurrentWorkspace
         {
             get { return GetValue<IWorkspace>(CurrentWorkspaceProperty); }
-            private set { SetValue(CurrentWorkspaceProperty, value); }
+            set { SetValue(CurrentWorkspaceProperty, value); }
         }
+
+        /// <summary>
+        /// The workspaces of the active manager, offered for selection; refreshed with CurrentWorkspace.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<IWorkspace> Workspaces => _workspaceManager?.Workspaces;
 
         /// <summary>
         /// Any change through the setter runs OnCurrentWorkspaceChanged, which passes the selection
@@ -413,6 +418,7 @@ namespace Brireren.ViewModels
 
                     Log.Debug($"Updating current workspace to '{currentWorkspace?.Title}'");
 
+                    RaisePropertyChanged(nameof(Workspaces));
                     CurrentWorkspace = currentWorkspace;
                 }
                 finally

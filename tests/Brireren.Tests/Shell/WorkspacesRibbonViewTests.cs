@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Brireren.ViewModels;
+using Catel.IoC;
+using Orc.WorkspaceManagement;
+using Xunit;
+
+namespace Brireren.Tests.Shell
+{
+    /// <summary>
+    /// The workspaces ribbon's drop-down: it lists the workspaces of the scope's manager, and picking one switches the
+    /// manager to it.
+    /// </summary>
+    public class WorkspacesRibbonViewTests
+    {
+        private class WorkspacesStorage : IWorkspacesStorageService
+        {
+            public Task<IEnumerable<IWorkspace>> LoadWorkspacesAsync(string path) => Task.FromResult(Enumerable.Empty<IWorkspace>());
+
+            public Task SaveWorkspacesAsync(string path, IEnumerable<IWorkspace> workspaces) => Task.CompletedTask;
+        }
+
+        [Fact]
+        public async Task PickingAListedWorkspaceSwitchesTheScopesManagerToIt()
+        {
+            var serviceLocator = new ServiceLocator();
+            var workspaceManager = new WorkspaceManager(new WorkspacesStorage(), serviceLocator);
+            await workspaceManager.AddAsync(new Workspace { Title = "Analysis" }, true);
+            await workspaceManager.AddAsync(new Workspace { Title = "Review" });
+            serviceLocator.RegisterInstance<IWorkspaceManager>(workspaceManager, "Sales");
+
+            var viewModel = new WorkspacesRibbonViewModel(new FakeUIVisualizerService(), serviceLocator, new FakeDispatcherService(), new FakeScopeService("Sales"),
+                new FakeMessageService(), await ShellServices.CreateProjectManagerAsync());
+            await viewModel.InitializeViewModelAsync();
+
+            Assert.Equal(new[] { "Analysis", "Review" }, viewModel.Workspaces.Select(x => x.Title));
+            Assert.Equal("Analysis", viewModel.CurrentWorkspace.Title);
+
+            viewModel.CurrentWorkspace = viewModel.Workspaces.Single(x => x.Title == "Review");
+
+            Assert.Equal("Review", workspaceManager.Workspace.Title);
+            Assert.Equal("Review", viewModel.CurrentWorkspace.Title);
+        }
+    }
+}
