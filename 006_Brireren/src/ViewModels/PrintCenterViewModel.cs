@@ -1,7 +1,9 @@
 /*
  * Builds a print job for the ribbon's print center from whatever print provider is active. On
- * initialization and whenever the provider changes, UpdateAsync creates a fresh PrintContext and
- * fills in its custom options. While the context is null, the Print command stays disabled.
+ * initialization and whenever the provider changes, UpdateAsync creates a fresh PrintContext, fills
+ * in its custom options and lets 007's PrintSettingsViewModel pick the default printer and fill the
+ * settings, which the view shows for changing. While the context or its printer is null, the Print
+ * command stays disabled.
  * Printing asks the provider for all resources and narrows them by the chosen page range mode. It
  * adds the picked pages to the context and passes the context to the print service only when at
  * least one page was picked.
@@ -18,6 +20,7 @@ namespace Brireren.ViewModels
     using Catel.Logging;
     using Catel.MVVM;
     using Brireren.Printing;
+    using Brireren.Printing.ViewModels;
     using Brireren.Services;
 
     public class PrintCenterViewModel : ViewModelBase
@@ -28,19 +31,22 @@ namespace Brireren.ViewModels
         /// </summary>
         private readonly IPrintProviderService _printProviderService;
         private readonly IPrintService _printService;
+        private readonly IViewModelFactory _viewModelFactory;
 
         private static readonly ILog Log = LogManager.GetLogger(typeof(PrintCenterViewModel));
 
         #region Constructors
-        public PrintCenterViewModel(IPrintProviderService printProviderService, IPrintService printService)
+        public PrintCenterViewModel(IPrintProviderService printProviderService, IPrintService printService, IViewModelFactory viewModelFactory)
         {
             Argument.IsNotNull(() => printProviderService);
             Argument.IsNotNull(() => printService);
+            Argument.IsNotNull(() => viewModelFactory);
 
             _printProviderService = printProviderService;
             _printService = printService;
+            _viewModelFactory = viewModelFactory;
 
-            // Print can run only while PrintContext is non-null, as checked by OnPrintCanExecute.
+            // Print can run only while PrintContext and its printer are non-null, as checked by OnPrintCanExecute.
             Print = new TaskCommand(OnPrintExecuteAsync, OnPrintCanExecute);
         }
         #endregion
@@ -53,6 +59,18 @@ namespace Brireren.ViewModels
         }
 
         public static readonly PropertyData PrintContextProperty = RegisterProperty(nameof(PrintContext), typeof(PrintContext), null);
+
+        /// <summary>
+        /// The settings view model of the latest context. It is kept when the context is reset, so the view showing it never
+        /// loses its view model.
+        /// </summary>
+        public PrintSettingsViewModel PrintSettings
+        {
+            get { return GetValue<PrintSettingsViewModel>(PrintSettingsProperty); }
+            private set { SetValue(PrintSettingsProperty, value); }
+        }
+
+        public static readonly PropertyData PrintSettingsProperty = RegisterProperty(nameof(PrintSettings), typeof(PrintSettingsViewModel), null);
         #endregion
 
         #region Commands
@@ -60,7 +78,7 @@ namespace Brireren.ViewModels
 
         private bool OnPrintCanExecute()
         {
-            return PrintContext is not null;
+            return PrintContext?.Settings.Printer is not null;
         }
 
         private async Task OnPrintExecuteAsync()
@@ -149,6 +167,11 @@ namespace Brireren.ViewModels
         {
             _printProviderService.ProviderChanged -= OnPrintProviderServiceProviderChanged;
 
+            if (PrintSettings is not null)
+            {
+                await PrintSettings.CloseViewModelAsync(null);
+            }
+
             await base.CloseAsync();
         }
 
@@ -212,9 +235,20 @@ namespace Brireren.ViewModels
                         }
                     }
                 }
+
+                // The settings view model picks the default printer (else the first) and fills the settings for it.
+                var printSettingsViewModel = _viewModelFactory.CreateViewModel<PrintSettingsViewModel>(printContext);
+                await printSettingsViewModel.InitializeViewModelAsync();
+
+                var previousPrintSettingsViewModel = PrintSettings;
+                PrintSettings = printSettingsViewModel;
+                if (previousPrintSettingsViewModel is not null)
+                {
+                    await previousPrintSettingsViewModel.CloseViewModelAsync(null);
+                }
             }
 
-            // The property is set once, after the custom options have been filled in.
+            // The property is set once, after the custom options and the settings have been filled in.
             PrintContext = printContext;
         }
         #endregion

@@ -1,10 +1,13 @@
 /*
  * Code-behind for the print preview control, whose pages sit in an ItemsControl inside a
- * ScrollViewer. The static constructor has Catel detect which view properties to subscribe to.
+ * ScrollViewer. The static constructor has Catel detect which view properties to subscribe to. The
+ * mouse wheel over the pages zooms them through the view model.
  */
 namespace Brireren.Printing.Views
 {
     using System.Windows;
+    using System.Windows.Input;
+    using Brireren.Printing.ViewModels;
     using Catel.MVVM.Views;
     using Catel.Windows.Controls;
 
@@ -18,6 +21,18 @@ namespace Brireren.Printing.Views
         public PrintPreviewView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The wheel zooms the preview through the view model's ZoomWithDelta instead of scrolling it.
+        /// </summary>
+        private void OnScrollViewerPreviewMouseWheel(object sender, MouseWheelEventArgs e)
+        {
+            if (ViewModel is PrintPreviewViewModel viewModel && viewModel.ZoomWithDelta.CanExecute(e))
+            {
+                viewModel.ZoomWithDelta.Execute(e);
+                e.Handled = true;
+            }
         }
     }
 }    
