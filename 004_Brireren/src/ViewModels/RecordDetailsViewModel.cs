@@ -169,35 +169,35 @@ namespace Brireren.ViewModels
         /// When true, UpdateAsync builds rows on a worker task through TaskHelper.Run instead of on
         /// the calling thread.
         /// </summary>
-        public bool GatherMetadataInBackgroundThread { get; set; }
+        public bool GatherMetadataInBackgroundThread { get; set { field = value; RaisePropertyChanged(nameof(GatherMetadataInBackgroundThread)); } }
 
-        public bool AllowFiltering { get; set; }
+        public bool AllowFiltering { get; set { field = value; RaisePropertyChanged(nameof(AllowFiltering)); } }
 
         /// <summary>
         /// Text passed to each row's MatchesFilter; it is saved per project and stored as an empty
         /// string when null.
         /// </summary>
-        public string Filter { get; set; }
+        public string Filter { get; set { field = value; RaisePropertyChanged(nameof(Filter)); OnFilterChanged(); } }
 
-        public bool AllowGrouping { get; set; }
+        public bool AllowGrouping { get; set { field = value; RaisePropertyChanged(nameof(AllowGrouping)); } }
 
-        public RecordGrouping Grouping { get; set; }
+        public RecordGrouping Grouping { get; set { field = value; RaisePropertyChanged(nameof(Grouping)); OnGroupingChanged(); } }
 
-        public bool AllowSortByName { get; set; }
+        public bool AllowSortByName { get; set { field = value; RaisePropertyChanged(nameof(AllowSortByName)); } }
 
         /// <summary>
         /// Cycled by SortColumn on the Name column. When it is not None and AllowSortByName is set,
         /// it replaces position ordering.
         /// </summary>
-        public RecordSortingOrder SortByName { get; private set; }
+        public RecordSortingOrder SortByName { get; private set { field = value; RaisePropertyChanged(nameof(SortByName)); OnSortByNameChanged(); } }
 
-        public bool SortSettingsByName { get; set; }
+        public bool SortSettingsByName { get; set { field = value; RaisePropertyChanged(nameof(SortSettingsByName)); OnSortSettingsByNameChanged(); } }
 
         /// <summary>
         /// Rows shown by the view; in this class the property is always assigned a newly built
         /// list, never edited in place.
         /// </summary>
-        public List<RecordDetailItem> Items { get; private set; }
+        public List<RecordDetailItem> Items { get; private set { field = value; RaisePropertyChanged(nameof(Items)); } }
 
         /// <summary>
         /// Filled only while the settings dialog is open, then set back to null.

@@ -112,11 +112,11 @@ namespace Brireren.ViewModels
         /// </summary>
         public bool IsDebugLoggingEnabled { get; private set; }
 
-        public bool IsUpdateSystemAvailable { get; private set; }
+        public bool IsUpdateSystemAvailable { get; private set { field = value; RaisePropertyChanged(nameof(IsUpdateSystemAvailable)); } }
 
-        public bool CanAssociateFiles { get; private set; }
+        public bool CanAssociateFiles { get; private set { field = value; RaisePropertyChanged(nameof(CanAssociateFiles)); } }
 
-        public bool IsInExpertMode { get; private set; }
+        public bool IsInExpertMode { get; private set { field = value; RaisePropertyChanged(nameof(IsInExpertMode)); } }
 
         /// <summary>
         /// Always false; nothing in this class ever sets it.

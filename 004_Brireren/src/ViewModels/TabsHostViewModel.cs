@@ -28,11 +28,11 @@ namespace Brireren.ViewModels
 
         public FastObservableCollection<ITabGroup> TabGroups { get; private set; }
 
-        public bool AreTabGroupsVisible { get; private set; }
+        public bool AreTabGroupsVisible { get; private set { field = value; RaisePropertyChanged(nameof(AreTabGroupsVisible)); } }
 
-        public bool ShowTabGroups { get; set; }
+        public bool ShowTabGroups { get; set { field = value; RaisePropertyChanged(nameof(ShowTabGroups)); } }
 
-        public bool SingleActiveContent { get; set; }
+        public bool SingleActiveContent { get; set { field = value; RaisePropertyChanged(nameof(SingleActiveContent)); } }
 
         protected override async Task InitializeAsync()
         {

@@ -71,7 +71,7 @@ namespace Brireren.ViewModels
 
         public IValidationContext ValidationContext { get; private set; }
 
-        public string ValidationResults { get; private set; }
+        public string ValidationResults { get; private set { field = value; RaisePropertyChanged(nameof(ValidationResults)); } }
         #endregion
 
         #region Commands

@@ -51,14 +51,6 @@ namespace Brireren.Printing.ViewModels
                 Settings.PageRangeSelection = Choose(AvailablePageRangeSelections, Settings.PageRangeSelection, printer.DefaultPageRangeSelection);
 
                 IsPageRangeAvailable = Settings.PageRangeSelection?.PageRangeSelection == System.Windows.Controls.PageRangeSelection.UserPages;
-
-                // These properties are plain, so the view is told about the new values here.
-                foreach (var propertyName in new[] { nameof(AvailablePrinters), nameof(AvailableOrientations), nameof(AvailablePageSizes), nameof(AvailableMargins),
-                    nameof(AvailableResolutions), nameof(AvailableColors), nameof(AvailableQualities), nameof(AvailableImageQualities),
-                    nameof(AvailablePageRangeSelections), nameof(IsPageRangeAvailable) })
-                {
-                    RaisePropertyChanged(propertyName);
-                }
             }
             finally
             {

@@ -59,25 +59,25 @@ namespace Brireren.Printing.ViewModels
         [Model(SupportIEditableObject = false)]
         public PrintSettings Settings { get; private set; }
 
-        public List<Printer> AvailablePrinters { get; private set; }
+        public List<Printer> AvailablePrinters { get; private set { field = value; RaisePropertyChanged(nameof(AvailablePrinters)); } }
 
-        public List<PrintOrientation> AvailableOrientations { get; private set; }
+        public List<PrintOrientation> AvailableOrientations { get; private set { field = value; RaisePropertyChanged(nameof(AvailableOrientations)); } }
 
-        public List<PageSize> AvailablePageSizes { get; private set; }
+        public List<PageSize> AvailablePageSizes { get; private set { field = value; RaisePropertyChanged(nameof(AvailablePageSizes)); } }
 
-        public List<PrintMargin> AvailableMargins { get; private set; }
+        public List<PrintMargin> AvailableMargins { get; private set { field = value; RaisePropertyChanged(nameof(AvailableMargins)); } }
 
-        public List<PrintResolution> AvailableResolutions { get; private set; }
+        public List<PrintResolution> AvailableResolutions { get; private set { field = value; RaisePropertyChanged(nameof(AvailableResolutions)); } }
 
-        public List<PrintColor> AvailableColors { get; private set; }
+        public List<PrintColor> AvailableColors { get; private set { field = value; RaisePropertyChanged(nameof(AvailableColors)); } }
 
-        public List<PrintQuality> AvailableQualities { get; private set; }
+        public List<PrintQuality> AvailableQualities { get; private set { field = value; RaisePropertyChanged(nameof(AvailableQualities)); } }
 
-        public List<PrintImageQuality> AvailableImageQualities { get; private set; }
+        public List<PrintImageQuality> AvailableImageQualities { get; private set { field = value; RaisePropertyChanged(nameof(AvailableImageQualities)); } }
 
-        public List<PrintPageRangeSelection> AvailablePageRangeSelections { get; private set; }
+        public List<PrintPageRangeSelection> AvailablePageRangeSelections { get; private set { field = value; RaisePropertyChanged(nameof(AvailablePageRangeSelections)); } }
 
-        public bool IsPageRangeAvailable { get; private set; }
+        public bool IsPageRangeAvailable { get; private set { field = value; RaisePropertyChanged(nameof(IsPageRangeAvailable)); } }
 
         [ViewModelToModel("Settings")]
         public Printer Printer { get; set; }
