@@ -88,19 +88,19 @@ namespace ProductSuiteManager.ViewModels
         /// Each ViewModelToModel property reads and writes the same-named property of Product.
         /// </summary>
         [ViewModelToModel("Product")]
-        public BitmapSource Icon { get; set; }
+        public BitmapSource Icon { get; set { field = value; RaisePropertyChanged(nameof(Icon)); } }
 
         [ViewModelToModel("Product")]
-        public string Name { get; set; }
+        public string Name { get; set { field = value; RaisePropertyChanged(nameof(Name)); } }
 
         [ViewModelToModel("Product")]
-        public string Description { get; set; }
+        public string Description { get; set { field = value; RaisePropertyChanged(nameof(Description)); } }
 
         [ViewModelToModel("Product")]
         public string Website { get; set; }
 
         [ViewModelToModel("Product")]
-        public bool IsInstalled { get; set; }
+        public bool IsInstalled { get; set { field = value; RaisePropertyChanged(nameof(IsInstalled)); } }
 
         [ViewModelToModel("Product")]
         public bool IsFree { get; set; }
@@ -109,11 +109,11 @@ namespace ProductSuiteManager.ViewModels
         public bool IsUpdateAvailable { get; set; }
 
         [ViewModelToModel("Product")]
-        public ValidationContext ValidationContext { get; set; }
+        public ValidationContext ValidationContext { get; set { field = value; RaisePropertyChanged(nameof(ValidationContext)); } }
                
         public string ToolTip { get; private set; }
 
-        public List<IReleaseChannelAction> AvailableActions { get; private set; }
+        public List<IReleaseChannelAction> AvailableActions { get; private set { field = value; RaisePropertyChanged(nameof(AvailableActions)); } }
 
         /// <summary>
         /// True only when at least one action is available and none is pending for this product.
@@ -129,7 +129,7 @@ namespace ProductSuiteManager.ViewModels
 
         public bool HasProductWarningsOrErrors { get; private set; }
 
-        public bool HasPendingActions { get; private set; }
+        public bool HasPendingActions { get; private set { field = value; RaisePropertyChanged(nameof(HasPendingActions)); } }
 
         public ReleaseChannel AlphaChannel { get; private set; }
 

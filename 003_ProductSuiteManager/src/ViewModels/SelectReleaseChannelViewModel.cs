@@ -38,7 +38,7 @@ namespace ProductSuiteManager.ViewModels
         /// <summary>
         /// Gets or sets the selected release.
         /// </summary>
-        public ReleaseChannel SelectedRelease { get; set; }
+        public ReleaseChannel SelectedRelease { get; set { field = value; RaisePropertyChanged(nameof(SelectedRelease)); OnSelectedReleaseChanged(); } }
 
         /// <summary>
         /// A non-null release saves and closes the view model at once; a null value leaves it open.
@@ -58,7 +58,6 @@ namespace ProductSuiteManager.ViewModels
         private void OnSelectReleaseExecute(ReleaseChannel parameter)
         {
             SelectedRelease = parameter;
-            OnSelectedReleaseChanged();
         }
 
         protected override async Task InitializeAsync()
