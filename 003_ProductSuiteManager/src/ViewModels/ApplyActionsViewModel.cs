@@ -84,7 +84,7 @@ namespace ProductSuiteManager.ViewModels
             Title = "Applying actions";
         }
 
-        public List<Advertisement> Advertisements { get; private set; }
+        public List<Advertisement> Advertisements { get; private set { field = value; RaisePropertyChanged(nameof(CurrentAdvertisement)); } }
 
         public string Status { get; private set { field = value; RaisePropertyChanged(nameof(Status)); } }
 
@@ -92,7 +92,9 @@ namespace ProductSuiteManager.ViewModels
         /// Index into Advertisements that starts at 0, matching the first ad whose Duration seeds
         /// the timer.
         /// </summary>
-        public int CurrentAdvertisementIndex { get; private set; }
+        public int CurrentAdvertisementIndex { get; private set { field = value; RaisePropertyChanged(nameof(CurrentAdvertisementIndex)); RaisePropertyChanged(nameof(CurrentAdvertisement)); } }
+
+        public Advertisement CurrentAdvertisement => Advertisements?.ElementAtOrDefault(CurrentAdvertisementIndex);
 
         public int CurrentTaskIndex { get; private set; }
 
