@@ -74,7 +74,7 @@ namespace ProductSuiteManager
         public DeploymentChannel DeploymentChannel { get; set; }
 
         [IncludeInSerialization]
-        public SemanticVersion Version { get; set; }
+        public SemanticVersion Version { get; set { field = value; RaisePropertyChanged(nameof(Version)); } }
 
         /// <summary>
         /// Gets or sets the name of the deployment group.
@@ -82,7 +82,7 @@ namespace ProductSuiteManager
         /// <value>
         /// The name of the deployment group.
         /// </value>
-        public string DeploymentGroup { get; set; }
+        public string DeploymentGroup { get; set { field = value; RaisePropertyChanged(nameof(DeploymentGroup)); } }
 
         /// <summary>
         /// Gets or sets the abbreviation of the product.

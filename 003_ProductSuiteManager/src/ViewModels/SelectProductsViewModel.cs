@@ -88,9 +88,9 @@ namespace ProductSuiteManager.ViewModels
         #endregion
 
         #region Properties
-        public bool IsBusy { get; private set; }
-        public string Status { get; private set; }
-        public bool HasProductsWithIssues { get; private set; }
+        public bool IsBusy { get; private set { field = value; RaisePropertyChanged(nameof(IsBusy)); } }
+        public string Status { get; private set { field = value; RaisePropertyChanged(nameof(Status)); } }
+        public bool HasProductsWithIssues { get; private set { field = value; RaisePropertyChanged(nameof(HasProductsWithIssues)); } }
         public bool HasAvailableUpdates { get; private set; }
         public bool HasAvailableUpdatesOnCurrentChannel { get; private set; }
         /// <summary>
