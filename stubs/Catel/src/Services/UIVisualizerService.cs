@@ -1,6 +1,6 @@
 // Stand-in for Catel's UIVisualizerService (Catel.Services), written for this project; holds only the members the project calls.
 // Finds the window for a view model (registered, or by name: ...ViewModels.XViewModel -> ...Views.XWindow / XView),
-// sets the view model as data context and shows it. The view model is initialized before showing; when it closes the
+// builds it with the view model where its constructor takes one, sets the view model as data context and shows it. The view model is initialized before showing; when it closes the
 // window closes with its result, and closing the window cancels and closes a view model that is still open.
 using System;
 using System.Collections.Generic;
@@ -109,7 +109,10 @@ namespace Catel.Services
 
         private Window CreateWindow(Type viewType, IViewModel viewModel)
         {
-            var view = _typeFactory.CreateInstance(viewType);
+            // A view built for this view model (a constructor taking it) gets the caller's one, not a new one from the container.
+            var view = viewType.GetConstructors().Any(x => x.GetParameters().FirstOrDefault()?.ParameterType.IsInstanceOfType(viewModel) == true)
+                ? _typeFactory.CreateInstanceWithParametersAndAutoCompletion(viewType, viewModel)
+                : _typeFactory.CreateInstance(viewType);
             var window = view as Window ?? new Window
             {
                 Content = view,

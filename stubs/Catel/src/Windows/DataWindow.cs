@@ -54,14 +54,18 @@ namespace Catel.Windows
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
             ShowInTaskbar = false;
 
-            DataContextChanged += (sender, e) => SubscribeToViewModel(e.NewValue as IViewModel);
             Loaded += OnLoaded;
             Closed += OnClosed;
 
+            // The view model handed to the constructor is the window's from the start: OnViewModelChanged reports only a later
+            // change, so a derived window's constructor, which has not run yet, handles its own view model once.
             if (viewModel is not null)
             {
                 DataContext = viewModel;
+                SubscribeToViewModel(viewModel, false);
             }
+
+            DataContextChanged += (sender, e) => SubscribeToViewModel(e.NewValue as IViewModel, true);
         }
 
         public IViewModel ViewModel => DataContext as IViewModel;
@@ -133,7 +137,7 @@ namespace Catel.Windows
             }
         }
 
-        private void SubscribeToViewModel(IViewModel viewModel)
+        private void SubscribeToViewModel(IViewModel viewModel, bool raiseViewModelChanged)
         {
             if (_subscribedViewModel is not null)
             {
@@ -151,7 +155,10 @@ namespace Catel.Windows
                 }
             }
 
-            OnViewModelChanged();
+            if (raiseViewModelChanged)
+            {
+                OnViewModelChanged();
+            }
         }
 
         private void OnViewModelClosed(object sender, ViewModelClosedEventArgs e) => CloseWindow(e.Result);
