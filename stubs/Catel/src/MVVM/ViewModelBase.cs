@@ -1,6 +1,7 @@
 // Stand-in for Catel's ViewModelBase (Catel.MVVM), written for this project; holds only the members the project calls.
-// Lifecycle: InitializeViewModelAsync runs InitializeAsync once; SaveViewModelAsync validates and runs SaveAsync;
-// CancelViewModelAsync runs CancelAsync; CloseViewModelAsync runs CloseAsync once and raises Closed.
+// Lifecycle: InitializeViewModelAsync runs InitializeAsync once; SaveViewModelAsync saves the nested view models, then
+// validates and runs SaveAsync; CancelViewModelAsync cancels the nested view models, then runs CancelAsync;
+// CloseViewModelAsync runs CloseAsync once and raises Closed.
 // [ViewModelToModel] properties take their value from the model when the view model initializes and write changes back.
 // Every property change lets the view model's commands re-evaluate whether they can run.
 using System;
@@ -82,6 +83,15 @@ namespace Catel.MVVM
                 return false;
             }
 
+            // The view models of the views nested in this one's view are saved first, as their own code expects.
+            foreach (var childViewModel in GetChildViewModels())
+            {
+                if (!await childViewModel.SaveViewModelAsync())
+                {
+                    return false;
+                }
+            }
+
             DeferValidationUntilFirstSaveCall = false;
             Validate(true);
             if (HasErrors)
@@ -99,6 +109,11 @@ namespace Catel.MVVM
             if (IsClosed)
             {
                 return false;
+            }
+
+            foreach (var childViewModel in GetChildViewModels())
+            {
+                await childViewModel.CancelViewModelAsync();
             }
 
             var canceled = await CancelAsync();
@@ -223,7 +238,7 @@ namespace Catel.MVVM
             foreach (var mapping in _mappings.Where(x => x.ViewModelProperty.Name == e.PropertyName))
             {
                 var model = mapping.ModelProperty.GetValue(this);
-                var modelProperty = model?.GetType().GetProperty(mapping.ModelPropertyName, BindingFlags.Public | BindingFlags.Instance);
+                var modelProperty = (model is null ? null : GetModelProperty(model.GetType(), mapping.ModelPropertyName));
                 if (modelProperty is not null && modelProperty.CanWrite)
                 {
                     modelProperty.SetValue(model, mapping.ViewModelProperty.GetValue(this));
@@ -261,7 +276,7 @@ namespace Catel.MVVM
                         notifyingModel.PropertyChanged += OnModelPropertyChanged;
                     }
 
-                    var modelProperty = model.GetType().GetProperty(mapping.ModelPropertyName, BindingFlags.Public | BindingFlags.Instance);
+                    var modelProperty = GetModelProperty(model.GetType(), mapping.ModelPropertyName);
                     if (modelProperty is not null && modelProperty.CanRead && mapping.ViewModelProperty.CanWrite)
                     {
                         mapping.ViewModelProperty.SetValue(this, modelProperty.GetValue(model));
@@ -292,7 +307,7 @@ namespace Catel.MVVM
                         continue;
                     }
 
-                    var modelProperty = sender.GetType().GetProperty(mapping.ModelPropertyName, BindingFlags.Public | BindingFlags.Instance);
+                    var modelProperty = GetModelProperty(sender.GetType(), mapping.ModelPropertyName);
                     if (modelProperty is not null && modelProperty.CanRead)
                     {
                         mapping.ViewModelProperty.SetValue(this, modelProperty.GetValue(sender));
@@ -303,6 +318,24 @@ namespace Catel.MVVM
             {
                 _isSynchronizingModels = false;
             }
+        }
+
+        /// <summary>
+        /// The model's public property of that name declared nearest to its own type: a model hiding a base property
+        /// (e.g. with <c>new</c>) maps to its own one.
+        /// </summary>
+        private static PropertyInfo GetModelProperty(Type modelType, string propertyName)
+        {
+            for (var type = modelType; type is not null; type = type.BaseType)
+            {
+                var property = type.GetProperty(propertyName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                if (property is not null)
+                {
+                    return property;
+                }
+            }
+
+            return null;
         }
 
         private static List<(PropertyInfo, PropertyInfo, string)> DetermineMappings(Type viewModelType)
