@@ -1,6 +1,6 @@
 // Stand-in for Catel's ProcessService (Catel.Services), written for this project; holds only the
 // members the project calls. Starts processes with System.Diagnostics.Process (shell execute unless
-// the context says otherwise) and reports the exit code when the process ends.
+// the context says otherwise) and reports the exit code once when the process ends.
 using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
@@ -27,11 +27,21 @@ namespace Catel.Services
                 return;
             }
 
+            // A process that has already exited may also raise Exited: the callback runs once, whichever comes first.
+            var completed = 0;
+            void Complete()
+            {
+                if (System.Threading.Interlocked.Exchange(ref completed, 1) == 0)
+                {
+                    processCompletedCallback(process.ExitCode);
+                }
+            }
+
             process.EnableRaisingEvents = true;
-            process.Exited += (sender, e) => processCompletedCallback(process.ExitCode);
+            process.Exited += (sender, e) => Complete();
             if (process.HasExited)
             {
-                processCompletedCallback(process.ExitCode);
+                Complete();
             }
         }
 
