@@ -2,10 +2,14 @@
 // Named commands: each name gets one CompositeCommand and an optional gesture; command containers register their
 // commands under the name. Creating a name that already exists keeps the existing command (callers create some twice).
 // A new command gets its command container, found by name among the loaded types and created through the type factory:
-// "Application.Exit" is bound by the class ApplicationExitCommandContainer.
+// "Application.Exit" is bound by the class ApplicationExitCommandContainer. A key press in the shell runs the command whose
+// gesture it matches, when it can execute (where WPF cannot load, the Linux test run, gestures are kept but bound to no keys).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Windows;
 using System.Windows.Input;
 using Catel.IoC;
 using Catel.Logging;
@@ -21,6 +25,18 @@ namespace Catel.MVVM
         private readonly Dictionary<string, CompositeCommand> _commands = new Dictionary<string, CompositeCommand>();
         private readonly Dictionary<string, InputGesture> _gestures = new Dictionary<string, InputGesture>();
         private readonly object _lock = new object();
+
+        public CommandManager()
+        {
+            try
+            {
+                SubscribeToKeyboardEvents();
+            }
+            catch (Exception ex) when (ex.GetBaseException() is FileNotFoundException)
+            {
+                Log.Debug("WPF is not available, gestures are not bound to key input");
+            }
+        }
 
         public void CreateCommand(string commandName, InputGesture inputGesture = null)
         {
@@ -109,6 +125,37 @@ namespace Catel.MVVM
             foreach (var command in commands)
             {
                 command.RaiseCanExecuteChanged();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SubscribeToKeyboardEvents()
+            => EventManager.RegisterClassHandler(typeof(Window), Keyboard.KeyDownEvent, new KeyEventHandler(OnWindowKeyDown));
+
+        /// <summary>
+        /// A key press in the shell (the main window) that no control handled runs the first command whose gesture it
+        /// matches and that can execute.
+        /// </summary>
+        private void OnWindowKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Handled || !ReferenceEquals(sender, Application.Current?.MainWindow))
+            {
+                return;
+            }
+
+            var key = e.Key == Key.System ? e.SystemKey : e.Key;
+            string[] commandNames;
+            lock (_lock)
+            {
+                commandNames = _gestures.Where(x => x.Value is not null && x.Value.Key == key && x.Value.Modifiers == Keyboard.Modifiers)
+                    .Select(x => x.Key).ToArray();
+            }
+
+            var command = commandNames.Select(GetCommand).FirstOrDefault(x => x.CanExecute(null));
+            if (command is not null)
+            {
+                command.Execute(null);
+                e.Handled = true;
             }
         }
 
