@@ -1,10 +1,11 @@
 // Stand-in for Catel's behavior base (Catel.Windows.Interactivity), written for this project; holds only the members the project calls.
-// Attach hooks the element's Loaded/Unloaded events and calls the On...Loaded/Unloaded overrides.
+// Attach hooks the element's Loaded/Unloaded events and calls the On...Loaded/Unloaded overrides. A freezable, so that in
+// Interaction.Behaviors its bindings resolve against the element's data context.
 using System.Windows;
 
 namespace Catel.Windows.Interactivity
 {
-    public abstract class BehaviorBase<T> : DependencyObject, IBehavior
+    public abstract class BehaviorBase<T> : Freezable, IBehavior
         where T : FrameworkElement
     {
         public T AssociatedObject { get; private set; }
@@ -44,6 +45,11 @@ namespace Catel.Windows.Interactivity
             AssociatedObject = null;
             IsAssociatedObjectLoaded = false;
         }
+
+        protected override Freezable CreateInstanceCore() => (Freezable)System.Activator.CreateInstance(GetType());
+
+        // A behaviour holds its element and handlers: it is never frozen, nor shared between elements.
+        protected override bool FreezeCore(bool isChecking) => false;
 
         protected virtual void OnAssociatedObjectLoaded()
         {

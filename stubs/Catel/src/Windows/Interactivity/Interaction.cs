@@ -1,6 +1,8 @@
 // Stand-in for the attached behaviour collection that Catel's interactivity offers, written for this
 // project: Interaction.Behaviors in markup attaches each behaviour to the element that holds the list.
-using System.Collections.ObjectModel;
+// The list and the behaviours are freezables (never frozen) so that WPF gives them the element as inheritance
+// context: bindings on a behaviour's properties resolve against the element's data context.
+using System.Collections.Specialized;
 using System.Windows;
 
 namespace Catel.Windows.Interactivity
@@ -12,26 +14,32 @@ namespace Catel.Windows.Interactivity
         void Detach();
     }
 
-    public class BehaviorCollection : Collection<IBehavior>
+    public class BehaviorCollection : FreezableCollection<Freezable>
     {
         private readonly DependencyObject _associatedObject;
 
         public BehaviorCollection(DependencyObject associatedObject)
         {
             _associatedObject = associatedObject;
+            ((INotifyCollectionChanged)this).CollectionChanged += OnCollectionChanged;
         }
 
-        protected override void InsertItem(int index, IBehavior item)
+        private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            base.InsertItem(index, item);
-            item.Attach(_associatedObject);
+            foreach (var item in e.OldItems ?? new Freezable[0])
+            {
+                (item as IBehavior)?.Detach();
+            }
+
+            foreach (var item in e.NewItems ?? new Freezable[0])
+            {
+                (item as IBehavior)?.Attach(_associatedObject);
+            }
         }
 
-        protected override void RemoveItem(int index)
-        {
-            this[index].Detach();
-            base.RemoveItem(index);
-        }
+        protected override Freezable CreateInstanceCore() => new BehaviorCollection(null);
+
+        protected override bool FreezeCore(bool isChecking) => false;
     }
 
     public static class Interaction
