@@ -23,6 +23,7 @@ namespace Brireren
     using Brireren.WorkspaceManagement.Providers;
     using Orc.FilterBuilder;
     using Orc.ProjectManagement;
+    using Orc.Snapshots;
     using Orc.WorkspaceManagement;
     using WorkspacesStorageService = Brireren.WorkspaceManagement.WorkspacesStorageService;
 
@@ -257,6 +258,13 @@ namespace Brireren
 
             var filterService = await GetFilterServiceAsync(scopeContext);
             var workspaceManager = await GetWorkspaceManagerAsync(scopeContext);
+
+            // Snapshots belong to the project (SnapshotStorageService), and the snapshot providers and watchers join the one
+            // snapshot manager, so that manager answers for the scope too.
+            if (scopeContext.Scope is not null)
+            {
+                _serviceLocator.RegisterType(typeof(ISnapshotManager), x => x.ResolveType<ISnapshotManager>(), scopeContext.Scope, RegistrationType.Transient, false);
+            }
 
             // Checking for the provider type means that initializing the same scope again does not
             // add a second filter provider.

@@ -841,6 +841,8 @@ public abstract class ApplicationInitializationServiceBase : Orchestra.Services.
         ServiceLocator.RegisterTypeAndInstantiate<CommandsProjectWatcher>();
         ServiceLocator.RegisterTypeAndInstantiate<FailingProjectWatcher>();
         ServiceLocator.RegisterTypeAndInstantiate<LogicContextProjectWatcher>();
+        // Creates, per scope, the filter and workspace services and their project watchers as tabs are added and projects activated
+        ServiceLocator.ResolveType<IScopeManager>();
 
         ServiceLocator.RegisterTypeAndInstantiate<SnapshotNotificationsWatcher>();
         ServiceLocator.RegisterTypeAndInstantiate<LoadSnapshotsOnProjectEventsWatcher>();
