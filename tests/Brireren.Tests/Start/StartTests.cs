@@ -95,8 +95,8 @@ namespace Brireren.Tests.Start
         public bool IsActive(ITabGroup tabGroup) => false;
         public void Add(ITabGroup tabGroup) { }
         public void Add(ITabItem tabItem) => Insert(_tabs.Count, tabItem);
-        public void Insert(int index, ITabItem tabItem) => _tabs.Insert(index, tabItem);
-        public void Activate(ITabItem tabItem) => SelectedTab = tabItem;
+        public void Insert(int index, ITabItem tabItem) { _tabs.Insert(index, tabItem); TabAdded?.Invoke(this, new TabItemEventArgs(tabItem)); }
+        public void Activate(ITabItem tabItem) { SelectedTab = tabItem; SelectedTabChanged?.Invoke(this, new TabItemEventArgs(tabItem)); }
         public void Remove(ITabItem tabItem) => _tabs.Remove(tabItem);
     }
 

@@ -1,0 +1,108 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Brireren.Snapshots;
+using Brireren.Tests.Shell;
+using Brireren.ViewModels;
+using Catel.IoC;
+using Catel.Services;
+using Orc.FileSystem;
+using Orc.FilterBuilder;
+using Orc.ProjectManagement;
+using Orc.Snapshots;
+using Orc.Snapshots.ViewModels;
+using Orc.WorkspaceManagement;
+using Xunit;
+
+namespace Brireren.Tests.Start
+{
+    /// <summary>
+    /// Scopes as the start creates them: a tab opened after the start gets its scope, for filter schemes, workspaces and
+    /// snapshots; snapshots are listed and restored as the snapshots ribbon's drop-down does.
+    /// </summary>
+    public class ScopesAndSnapshotsTests
+    {
+        /// <summary>
+        /// A project snapshot provider as an application supplies one: the project's csv files.
+        /// </summary>
+        public class CsvFilesSnapshotProvider : ProjectAwareSnapshotProviderBase
+        {
+            public CsvFilesSnapshotProvider(IProjectManager projectManager, ISnapshotManager snapshotManager, IServiceLocator serviceLocator,
+                IIOSynchronizationService ioSynchronizationService, IFileService fileService)
+                : base(projectManager, snapshotManager, serviceLocator, ioSynchronizationService, fileService)
+            {
+            }
+
+            protected override List<string> GetProjectFileNames(IProject project) => Directory.GetFiles(project.Location, "*.csv").ToList();
+        }
+
+        private static IServiceLocator ServiceLocator => Catel.IoC.ServiceLocator.Default;
+
+        private static IProjectManager ProjectManager => ServiceLocator.ResolveType<IProjectManager>();
+
+        /// <summary>
+        /// Starts the program, as a new run (its own snapshot manager), and opens a tab in the scope. Each test takes a scope
+        /// of its own: the service locator, and so what is registered under a scope, outlives a test.
+        /// </summary>
+        private static async Task StartWithTabAsync(string scope)
+        {
+            ServiceLocator.RegisterType<ISnapshotManager, SnapshotManager>();
+            var ui = await Program.StartAsync();
+            var tab = new TabItem(null) { Title = "Orders", Scope = scope };
+            ui.Add(tab);
+            ui.Activate(tab);
+        }
+
+        [Fact]
+        public async Task ATabOpenedAfterTheStartGetsTheProjectsFilterSchemesAndLastWorkspaceInItsScope()
+        {
+            await StartWithTabAsync("Sales");
+            var folder = Program.NewProjectFolder();
+
+            await ProjectManager.LoadAsync(folder);
+            var filterSchemeManager = ServiceLocator.ResolveType<IFilterSchemeManager>("Sales");
+            filterSchemeManager.FilterSchemes.Schemes.Add(new FilterScheme(typeof(object), "Open orders"));
+            await filterSchemeManager.UpdateFiltersAsync();
+            var workspaceManager = ServiceLocator.ResolveType<IWorkspaceManager>("Sales");
+            await workspaceManager.AddAsync(new Workspace { Title = "Review" }, true);
+            await workspaceManager.StoreAndSaveAsync();
+            await ProjectManager.CloseAsync();
+
+            await ProjectManager.LoadAsync(folder);
+
+            Assert.Equal(new[] { "Open orders" }, ServiceLocator.ResolveType<IFilterSchemeManager>("Sales").FilterSchemes.Schemes.Select(x => x.Title));
+            Assert.Equal("Review", ServiceLocator.ResolveType<IWorkspaceManager>("Sales").Workspace.Title);
+        }
+
+        [Fact]
+        public async Task RestoringASnapshotFromTheTabsListBringsBackTheProjectFilesAndClearsTheAutomaticSnapshots()
+        {
+            await StartWithTabAsync("Stock");
+            // Created by the start's first stage, which needs WPF.
+            ServiceLocator.RegisterTypeAndInstantiate<ClearAutomaticSnapshotsOnManualSnapshotRestoreWatcher>();
+            ServiceLocator.RegisterInstance<IUIVisualizerService>(new FakeUIVisualizerService { FillIn = x => ((SnapshotViewModel)x).SnapshotTitle = "Before import" });
+            var folder = Program.NewProjectFolder();
+            var orders = Path.Combine(folder, "orders.csv");
+            File.WriteAllText(orders, "id\n1\n");
+            await ProjectManager.LoadAsync(folder);
+            TypeFactory.Default.CreateInstance<CsvFilesSnapshotProvider>();
+            var ribbon = TypeFactory.Default.CreateInstance<SnapshotsRibbonViewModel>();
+            await ribbon.InitializeViewModelAsync();
+
+            await ribbon.CreateSnapshot.ExecuteAsync(null);
+            File.WriteAllText(orders, "id\n1\n2\n");
+            await ServiceLocator.ResolveType<ISnapshotManager>().CreateAutomaticSnapshotAndSaveAsync("Import");
+            var list = TypeFactory.Default.CreateInstance<SnapshotsViewModel>();
+            list.Scope = "Stock";
+            await list.InitializeViewModelAsync();
+            Assert.Equal(2, list.Snapshots.Count);
+
+            await list.RestoreSnapshot.ExecuteAsync(list.Snapshots.Single(x => x.Title == "Before import"));
+
+            Assert.Equal("id\n1\n", File.ReadAllText(orders));
+            Assert.Equal(new[] { "Before import" }, list.Snapshots.Select(x => x.Title));
+            Assert.Equal("Before import", ribbon.LastRestoredSnapshotTitle);
+        }
+    }
+}
