@@ -5,7 +5,8 @@
  * services on first use, or to UpdateScopesAsync. That method saves the outgoing context's filter
  * and workspace titles, loads the incoming context's services, restores them, and can dispose the
  * outgoing scope. Filter watchers are tagged by scope name and workspace watchers by context key,
- * so workspace state can be kept per tab while filters are shared across the scope.
+ * so workspace state can be kept per tab while filters are shared across the scope. A scope's
+ * snapshot manager is the program's one snapshot manager.
  */
 namespace Brireren
 {
