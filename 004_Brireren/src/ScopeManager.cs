@@ -5,7 +5,8 @@
  * services on first use, or to UpdateScopesAsync. That method saves the outgoing context's filter
  * and workspace titles, loads the incoming context's services, restores them, and can dispose the
  * outgoing scope. Filter watchers are tagged by scope name and workspace watchers by context key,
- * so workspace state can be kept per tab while filters are shared across the scope.
+ * so workspace state can be kept per tab while filters are shared across the scope. A scope's
+ * snapshot manager is the program's one snapshot manager.
  */
 namespace Brireren
 {
@@ -23,6 +24,7 @@ namespace Brireren
     using Brireren.WorkspaceManagement.Providers;
     using Orc.FilterBuilder;
     using Orc.ProjectManagement;
+    using Orc.Snapshots;
     using Orc.WorkspaceManagement;
     using WorkspacesStorageService = Brireren.WorkspaceManagement.WorkspacesStorageService;
 
@@ -257,6 +259,13 @@ namespace Brireren
 
             var filterService = await GetFilterServiceAsync(scopeContext);
             var workspaceManager = await GetWorkspaceManagerAsync(scopeContext);
+
+            // Snapshots belong to the project (SnapshotStorageService), and the snapshot providers and watchers join the one
+            // snapshot manager, so that manager answers for the scope too.
+            if (scopeContext.Scope is not null)
+            {
+                _serviceLocator.RegisterType(typeof(ISnapshotManager), x => x.ResolveType<ISnapshotManager>(), scopeContext.Scope, RegistrationType.Transient, false);
+            }
 
             // Checking for the provider type means that initializing the same scope again does not
             // add a second filter provider.
