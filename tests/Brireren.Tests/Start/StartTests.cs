@@ -57,6 +57,7 @@ namespace Brireren.Tests.Start
         public Task CheckLicenseOnLocalNetworkAsync() { Events.Add("licence"); return Task.CompletedTask; }
         public DateTime GetLicenseExpirationDateTime() => DateTime.MinValue;
         public event EventHandler<EventArgs> BaseColorSchemeChanged;
+        public IReadOnlyList<string> GetAvailableBaseColorSchemes() => new[] { "Light" };
         public string GetBaseColorScheme() => "Light";
         public bool SetBaseColorScheme(string scheme) => true;
         public void Lock() => Events.Add("lock");

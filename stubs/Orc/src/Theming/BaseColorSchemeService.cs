@@ -1,5 +1,6 @@
 // Stand-in for Orc.Theming's base colour scheme service, written for this project; holds only the members the project calls.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Catel.Logging;
 
@@ -14,6 +15,8 @@ namespace Orc.Theming
         private string _baseColorScheme = Schemes[0];
 
         public event EventHandler<EventArgs> BaseColorSchemeChanged;
+
+        public IReadOnlyList<string> GetAvailableBaseColorSchemes() => Schemes;
 
         public string GetBaseColorScheme() => _baseColorScheme;
 
