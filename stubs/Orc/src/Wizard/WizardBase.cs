@@ -1,5 +1,6 @@
 // Stand-in for Orc.Wizard's wizard base, written for this project; holds only the members the project calls.
-// Navigation moves through the pages in the order they were added; finishing saves every page.
+// Navigation moves through the pages in the order they were added. Next and Finish first validate and save the view
+// model of the current page and stay on the page when it has errors; finishing then saves every page.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,14 +19,14 @@ namespace Orc.Wizard
         private readonly List<IWizardPage> _pages = new List<IWizardPage>();
         private readonly ITypeFactory _typeFactory;
         private int _currentIndex;
+        private object _minSize;
+        private object _maxSize;
+        private object _resizeMode;
 
         protected WizardBase(ITypeFactory typeFactory)
         {
             _typeFactory = typeFactory;
             HandleNavigationStates = true;
-            MinSize = new Size(650, 500);
-            MaxSize = new Size(1000, 1000);
-            ResizeMode = ResizeMode.NoResize;
         }
 
         public string Title { get; protected set; }
@@ -42,11 +43,12 @@ namespace Orc.Wizard
 
         public bool HandleNavigationStates { get; protected set; }
 
-        public Size MinSize { get; protected set; }
+        // The window settings are kept as objects, so no WPF type is part of a wizard until the window reads them.
+        public Size MinSize { get => _minSize as Size? ?? new Size(650, 500); protected set => _minSize = value; }
 
-        public Size MaxSize { get; protected set; }
+        public Size MaxSize { get => _maxSize as Size? ?? new Size(1000, 1000); protected set => _maxSize = value; }
 
-        public ResizeMode ResizeMode { get; protected set; }
+        public ResizeMode ResizeMode { get => _resizeMode as ResizeMode? ?? ResizeMode.NoResize; protected set => _resizeMode = value; }
 
         public virtual bool CanMoveForward => _currentIndex < _pages.Count - 1;
 
@@ -108,16 +110,15 @@ namespace Orc.Wizard
             return Task.CompletedTask;
         }
 
-        public virtual Task MoveForwardAsync()
+        public virtual async Task MoveForwardAsync()
         {
-            if (!CanMoveForward)
+            if (!CanMoveForward || !await SaveCurrentPageViewModelAsync())
             {
-                return Task.CompletedTask;
+                return;
             }
 
             SetCurrentIndex(_currentIndex + 1);
             MovedForward?.Invoke(this, EventArgs.Empty);
-            return Task.CompletedTask;
         }
 
         public virtual Task MoveBackAsync()
@@ -134,6 +135,11 @@ namespace Orc.Wizard
 
         public virtual async Task ResumeAsync()
         {
+            if (!await SaveCurrentPageViewModelAsync())
+            {
+                return;
+            }
+
             Log.Debug("Saving the {0} pages of the wizard", _pages.Count);
 
             foreach (var page in _pages)
@@ -153,6 +159,21 @@ namespace Orc.Wizard
         public virtual Task CloseAsync() => Task.CompletedTask;
 
         public virtual Task ShowHelpAsync() => Task.CompletedTask;
+
+        /// <summary>
+        /// Validates and saves the view model of the current page; false when it has errors or does not save.
+        /// </summary>
+        private async Task<bool> SaveCurrentPageViewModelAsync()
+        {
+            var viewModel = CurrentPage?.ViewModel;
+            if (viewModel is null || await viewModel.SaveViewModelAsync())
+            {
+                return true;
+            }
+
+            Log.Debug("The view model of page '{0}' has errors or was not saved, staying on the page", CurrentPage.GetType().Name);
+            return false;
+        }
 
         private void SetCurrentIndex(int index)
         {

@@ -1,6 +1,7 @@
 // Stand-in for Orc.Wizard's wizard page base, written for this project; holds only the members the project calls.
 using System.Threading.Tasks;
 using Catel.Data;
+using Catel.MVVM;
 
 namespace Orc.Wizard
 {
@@ -15,6 +16,8 @@ namespace Orc.Wizard
         public string Description { get; set; }
 
         public bool IsVisited { get; set; }
+
+        public IViewModel ViewModel { get; set; }
 
         /// <summary>
         /// A page without its own summary lists its title and description.

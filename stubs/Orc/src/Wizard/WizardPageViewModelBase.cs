@@ -12,6 +12,10 @@ namespace Orc.Wizard
             Wizard = wizardPage.Wizard;
         }
 
+        /// <summary>
+        /// The page is the model that the [ViewModelToModel] properties of a page view model map to.
+        /// </summary>
+        [Model]
         public TWizardPage WizardPage { get; }
 
         public IWizard Wizard { get; }

@@ -1,14 +1,17 @@
 // Stand-in for Orc.Wizard's wizard service, written for this project; holds only the members the project calls.
 // Shows the wizard in a plain WPF window: the current page's view (found by naming convention,
 // Models.XWizardPage -> ViewModels.XWizardPageViewModel and Views.XWizardPageView) with Back,
-// Next, Finish and Cancel buttons.
+// Next, Finish and Cancel buttons. The page view model is built as view models are built (the page
+// handed in where a constructor takes it) and kept on the page, so the wizard can validate and save it;
+// the summary page lists the summaries of the other pages. The wizard is initialized once its window is
+// shown, so it can find the window's named help button.
 using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using Catel.IoC;
 using Catel.Logging;
+using Catel.MVVM;
 
 namespace Orc.Wizard
 {
@@ -16,17 +19,15 @@ namespace Orc.Wizard
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(WizardService));
 
-        private readonly ITypeFactory _typeFactory;
+        private readonly IViewModelFactory _viewModelFactory;
 
-        public WizardService(ITypeFactory typeFactory)
+        public WizardService(IViewModelFactory viewModelFactory)
         {
-            _typeFactory = typeFactory;
+            _viewModelFactory = viewModelFactory;
         }
 
         public async Task<bool?> ShowWizardAsync(IWizard wizard)
         {
-            await wizard.InitializeAsync();
-
             var content = new ContentControl();
             var backButton = new Button { Content = "Back", Margin = new Thickness(4) };
             var nextButton = new Button { Content = "Next", Margin = new Thickness(4) };
@@ -58,11 +59,21 @@ namespace Orc.Wizard
                 ResizeMode = wizard.ResizeMode,
                 WindowStartupLocation = WindowStartupLocation.CenterScreen
             };
+            NameScope.SetNameScope(window, new NameScope());
             window.RegisterName(helpButton.Name, helpButton);
+
+            IWizardPage shownPage = null;
 
             void Update()
             {
-                content.Content = CreateView(wizard.CurrentPage);
+                // A page that is still current (its view model has errors) keeps its view and view model.
+                if (!ReferenceEquals(shownPage, wizard.CurrentPage))
+                {
+                    CloseViewModel(shownPage);
+                    shownPage = wizard.CurrentPage;
+                    content.Content = CreateView(shownPage);
+                }
+
                 backButton.IsEnabled = wizard.CanMoveBack;
                 nextButton.IsEnabled = wizard.CanMoveForward;
                 finishButton.IsEnabled = wizard.CanResume;
@@ -75,12 +86,21 @@ namespace Orc.Wizard
             finishButton.Click += async (sender, e) =>
             {
                 await wizard.ResumeAsync();
+                if (wizard.CurrentPage?.ViewModel is ViewModelBase { IsSaved: false })
+                {
+                    return;
+                }
+
                 window.DialogResult = true;
             };
-
-            Update();
+            window.Loaded += async (sender, e) =>
+            {
+                await wizard.InitializeAsync();
+                Update();
+            };
 
             var result = window.ShowDialog() == true;
+            CloseViewModel(shownPage);
             if (!result)
             {
                 await wizard.CancelAsync();
@@ -92,11 +112,32 @@ namespace Orc.Wizard
             return result;
         }
 
+        private static void CloseViewModel(IWizardPage page)
+        {
+            if (page?.ViewModel is { IsClosed: false } viewModel)
+            {
+                _ = viewModel.CloseViewModelAsync(null);
+            }
+        }
+
         private object CreateView(IWizardPage page)
         {
             if (page is null)
             {
                 return null;
+            }
+
+            if (page is SummaryWizardPage summaryPage)
+            {
+                var summaries = new StackPanel { Margin = new Thickness(4) };
+                summaries.Children.Add(new TextBlock { Text = summaryPage.Description, TextWrapping = TextWrapping.Wrap });
+                foreach (var summary in summaryPage.GetSummaries())
+                {
+                    summaries.Children.Add(new TextBlock { Text = summary.Title, Margin = new Thickness(0, 8, 0, 0) });
+                    summaries.Children.Add(new TextBlock { Text = summary.Summary, TextWrapping = TextWrapping.Wrap });
+                }
+
+                return new ScrollViewer { Content = summaries };
             }
 
             var pageType = page.GetType();
@@ -112,7 +153,8 @@ namespace Orc.Wizard
             var view = (FrameworkElement)Activator.CreateInstance(viewType);
             if (viewModelType is not null)
             {
-                view.DataContext = _typeFactory.CreateInstanceWithParametersAndAutoCompletion(viewModelType, page);
+                page.ViewModel = _viewModelFactory.CreateViewModel(viewModelType, page);
+                view.DataContext = page.ViewModel;
             }
 
             return view;
