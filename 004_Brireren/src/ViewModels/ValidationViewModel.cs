@@ -69,9 +69,9 @@ namespace Brireren.ViewModels
 
         public bool HasInjectedValidationContext => _injectedValidationContext is not null;
 
-        public IValidationContext ValidationContext { get; private set; }
+        public IValidationContext ValidationContext { get; private set { field = value; RaisePropertyChanged(nameof(ValidationContext)); } }
 
-        public string ValidationResults { get; private set; }
+        public string ValidationResults { get; private set { field = value; RaisePropertyChanged(nameof(ValidationResults)); } }
         #endregion
 
         #region Commands

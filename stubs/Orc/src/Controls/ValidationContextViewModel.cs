@@ -1,7 +1,8 @@
 // Stand-in for Orc.Controls' validation context view model, written for this project; holds only the members the project calls.
-// Open writes the validation results to a text file in the temporary folder and opens it; Copy puts the same text on the
-// clipboard. Both are available while the context holds results.
+// Lists the errors and warnings of the context. Open writes the validation results to a text file in the temporary folder
+// and opens it; Copy puts the same text on the clipboard. Both are available while the context holds results.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Catel;
@@ -25,6 +26,7 @@ namespace Orc.Controls
             Argument.IsNotNull(nameof(clipboardService), clipboardService);
 
             ValidationContext = validationContext;
+            ValidationResults = validationContext is null ? new List<IValidationResult>() : validationContext.GetErrors().Concat(validationContext.GetWarnings()).ToList();
             _processService = processService;
             _clipboardService = clipboardService;
 
@@ -33,6 +35,11 @@ namespace Orc.Controls
         }
 
         public IValidationContext ValidationContext { get; }
+
+        /// <summary>
+        /// The errors, then the warnings, of the context.
+        /// </summary>
+        public List<IValidationResult> ValidationResults { get; }
 
         public Command Open { get; }
 
