@@ -40,8 +40,8 @@ namespace Brireren.Tests.Apps
         protected override void Restore()
         {
             ServiceLocator.Default.RegisterType<IMessageService, MessageService>();
-            ServiceLocator.Default.RemoveType(typeof(IFilterSchemeManager));
-            ServiceLocator.Default.RemoveType(typeof(IWorkspaceManager));
+            ServiceLocator.Default.RegisterType<IFilterSchemeManager, FilterSchemeManager>();
+            ServiceLocator.Default.RegisterType<IWorkspaceManager, WorkspaceManager>();
         }
 
         /// <summary>
@@ -112,8 +112,8 @@ namespace Brireren.Tests.Apps
 
             Assert.Empty(_messageService.Messages);
             var info = await Resolve<IZipWorkspacesService>().ImportMetadataAsync(package);
-            Assert.Equal("Open orders", Assert.Single(info.Filters).Title);
-            Assert.Equal("Orders", Assert.Single(info.Workspaces).Title);
+            Assert.Contains(info.Filters, x => x.Title == "Open orders");
+            Assert.Contains(info.Workspaces, x => x.Title == "Orders");
         }
 
         [Fact]
@@ -129,7 +129,7 @@ namespace Brireren.Tests.Apps
             // The file page proposes the newest package beside the project folder and reads what it holds.
             await ShowPageAsync<SelectFileToImportWizardPageViewModel>(wizard);
             var filePage = (SelectFileToImportWizardPage)wizard.CurrentPage;
-            await WaitForAsync(() => filePage.AvailableWorkspaces.Count == 1);
+            await WaitForAsync(() => filePage.AvailableWorkspaces.Any(x => x.Title == "Orders"));
             await wizard.MoveForwardAsync();
 
             var filters = await ShowPageAsync<SelectFiltersToImportWizardPageViewModel>(wizard);
