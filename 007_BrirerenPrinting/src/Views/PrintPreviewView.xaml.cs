@@ -1,7 +1,7 @@
 /*
  * Code-behind for the print preview control, whose pages sit in an ItemsControl inside a
  * ScrollViewer. The static constructor has Catel detect which view properties to subscribe to. The
- * mouse wheel over the pages zooms them through the view model.
+ * mouse wheel over the pages zooms them through the view model; Fit is given the pages' current space.
  */
 namespace Brireren.Printing.Views
 {
@@ -33,6 +33,14 @@ namespace Brireren.Printing.Views
                 viewModel.ZoomWithDelta.Execute(e);
                 e.Handled = true;
             }
+        }
+
+        /// <summary>
+        /// Fit zooms the pages into the space the scroll viewer has now (RenderSize itself notifies no binding).
+        /// </summary>
+        private void OnScrollViewerSizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            fitButton.CommandParameter = e.NewSize;
         }
     }
 }    

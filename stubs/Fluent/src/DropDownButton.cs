@@ -1,5 +1,5 @@
 // Stand-in for Fluent.Ribbon's drop-down button, written for this project; holds only the members the project calls.
-// IsDropDownOpen opens and closes the menu item's submenu; ClosePopupOnMouseDown is kept for the callers (the stand-in's
+// IsDropDownOpen opens and closes the menu item's submenu and follows it; ClosePopupOnMouseDown is kept for the callers (the stand-in's
 // submenu closes the way WPF menus do, whatever it holds).
 using System.Windows;
 
@@ -23,6 +23,19 @@ namespace Fluent
         {
             get { return (bool)GetValue(ClosePopupOnMouseDownProperty); }
             set { SetValue(ClosePopupOnMouseDownProperty, value); }
+        }
+
+        // Opening or closing the drop-down by hand shows in IsDropDownOpen, so setting it closes what the user opened.
+        protected override void OnSubmenuOpened(RoutedEventArgs e)
+        {
+            base.OnSubmenuOpened(e);
+            SetCurrentValue(IsDropDownOpenProperty, true);
+        }
+
+        protected override void OnSubmenuClosed(RoutedEventArgs e)
+        {
+            base.OnSubmenuClosed(e);
+            SetCurrentValue(IsDropDownOpenProperty, false);
         }
     }
 }

@@ -8,6 +8,9 @@ namespace Fluent
     {
         private const double ArrowWidth = 16;
 
+        // The drop-down stays usable when the header's command cannot run (a menu item would follow its command).
+        protected override bool IsEnabledCore => true;
+
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
         {
             // Clicks in the drop-down (outside the header) and on the arrow are the menu item's.
