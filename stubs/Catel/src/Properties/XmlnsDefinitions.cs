@@ -6,4 +6,5 @@ using System.Windows.Markup;
 [assembly: XmlnsDefinition("http://schemas.catelproject.com", "Catel.Windows.Controls")]
 [assembly: XmlnsDefinition("http://schemas.catelproject.com", "Catel.MVVM.Converters")]
 [assembly: XmlnsDefinition("http://schemas.catelproject.com", "Catel.Windows.Interactivity")]
+[assembly: XmlnsDefinition("http://schemas.catelproject.com", "Catel.Windows.Markup")]
 [assembly: XmlnsPrefix("http://schemas.catelproject.com", "catel")]
