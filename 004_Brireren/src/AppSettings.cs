@@ -34,6 +34,11 @@ namespace Brireren
                 public const string ShowReleaseNotesAfterUpdate = "General.ShowReleaseNotesAfterUpdate";
                 public const bool ShowReleaseNotesAfterUpdateDefaultValue = false;
 
+                /// <summary>
+                /// Address of the release notes server; the default is the release notes service's own.
+                /// </summary>
+                public const string ReleaseNotesServer = "General.ReleaseNotesServer";
+
                 public const string RememberLastProjectLocation = "General.RememberLastProjectLocation";
                 public const bool RememberLastProjectLocationDefaultValue = true;
 

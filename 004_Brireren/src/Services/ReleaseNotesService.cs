@@ -13,8 +13,11 @@ namespace Brireren.Services
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
+    using System.Net.Http;
+    using System.Text;
     using System.Threading.Tasks;
     using Catel;
+    using Catel.Configuration;
     using Catel.IO;
     using Catel.Logging;
     using Catel.Reflection;
@@ -23,11 +26,15 @@ namespace Brireren.Services
     using Catel.Services;
     using Catel.Threading;
     using Models;
+    using Newtonsoft.Json;
     using Orc.FileSystem;
 
     public class ReleaseNotesService : IReleaseNotesService
     {
         #region Constants
+        /// <summary>
+        /// Default of the General.ReleaseNotesServer setting, which is read on every request.
+        /// </summary>
         private const string ReleaseNotesServer = "https://releasenotes.example";
         private const string ReleaseNotesGenerateMethod = "api/releasenotes/generate";
         #endregion
@@ -45,21 +52,24 @@ namespace Brireren.Services
         private readonly IXmlSerializer _xmlSerializer;
         private readonly IFileService _fileService;
         private readonly IAppDataService _appDataService;
+        private readonly IConfigurationService _configurationService;
         #endregion
 
         #region Constructors
         public ReleaseNotesService(ApplicationInfo applicationInfo, IXmlSerializer xmlSerializer, IFileService fileService,
-            IAppDataService appDataService)
+            IAppDataService appDataService, IConfigurationService configurationService)
         {
             Argument.IsNotNull(() => applicationInfo);
             Argument.IsNotNull(() => xmlSerializer);
             Argument.IsNotNull(() => fileService);
             Argument.IsNotNull(() => appDataService);
+            Argument.IsNotNull(() => configurationService);
 
             _applicationInfo = applicationInfo;
             _xmlSerializer = xmlSerializer;
             _fileService = fileService;
             _appDataService = appDataService;
+            _configurationService = configurationService;
 
             // The directory is resolved here only once, so a later change to the user-roaming
             // application data location is not seen by this instance.
@@ -142,7 +152,9 @@ namespace Brireren.Services
 
         private async Task<ReleaseHistory> LoadAndUpdateReleaseHistoryAsync()
         {
-            return new ReleaseHistory();
+            var releaseHistory = LoadReleaseHistory();
+
+            return await UpdateReleaseHistoryAsync(releaseHistory);
         }
 
         /// <summary>
@@ -186,9 +198,56 @@ namespace Brireren.Services
             return releaseHistory;
         }
 
+        /// <summary>
+        /// Posts the request as JSON and files every received note under the release of each of its
+        /// fix versions, adding a release with that version and date where none exists. A note
+        /// already filed there by Id is not added again. An unreachable server is logged and counts
+        /// as no change. Returns whether any note was added.
+        /// </summary>
         private async Task<bool> RequestReleaseNotesAsync(ReleaseHistory releaseHistory, string currentVersion)
         {
-            return false;
+            PrepareForRequestReleaseNotes(releaseHistory, currentVersion, out var releaseNotesRequest, out _);
+
+            List<ReleaseNote> releaseNotes;
+            try
+            {
+                var server = _configurationService.GetRoamingValue(AppSettings.Application.General.ReleaseNotesServer, ReleaseNotesServer);
+                using (var httpClient = new HttpClient())
+                using (var content = new StringContent(JsonConvert.SerializeObject(releaseNotesRequest), Encoding.UTF8, "application/json"))
+                using (var response = await httpClient.PostAsync($"{server.TrimEnd('/')}/{ReleaseNotesGenerateMethod}", content))
+                {
+                    response.EnsureSuccessStatusCode();
+                    releaseNotes = JsonConvert.DeserializeObject<List<ReleaseNote>>(await response.Content.ReadAsStringAsync()) ?? new List<ReleaseNote>();
+                }
+            }
+            catch (Exception e)
+            {
+                Log.Warning(e, "Failed to request release notes");
+                return false;
+            }
+
+            var releaseNotesUpdated = false;
+            foreach (var releaseNote in releaseNotes)
+            {
+                foreach (var fixVersion in releaseNote.FixVersions)
+                {
+                    var release = releaseHistory.Releases.FirstOrDefault(r => r.Version.EqualsIgnoreCase(fixVersion.Name));
+                    if (release is null)
+                    {
+                        release = new Release { Version = fixVersion.Name, ReleaseDate = fixVersion.ReleaseDate };
+                        releaseHistory.Releases.Add(release);
+                    }
+
+                    if (release.ReleaseNotes.All(n => n.Id != releaseNote.Id))
+                    {
+                        release.ReleaseNotes.Add(releaseNote);
+                        SortReleaseNotes(release);
+                        releaseNotesUpdated = true;
+                    }
+                }
+            }
+
+            return releaseNotesUpdated;
         }
 
         /// <summary>
