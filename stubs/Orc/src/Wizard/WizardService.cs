@@ -50,7 +50,7 @@ namespace Orc.Wizard
 
             var window = new Window
             {
-                Title = wizard.Title,
+                Title = wizard.Title ?? string.Empty,
                 Content = grid,
                 MinWidth = wizard.MinSize.Width,
                 MinHeight = wizard.MinSize.Height,

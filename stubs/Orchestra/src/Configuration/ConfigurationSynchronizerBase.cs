@@ -2,19 +2,21 @@
 // members the project calls.
 // Keeps something in step with one roaming configuration value: the value (or the default when it is not set) is applied
 // once after construction unless ApplyAtStartup is false, and again each time the configuration service reports a change of
-// the key. The first apply runs after the derived constructor has finished: on the creating thread's synchronization context
-// when there is one (the UI thread), else on the thread pool. Applies never overlap, and the one after construction is
-// skipped when a change was already applied. The status of each applied value is logged.
+// the key. The first apply is started by the type factory that creates the synchronizer, once the derived constructor has
+// finished (INeedCustomInitialization): on the creating thread's synchronization context when there is one (the UI thread),
+// else on the thread pool. Applies never overlap, and the one after construction is skipped when a change was already
+// applied. The status of each applied value is logged.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Catel;
 using Catel.Configuration;
+using Catel.IoC;
 using Catel.Logging;
 
 namespace Orchestra.Configuration
 {
-    public abstract class ConfigurationSynchronizerBase<T>
+    public abstract class ConfigurationSynchronizerBase<T> : INeedCustomInitialization
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(ConfigurationSynchronizerBase<>));
 
@@ -33,7 +35,18 @@ namespace Orchestra.Configuration
             ApplyAtStartup = true;
 
             configurationService.ConfigurationChanged += OnConfigurationChanged;
+        }
 
+        protected string Key { get; }
+
+        protected IConfigurationService ConfigurationService { get; }
+
+        protected bool ApplyAtStartup { get; set; }
+
+        protected virtual string GetStatus(T value) => null;
+
+        void INeedCustomInitialization.Initialize()
+        {
             var synchronizationContext = SynchronizationContext.Current;
             if (synchronizationContext is not null)
             {
@@ -44,14 +57,6 @@ namespace Orchestra.Configuration
                 Task.Run(ApplyAtStartupAsync);
             }
         }
-
-        protected string Key { get; }
-
-        protected IConfigurationService ConfigurationService { get; }
-
-        protected bool ApplyAtStartup { get; set; }
-
-        protected virtual string GetStatus(T value) => null;
 
         protected virtual void ApplyConfiguration(T value)
         {
