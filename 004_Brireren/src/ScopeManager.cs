@@ -257,15 +257,16 @@ namespace Brireren
 
             _lastScopeContext = scopeContext;
 
-            var filterService = await GetFilterServiceAsync(scopeContext);
-            var workspaceManager = await GetWorkspaceManagerAsync(scopeContext);
-
             // Snapshots belong to the project (SnapshotStorageService), and the snapshot providers and watchers join the one
-            // snapshot manager, so that manager answers for the scope too.
+            // snapshot manager, so that manager answers for the scope too, as soon as the scope's tab is added (before the
+            // tab can be selected and the snapshots ribbon resolves it).
             if (scopeContext.Scope is not null)
             {
                 _serviceLocator.RegisterType(typeof(ISnapshotManager), x => x.ResolveType<ISnapshotManager>(), scopeContext.Scope, RegistrationType.Transient, false);
             }
+
+            var filterService = await GetFilterServiceAsync(scopeContext);
+            var workspaceManager = await GetWorkspaceManagerAsync(scopeContext);
 
             // Checking for the provider type means that initializing the same scope again does not
             // add a second filter provider.

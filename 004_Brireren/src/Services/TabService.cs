@@ -320,6 +320,8 @@ namespace Brireren.Services
             // OnTabItemClosed.
             tabItem.Closed += OnTabItemClosed;
             _tabControl.Items.Insert(index, tabItem);
+            // Raised before the selection below, so the tab's scope is set up before its selection is reported.
+            TabAdded?.Invoke(this, new TabItemEventArgs(tabItem));
 
             // A tab added while nothing is selected becomes the selected tab. That selection in
             // turn raises the selection notices through OnTabControlSelectionChanged.
@@ -327,8 +329,6 @@ namespace Brireren.Services
             {
                 Activate(tabItem);
             }
-
-            TabAdded?.Invoke(this, new TabItemEventArgs(tabItem));
         }
 
         public void Activate(ITabItem tabItem)

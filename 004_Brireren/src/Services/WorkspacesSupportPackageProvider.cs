@@ -129,9 +129,8 @@ namespace Brireren.Services
             workspaceSerializationInfo.Workspaces.AddRange(workspaces);
             workspaceSerializationInfo.Filters.AddRange(filters);
 
-            // The archive name is joined with a literal backslash onto the roaming directory
-            // returned by the app data service.
-            await _zipWorkspacesService.ExportAsync(_appDataService.GetApplicationDataDirectory(ApplicationDataTarget.UserRoaming) + "\\workspaces.zip", workspaceSerializationInfo);
+            // The archive is written into the roaming directory returned by the app data service.
+            await _zipWorkspacesService.ExportAsync(System.IO.Path.Combine(_appDataService.GetApplicationDataDirectory(ApplicationDataTarget.UserRoaming), "workspaces.zip"), workspaceSerializationInfo);
         }
 
         private FilterInfo CreateFilterInfo(IFilterSchemeManager filterSchemeManager, FilterScheme filterScheme)

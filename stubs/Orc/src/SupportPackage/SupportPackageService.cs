@@ -1,7 +1,8 @@
 // Stand-in for Orc.SupportPackage, written for this project; holds only the members the project calls.
 // Builds a support package: every ISupportPackageProvider class found in the loaded assemblies writes its
-// files into a temporary folder, which is zipped without the files of the artifacts the user left out,
-// together with the folders of the artifacts the user kept. The artifacts come from every
+// files into a temporary folder, which is zipped with the application's roaming data folder (under "appdata/",
+// where providers also export files, such as the workspaces) without the files of the artifacts the user left
+// out, together with the folders of the artifacts the user kept. The artifacts come from every
 // ISupportPackageContentProvider registered in the service locator (under any tag).
 using System;
 using System.Collections.Generic;
@@ -13,6 +14,8 @@ using Catel;
 using Catel.IoC;
 using Catel.Logging;
 using Catel.Reflection;
+using Catel.Services;
+using ApplicationDataTarget = Catel.IO.ApplicationDataTarget;
 
 namespace Orc.SupportPackage
 {
@@ -22,14 +25,17 @@ namespace Orc.SupportPackage
 
         private readonly ITypeFactory _typeFactory;
         private readonly IServiceLocator _serviceLocator;
+        private readonly IAppDataService _appDataService;
 
-        public SupportPackageService(ITypeFactory typeFactory, IServiceLocator serviceLocator)
+        public SupportPackageService(ITypeFactory typeFactory, IServiceLocator serviceLocator, IAppDataService appDataService)
         {
             Argument.IsNotNull(nameof(typeFactory), typeFactory);
             Argument.IsNotNull(nameof(serviceLocator), serviceLocator);
+            Argument.IsNotNull(nameof(appDataService), appDataService);
 
             _typeFactory = typeFactory;
             _serviceLocator = serviceLocator;
+            _appDataService = appDataService;
         }
 
         public List<SupportPackageFileSystemArtifact> GetSupportPackageFileSystemArtifacts()
@@ -81,16 +87,22 @@ namespace Orc.SupportPackage
                     File.Delete(zipFileName);
                 }
 
+                var appDataDirectory = _appDataService.GetApplicationDataDirectory(ApplicationDataTarget.UserRoaming);
                 using (var archive = ZipFile.Open(zipFileName, ZipArchiveMode.Create))
                 {
-                    foreach (var fileName in Directory.GetFiles(context.RootDirectory, "*", SearchOption.AllDirectories))
+                    foreach (var (root, entryRoot) in new[] { (context.RootDirectory, string.Empty), (appDataDirectory, "appdata/") })
                     {
-                        if (excludedPatterns.Any(x => x.IsMatch(Path.GetFileName(fileName))))
+                        var fileNames = Directory.Exists(root) ? Directory.GetFiles(root, "*", SearchOption.AllDirectories) : Array.Empty<string>();
+                        foreach (var fileName in fileNames)
                         {
-                            continue;
-                        }
+                            // The package itself may be written into the roaming folder.
+                            if (excludedPatterns.Any(x => x.IsMatch(Path.GetFileName(fileName))) || Path.GetFullPath(fileName) == Path.GetFullPath(zipFileName))
+                            {
+                                continue;
+                            }
 
-                        AddFile(archive, fileName, Path.GetRelativePath(context.RootDirectory, fileName));
+                            AddFile(archive, fileName, entryRoot + Path.GetRelativePath(root, fileName));
+                        }
                     }
 
                     foreach (var supportPackageDirectory in artifactList.OfType<SupportPackageDirectory>().Where(x => x.IncludeInSupportPackage))
