@@ -182,7 +182,7 @@ namespace Brireren.Tests.Start
 
             var commandManager = ServiceLocator.Default.ResolveType<ICommandManager>();
             var unbound = commandManager.GetCommands().Where(x => !((CompositeCommand)commandManager.GetCommand(x)).GetCommands().Any());
-            Assert.Equal(new[] { "StatusBar.CopyVersion" }, unbound);
+            Assert.Empty(unbound);
             Assert.Contains("Application.FileAssociation", commandManager.GetCommands());
             Assert.Empty(ui.Events);
         }
