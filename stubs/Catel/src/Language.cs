@@ -1,6 +1,6 @@
 // Stand-in for Catel's language service (Catel.Services), written for this project; holds only the
 // members the project calls. Strings are looked up in the registered resource sources, last
-// registered first.
+// registered first, then in Catel's own strings (its Properties/Resources.resx).
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -48,6 +48,8 @@ namespace Catel.Services
 
     public class LanguageService : ILanguageService
     {
+        private static readonly ILanguageSource CatelSource = new LanguageResourceSource("Catel", "Catel.Properties", "Resources");
+
         private readonly List<ILanguageSource> _sources = new List<ILanguageSource>();
 
         public CultureInfo PreferredCulture { get; set; } = CultureInfo.CurrentUICulture;
@@ -60,13 +62,12 @@ namespace Catel.Services
 
         public string GetString(string resourceName, CultureInfo cultureInfo)
         {
-            foreach (var source in _sources.OfType<LanguageResourceSource>())
+            foreach (var source in _sources.Append(CatelSource).OfType<LanguageResourceSource>())
             {
                 try
                 {
                     var assembly = System.Reflection.Assembly.Load(source.AssemblyName);
-                    var manager = new ResourceManager($"{source.NamespaceName}.{source.ResourceFileName}", assembly);
-                    var value = manager.GetString(resourceName, cultureInfo);
+                    var value = GetString(assembly, $"{source.NamespaceName}.{source.ResourceFileName}", resourceName, cultureInfo);
                     if (value is not null)
                     {
                         return value;
@@ -78,6 +79,23 @@ namespace Catel.Services
             }
 
             return null;
+        }
+
+        private static string GetString(System.Reflection.Assembly assembly, string baseName, string resourceName, CultureInfo cultureInfo)
+        {
+            try
+            {
+                return new ResourceManager(baseName, assembly).GetString(resourceName, cultureInfo);
+            }
+            catch (System.IO.FileNotFoundException)
+            {
+                // The resource manager reads the assembly's attributes; where those name WPF types that cannot load (Catel's
+                // XAML namespace mappings in the Linux test run), the neutral strings are read as the assembly embeds them.
+                using (var stream = assembly.GetManifestResourceStream(baseName + ".resources"))
+                {
+                    return stream is null ? null : new ResourceSet(stream).GetString(resourceName);
+                }
+            }
         }
     }
 

@@ -4,6 +4,7 @@
 // A new command gets its command container, found by name among the loaded types and created through the type factory:
 // "Application.Exit" is bound by the class ApplicationExitCommandContainer. A key press in the shell runs the command whose
 // gesture it matches, when it can execute (where WPF cannot load, the Linux test run, gestures are kept but bound to no keys).
+// CommandCreated tells of a new command once its container has registered, so a view bound to it before may subscribe then.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,10 +39,13 @@ namespace Catel.MVVM
             }
         }
 
+        public event EventHandler<CommandCreatedEventArgs> CommandCreated;
+
         public void CreateCommand(string commandName, InputGesture inputGesture = null)
         {
             Argument.IsNotNullOrWhitespace(nameof(commandName), commandName);
 
+            CompositeCommand command;
             lock (_lock)
             {
                 if (_commands.ContainsKey(commandName))
@@ -52,11 +56,14 @@ namespace Catel.MVVM
 
                 Log.Debug("Creating command '{0}' with gesture '{1}'", commandName, inputGesture?.ToString() ?? string.Empty);
 
-                _commands[commandName] = new CompositeCommand();
+                command = new CompositeCommand();
+                _commands[commandName] = command;
                 _gestures[commandName] = inputGesture;
             }
 
             CreateCommandContainer(commandName);
+
+            CommandCreated?.Invoke(this, new CommandCreatedEventArgs(command, commandName));
         }
 
         public bool IsCommandCreated(string commandName)

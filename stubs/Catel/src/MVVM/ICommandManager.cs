@@ -1,4 +1,5 @@
 // Stand-in for Catel's ICommandManager (Catel.MVVM), written for this project; holds only the members the project calls.
+using System;
 using System.Collections.Generic;
 using System.Windows.Input;
 using InputGesture = Catel.Windows.Input.InputGesture;
@@ -7,6 +8,8 @@ namespace Catel.MVVM
 {
     public interface ICommandManager
     {
+        event EventHandler<CommandCreatedEventArgs> CommandCreated;
+
         void CreateCommand(string commandName, InputGesture inputGesture = null);
 
         bool IsCommandCreated(string commandName);

@@ -3,7 +3,8 @@
 // validates and runs SaveAsync; CancelViewModelAsync cancels the nested view models, then runs CancelAsync;
 // CloseViewModelAsync runs CloseAsync once and raises Closed.
 // [ViewModelToModel] properties take their value from the model when the view model initializes and write changes back.
-// Every property change lets the view model's commands re-evaluate whether they can run.
+// Every property change, and a nested view model registering or leaving, lets the view model's commands re-evaluate
+// whether they can run (a command may read its nested view models).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -201,6 +202,7 @@ namespace Catel.MVVM
             }
 
             viewModel.Closed += OnChildViewModelClosed;
+            ViewModelCommandManager.InvalidateCommands();
         }
 
         internal void UnregisterChildViewModel(IViewModel viewModel)
@@ -211,6 +213,7 @@ namespace Catel.MVVM
             }
 
             viewModel.Closed -= OnChildViewModelClosed;
+            ViewModelCommandManager.InvalidateCommands();
         }
 
         private void OnChildViewModelClosed(object sender, ViewModelClosedEventArgs e) => UnregisterChildViewModel(e.ViewModel);

@@ -1,7 +1,8 @@
 // Stand-in for Catel's DataWindow (Catel.Windows), written for this project; holds only the members the project calls.
 // A window around a view model: it initializes the view model when loaded, adds a button row (OK/Cancel, Close or the
-// custom buttons) below the content, saves or cancels and closes the view model from the buttons, closes itself when
-// the view model closes, and cancels and closes a view model that is still open when the window closes.
+// custom buttons; its own captions are Catel's strings from the language service) below the content, saves or cancels
+// and closes the view model from the buttons, closes itself when the view model closes, and cancels and closes a view
+// model that is still open when the window closes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -196,18 +197,18 @@ namespace Catel.Windows
             switch (_mode)
             {
                 case DataWindowMode.OkCancel:
-                    buttons.Add(DataWindowButton.FromAsync("OK", OnOkExecuteAsync, OnOkCanExecute));
-                    buttons.Add(DataWindowButton.FromAsync("Cancel", OnCancelExecuteAsync, OnCancelCanExecute));
+                    buttons.Add(DataWindowButton.FromAsync(LanguageHelper.GetString("OK"), OnOkExecuteAsync, OnOkCanExecute));
+                    buttons.Add(DataWindowButton.FromAsync(LanguageHelper.GetString("Cancel"), OnCancelExecuteAsync, OnCancelCanExecute));
                     break;
 
                 case DataWindowMode.OkCancelApply:
-                    buttons.Add(DataWindowButton.FromAsync("OK", OnOkExecuteAsync, OnOkCanExecute));
-                    buttons.Add(DataWindowButton.FromAsync("Cancel", OnCancelExecuteAsync, OnCancelCanExecute));
-                    buttons.Add(DataWindowButton.FromAsync("Apply", OnApplyExecuteAsync, OnOkCanExecute));
+                    buttons.Add(DataWindowButton.FromAsync(LanguageHelper.GetString("OK"), OnOkExecuteAsync, OnOkCanExecute));
+                    buttons.Add(DataWindowButton.FromAsync(LanguageHelper.GetString("Cancel"), OnCancelExecuteAsync, OnCancelCanExecute));
+                    buttons.Add(DataWindowButton.FromAsync(LanguageHelper.GetString("Apply"), OnApplyExecuteAsync, OnOkCanExecute));
                     break;
 
                 case DataWindowMode.Close:
-                    buttons.Add(DataWindowButton.FromAsync("Close", OnOkExecuteAsync, OnOkCanExecute));
+                    buttons.Add(DataWindowButton.FromAsync(LanguageHelper.GetString("Close"), OnOkExecuteAsync, OnOkCanExecute));
                     break;
             }
 

@@ -1,6 +1,7 @@
 // Stand-in for Orc.Controls' default service registrations, written for this project.
 using System.Runtime.CompilerServices;
 using Catel.IoC;
+using Catel.Services;
 
 namespace Orc.Controls
 {
@@ -13,6 +14,9 @@ namespace Orc.Controls
             {
                 serviceLocator.RegisterTypeIfNotYetRegistered<ICalloutManager, CalloutManager>();
             });
+
+            // The Orc libraries' own strings (Properties/Resources.resx), such as the validation context's Open and Copy captions.
+            ServiceLocator.Default.ResolveType<ILanguageService>().RegisterLanguageSource(new LanguageResourceSource("Orc", "Orc.Properties", "Resources"));
         }
     }
 }
