@@ -227,7 +227,9 @@ namespace Catel.IoC
                 var constructorParameters = constructor.GetParameters();
                 if (constructorParameters.Select((p, i) => Fits(p, parameters[i])).All(x => x))
                 {
-                    return constructor.Invoke(parameters);
+                    var instance = constructor.Invoke(parameters);
+                    (instance as INeedCustomInitialization)?.Initialize();
+                    return instance;
                 }
             }
 

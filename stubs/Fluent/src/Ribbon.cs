@@ -35,7 +35,7 @@ namespace Fluent
             menu.SetValue(ContentPresenter.ContentProperty, new TemplateBindingExtension(MenuProperty));
             var menuPanel = new FrameworkElementFactory(typeof(Border));
             menuPanel.SetResourceReference(Border.BackgroundProperty, SystemColors.WindowBrushKey);
-            menuPanel.SetBinding(VisibilityProperty, new Binding(menuIsOpen.Path.Path) { RelativeSource = RelativeSource.TemplatedParent, Converter = new BooleanToVisibilityConverter() });
+            menuPanel.SetBinding(VisibilityProperty, new Binding(menuIsOpen.Path.Path) { RelativeSource = RelativeSource.TemplatedParent, Converter = new BooleanToVisibilityConverter(), FallbackValue = Visibility.Collapsed });
             menuPanel.AppendChild(menu);
 
             var contentArea = new FrameworkElementFactory(typeof(Grid));

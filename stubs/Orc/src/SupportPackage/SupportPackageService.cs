@@ -1,8 +1,8 @@
 // Stand-in for Orc.SupportPackage, written for this project; holds only the members the project calls.
 // Builds a support package: every ISupportPackageProvider class found in the loaded assemblies writes its
 // files into a temporary folder, which is zipped with the application's roaming data folder (under "appdata/",
-// where providers also export files, such as the workspaces) without the files of the artifacts the user left
-// out, together with the folders of the artifacts the user kept. The artifacts come from every
+// where providers also export files, such as the workspaces) without the files and folders of the artifacts the user
+// left out, together with the folders of the artifacts the user kept. The artifacts come from every
 // ISupportPackageContentProvider registered in the service locator (under any tag).
 using System;
 using System.Collections.Generic;
@@ -63,6 +63,8 @@ namespace Orc.SupportPackage
 
             var artifactList = (artifacts ?? Enumerable.Empty<SupportPackageFileSystemArtifact>()).ToList();
             var excludedPatterns = artifactList.OfType<SupportPackageFileNamePattern>().Where(x => !x.IncludeInSupportPackage).ToList();
+            var excludedDirectories = artifactList.OfType<SupportPackageDirectory>().Where(x => !x.IncludeInSupportPackage && !string.IsNullOrWhiteSpace(x.DirectoryName))
+                .Select(x => Path.TrimEndingDirectorySeparator(Path.GetFullPath(x.DirectoryName)) + Path.DirectorySeparatorChar).ToList();
 
             Log.Info("Creating support package '{0}'", zipFileName);
 
@@ -95,8 +97,9 @@ namespace Orc.SupportPackage
                         var fileNames = Directory.Exists(root) ? Directory.GetFiles(root, "*", SearchOption.AllDirectories) : Array.Empty<string>();
                         foreach (var fileName in fileNames)
                         {
-                            // The package itself may be written into the roaming folder.
-                            if (excludedPatterns.Any(x => x.IsMatch(Path.GetFileName(fileName))) || Path.GetFullPath(fileName) == Path.GetFullPath(zipFileName))
+                            // The package itself may be written into the roaming folder, and so may a folder the user left out.
+                            if (excludedPatterns.Any(x => x.IsMatch(Path.GetFileName(fileName))) || Path.GetFullPath(fileName) == Path.GetFullPath(zipFileName)
+                                || excludedDirectories.Any(x => Path.GetFullPath(fileName).StartsWith(x, StringComparison.OrdinalIgnoreCase)))
                             {
                                 continue;
                             }

@@ -107,12 +107,12 @@ namespace Catel.Windows.Markup
 
             private void OnCommandCreated(object sender, CommandCreatedEventArgs e)
             {
-                if (e.Name != _commandName || _subscribedCommand is not null)
+                if (e.Name != _commandName || _subscribedCommand is not null || _canExecuteChanged is null)
                 {
                     return;
                 }
 
-                _commandManager.CommandCreated -= OnCommandCreated;
+                ((ICommandManager)sender).CommandCreated -= OnCommandCreated;
                 _subscribedCommand = e.Command;
                 e.Command.CanExecuteChanged += OnCommandCanExecuteChanged;
                 OnCommandCanExecuteChanged(e.Command, EventArgs.Empty);
