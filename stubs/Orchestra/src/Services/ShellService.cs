@@ -2,10 +2,12 @@
 // Creates the ribbon shell (ribbon, main view and status bar from the registered IRibbonService) and
 // runs the registered IApplicationInitializationService's five stages in their order around it. The shell gets its saved
 // size back, and is handed to the application watchers (actions queued for its activation) and the close service; it becomes
-// the main window whose close ends the program (App starts with an explicit shutdown mode).
+// the main window whose close ends the program (App starts with an explicit shutdown mode). Its templates are built before
+// the after-creating stage, so that stage finds the ribbon in the shell's visual tree although the shell is not shown yet.
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using Catel.IoC;
 using Catel.Logging;
 using Fluent;
@@ -51,6 +53,7 @@ namespace Orchestra.Services
 
             Shell = new RibbonWindow { Content = dockPanel, WindowStartupLocation = WindowStartupLocation.CenterScreen };
             Shell.LoadWindowSize();
+            ApplyTemplates(Shell);
             ApplicationWatcherBase.WatchShell(Shell);
             if (_serviceLocator.ResolveType<ICloseApplicationService>() is CloseApplicationService closeApplicationService)
             {
@@ -82,6 +85,18 @@ namespace Orchestra.Services
             }
 
             return Shell;
+        }
+
+        /// <summary>
+        /// A window that was never shown has not built its template, so its content is not yet in its visual tree.
+        /// </summary>
+        private static void ApplyTemplates(DependencyObject element)
+        {
+            (element as FrameworkElement)?.ApplyTemplate();
+            for (var i = 0; i < VisualTreeHelper.GetChildrenCount(element); i++)
+            {
+                ApplyTemplates(VisualTreeHelper.GetChild(element, i));
+            }
         }
 
         private static void AddToDock(DockPanel dockPanel, FrameworkElement element, Dock dock)
