@@ -52,6 +52,7 @@ namespace ProductSuiteManager
             catch (Exception ex)
             {
                 Log.Error(ex, $"Failed to download files for action {this}");
+                throw;
             }
         }
 
@@ -68,6 +69,7 @@ namespace ProductSuiteManager
             catch (Exception ex)
             {
                 Log.Error(ex, $"Failed to execute action {this}");
+                throw;
             }
         }
 

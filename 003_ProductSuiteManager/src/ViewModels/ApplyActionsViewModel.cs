@@ -249,6 +249,7 @@ namespace ProductSuiteManager.ViewModels
 
             Log.Info($"Downloading files");
 
+            var failedDownloads = new bool[actions.Length];
             double startProgress = 0;
             for (var i = 0; i < actions.Length; i++)
             {
@@ -286,6 +287,7 @@ namespace ProductSuiteManager.ViewModels
                 catch (Exception ex)
                 {
                     Log.Error(ex, $"Failed to download files for '{action}'");
+                    failedDownloads[local_i] = true;
                 }
             }
 
@@ -319,6 +321,12 @@ namespace ProductSuiteManager.ViewModels
                 // Executions follow the downloads: with three actions they get task indexes 4, 5 and 6.
                 CurrentTaskIndex = actions.Length + local_i + 1;
                 Status = $"[{local_i + 1} of {actions.Length}] Applying {action}";
+
+                // Its files are not in the cache, so the action is not run.
+                if (failedDownloads[local_i])
+                {
+                    continue;
+                }
 
                 try
                 {
