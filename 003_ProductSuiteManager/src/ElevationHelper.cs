@@ -14,9 +14,11 @@ namespace ProductSuiteManager
         {
             get
             {
-                var identity = WindowsIdentity.GetCurrent();
-                var isRunningElevated = identity.Owner.IsWellKnown(WellKnownSidType.BuiltinAdministratorsSid);
-                return isRunningElevated;
+                using (var identity = WindowsIdentity.GetCurrent())
+                {
+                    var isRunningElevated = identity.Owner.IsWellKnown(WellKnownSidType.BuiltinAdministratorsSid);
+                    return isRunningElevated;
+                }
             }
         }
 
