@@ -107,9 +107,14 @@ namespace ProductSuiteManager.Fixers
         {
             foreach (var releaseChannel in product.Channels)
             {
+                if (releaseChannel.InstallationType != InstallationType.Squirrel)
+                {
+                    continue;
+                }
+
                 var paths = UpdateHelper.GetUpdateSystemPaths(releaseChannel);
 
-                Log.Debug($"Overwriting '{paths}' with latest version of Squirrel");
+                Log.Debug($"Overwriting '{string.Join(", ", paths)}' with latest version of Squirrel");
 
                 foreach (var file in paths)
                 {
