@@ -26,7 +26,10 @@ namespace ProductSuiteManager.Managers
         #region Methods
         public IReleaseChannelAction[] GetActions()
         {
-            return _actions.ToArray();
+            lock (_actions)
+            {
+                return _actions.ToArray();
+            }
         }
 
         public bool AddAction(IReleaseChannelAction action)
