@@ -46,6 +46,7 @@ namespace ProductSuiteManager.Services
             }
 
             Log.Debug($"App state '{finishedState}' finished, progressing to '{newState}'");
+            State = newState;
             StateChanged?.Invoke(this, new ApplicationStateEventArgs(finishedState, newState));
         }
     }
