@@ -58,7 +58,7 @@ namespace ProductSuiteManager
             {
                 using (var contentStream = await httpContent.ReadAsStreamAsync())
                 {
-                    await contentStream.CopyToAsync(destination, progress);
+                    await contentStream.CopyToAsync(destination, progress, length: httpContent.Headers.ContentLength);
                 }
             }
 #pragma warning restore IDISP001 // Dispose created

@@ -13,11 +13,12 @@ namespace ProductSuiteManager
     {
         #region Methods
 
-        internal static async Task CopyToAsync(this Stream source, Stream destination, IProgress<int> progress, CancellationToken cancellationToken = default, int bufferSize = 4096)
+        internal static async Task CopyToAsync(this Stream source, Stream destination, IProgress<int> progress, CancellationToken cancellationToken = default, int bufferSize = 4096, long? length = null)
         {
             var buffer = new byte[bufferSize];
-            // Decompressing streams have no Length: their copy reports no percentage.
-            var totalBytes = source.CanSeek ? source.Length : 0L;
+            // A network stream has no Length, so the caller may give it; decompressing streams have
+            // neither: their copy reports no percentage.
+            var totalBytes = length ?? (source.CanSeek ? source.Length : 0L);
             var totalRead = 0L;
 
             // With 8192 bytes, the default 4096 buffer and reads that fill it, the reports are 50

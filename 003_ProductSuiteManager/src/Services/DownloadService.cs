@@ -23,7 +23,8 @@ namespace ProductSuiteManager.Services
         private readonly IFileService _fileService;
 
         /// <summary>
-        /// One client is shared by all downloads, and each request may take up to five minutes.
+        /// One client is shared by all downloads. Each request may wait up to five minutes for the
+        /// response headers; the body is then copied to the file as it arrives.
         /// </summary>
         private readonly HttpClient _httpClient;
 
@@ -111,7 +112,7 @@ namespace ProductSuiteManager.Services
 
             // A non-success status or network error throws here and leaves the marker in place, so
             // the next call downloads again instead of returning the file.
-            using (var response = await _httpClient.GetAsync(sourceUrl))
+            using (var response = await _httpClient.GetAsync(sourceUrl, HttpCompletionOption.ResponseHeadersRead))
             {
                 response.EnsureSuccessStatusCode();
 
