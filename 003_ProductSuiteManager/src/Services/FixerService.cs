@@ -62,7 +62,7 @@ namespace ProductSuiteManager.Services
 
                 foreach (var error in validationContext.GetErrors())
                 {
-                    Log.Warning(error.Message);
+                    Log.Error(error.Message);
                 }
 
                 Log.Info($"Validated application '{product}'");
