@@ -39,7 +39,12 @@ namespace ProductSuiteManager
             var workingDirectory = productAction.ReleaseChannel.Directory;
             var uninstallerLocations = _directoryService.GetFiles(workingDirectory, "unins*.exe", SearchOption.TopDirectoryOnly);
 
-            var uninstallerLocation = uninstallerLocations.Last();
+            var uninstallerLocation = uninstallerLocations.LastOrDefault();
+            if (uninstallerLocation is null)
+            {
+                Log.Error($"Failed to uninstall '{productAction.ReleaseChannel}'");
+                return;
+            }
 
             var exitCode = await RunProcessAsync(new ProcessContext
             {
