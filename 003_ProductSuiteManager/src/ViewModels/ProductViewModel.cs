@@ -4,7 +4,7 @@
  * product through the fixer service, gets its available actions and runs Update, which works out
  * the pending-action and scheduling flags. After that, action-manager events run Update again so
  * these flags follow the shared action list. Fixer-service events only re-raise ValidationContext
- * so the view reads it again. Update needs AvailableActions to be set first.
+ * so the view reads it again. Update does nothing until AvailableActions is set.
  */
 #pragma warning disable 1591
 
@@ -152,8 +152,8 @@ namespace ProductSuiteManager.ViewModels
             _fixerService.ProductValidating += OnFixerServiceProductValidating;
             _fixerService.ProductValidated += OnFixerServiceProductValidated;
 
-            // Validation finishes before the actions are fetched. AvailableActions must be
-            // assigned before Update, because Update reads its Count.
+            // Validation finishes before the actions are fetched. Action-manager events that
+            // arrive meanwhile find no AvailableActions and change nothing, so Update runs here.
             await ValidateProductAsync();
 
             AvailableActions = _actionService.GetAvailableActions(Product);
@@ -253,6 +253,11 @@ namespace ProductSuiteManager.ViewModels
 
         private void Update()
         {
+            if (AvailableActions is null)
+            {
+                return;
+            }
+
             // An action counts as pending for this product when its abbreviation matches the
             // product's, ignoring case. Actions for other products are ignored.
             var hasPendingActions = _productActionManager.GetActions().Any(x => x.ProductAbbreviation.EqualsIgnoreCase(Product.Abbreviation));
