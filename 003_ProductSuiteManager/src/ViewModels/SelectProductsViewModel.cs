@@ -238,16 +238,23 @@ namespace ProductSuiteManager.ViewModels
             var tasks = new List<Task>();
 
             // One task per product downloads its catalog and then initializes the product from it;
-            // each task touches only its own product, so the fetches can run in parallel. An
-            // exception from any fetch is thrown again when Task.WhenAll is awaited.
+            // each task touches only its own product, so the fetches can run in parallel. A fetch
+            // that throws is logged, so one failing download does not stop the others.
             foreach (var product in products)
             {
                 tasks.Add(TaskHelper.Run(async () =>
                 {
                     Log.Debug($"Downloading deployment catalog for '{product}'");
 
-                    product.DeploymentCatalog = await _deploymentCatalogService.GetCatalogAsync(product);
-                    product.InitializeFromCatalog();
+                    try
+                    {
+                        product.DeploymentCatalog = await _deploymentCatalogService.GetCatalogAsync(product);
+                        product.InitializeFromCatalog();
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error(ex, $"Failed to retrieve deployment catalog for '{product}'");
+                    }
                 }));
             }
 
