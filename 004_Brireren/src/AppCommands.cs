@@ -57,7 +57,7 @@ namespace Brireren
             public const string Redo = "Memento.Redo";
 
             public static readonly InputGesture UndoInputGesture = new(Key.Z, ModifierKeys.Control);
-            public static readonly InputGesture RedoInputGesture = new(Key.R, ModifierKeys.Control);
+            public static readonly InputGesture RedoInputGesture = new(Key.Y, ModifierKeys.Control);
         }
 
         public static class Edit
