@@ -132,11 +132,23 @@ public class ApplicationCheckForUpdatesCommandContainer : CommandContainerBase
             }
             catch (Exception ex)
             {
+                // Nothing was installed: the check result is not cached and the user is not told of
+                // an update; a waiting shutdown gets the exception.
+                Log.Error(ex, "Failed to install updates");
+
                 _updateTaskCompletionSource?.SetException(ex);
+
+                if (isDisabled)
+                {
+                    _updateService.CheckForUpdates = false;
+                }
+
+                return;
             }
             finally
             {
                 _applicationClosingService.ApplicationClosingAsync -= OnApplicationClosingAsync;
+                _updateTaskCompletionSource = null;
             }
         }
 
@@ -161,11 +173,11 @@ public class ApplicationCheckForUpdatesCommandContainer : CommandContainerBase
 
     private async Task OnApplicationClosingAsync(object sender, EventArgs e)
     {
-        await _messageService.ShowAsync("An update is being installed, the application will be closed as soon as the update has completed.",
-            "Update in progress", MessageButton.OK);
-
         var tcs = _updateTaskCompletionSource ?? new TaskCompletionSource<object>();
         _updateTaskCompletionSource = tcs;
+
+        await _messageService.ShowAsync("An update is being installed, the application will be closed as soon as the update has completed.",
+            "Update in progress", MessageButton.OK);
 
         // Holds the closing pipeline until ExecuteAsync sets a result or an exception on the
         // shared source; an exception is rethrown here.
