@@ -29,7 +29,10 @@ namespace Brireren.Coloring
 
 		public override object ConvertFromString(string text, IReaderRow row, MemberMapData memberMapData)
 		{
-			text.TryParseColorCode(out Color color);
+			if (!text.TryParseColorCode(out Color color))
+			{
+				Log.Error("Failed to parse colour code '{0}'", text);
+			}
 			return color;
 		}
 	}
