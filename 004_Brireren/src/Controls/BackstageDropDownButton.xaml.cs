@@ -1,7 +1,7 @@
 /*
  * Provides a backstage drop-down button whose header icon is drawn from a font glyph and coloured
- * from the current theme. UpdateImage runs when ImageFontItem or ImageFontFamily changes, and on
- * every theme change after initialization. It fills one reused FontImage and writes its image
+ * from the current theme. UpdateImage runs when ImageFontItem or ImageFontFamily changes, on each
+ * load, and on every theme change while loaded. It fills one reused FontImage and writes its image
  * source into the Image inside the header of the inner DropDownButton. The brush always comes from
  * the theme's "Gray1" colour, so no property controls the icon colour. The other properties have
  * no change callback here and only hold values.
@@ -103,9 +103,15 @@ public sealed partial class BackstageDropDownButton : System.Windows.Controls.Us
     {
         base.OnInitialized(e);
 
-        // Subscribed once here, so every later theme switch looks up the Gray1 brush again and
-        // redraws the icon.
-        ThemeManager.Current.ThemeChanged += OnThemeChanged;
+        // Subscribed on each load and released on unload, so every theme switch while loaded
+        // looks up the Gray1 brush again and redraws the icon; a load also redraws it.
+        Loaded += (s, args) =>
+        {
+            ThemeManager.Current.ThemeChanged -= OnThemeChanged;
+            ThemeManager.Current.ThemeChanged += OnThemeChanged;
+            UpdateImage();
+        };
+        Unloaded += (s, args) => ThemeManager.Current.ThemeChanged -= OnThemeChanged;
     }
 
     private void OnThemeChanged(object sender, EventArgs e)
@@ -114,7 +120,7 @@ public sealed partial class BackstageDropDownButton : System.Windows.Controls.Us
     }
 
     /// <summary>
-    /// Precondition: the visual tree must already hold a DropDownButton whose Header is a
+    /// The image is only written once the visual tree holds a DropDownButton whose Header is a
     /// DependencyObject with an Image descendant. Both are searched for on every call rather than
     /// cached, so the update reaches whichever header is present at that moment.
     /// </summary>
@@ -126,8 +132,8 @@ public sealed partial class BackstageDropDownButton : System.Windows.Controls.Us
         // runs.
         _fontImage.Brush = (Brush)ThemeManager.Current.GetThemeColorBrush("Gray1");
 
-        var header = (DependencyObject)this.FindVisualDescendantByType<DropDownButton>().Header;
-        var image = header.FindVisualDescendantByType<Image>();
-        image.SetCurrentValue(Image.SourceProperty, _fontImage.GetImageSource());
+        var header = (DependencyObject)this.FindVisualDescendantByType<DropDownButton>()?.Header;
+        var image = header?.FindVisualDescendantByType<Image>();
+        image?.SetCurrentValue(Image.SourceProperty, _fontImage.GetImageSource());
     }
 }
