@@ -83,9 +83,14 @@ namespace Brireren
             }
 
 #pragma warning disable IDISP004
-            // The account is not checked again after this delay.
+            // The account is checked again after this delay.
             await Task.Delay(TimeSpan.FromSeconds(5.0));
 #pragma warning restore IDISP004
+
+            if (_accountService.Account is not null)
+            {
+                return;
+            }
 
             Log.Debug("Account changed to null, re-authenticating the user");
 
