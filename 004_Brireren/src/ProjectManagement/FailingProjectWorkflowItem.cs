@@ -122,7 +122,7 @@ namespace Brireren.ProjectManagement
             // appears for every failed save.
             var error = $"Failed to save the file to the following location:\n\n{project.Location}\n\nThis should not happen. Please contact support with the file you are currently trying to save if possible.";
 
-            await _dispatcherService.InvokeAsync(() => _messageService.ShowErrorAsync(error));
+            await _dispatcherService.InvokeAsync(() => _messageService.ShowErrorAsync(error)).Unwrap();
         }
         #endregion
     }

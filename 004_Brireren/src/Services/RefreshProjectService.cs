@@ -164,7 +164,7 @@ namespace Brireren.Services
             {
                 await ReloadAsync(project);
                 // The dialog closes only after the reload has finished.
-                await _dispatcherService.InvokeAsync(async () => await viewModel.CloseViewModelAsync());
+                await _dispatcherService.InvokeAsync(async () => await viewModel.CloseViewModelAsync()).Unwrap();
             }));
 
             if (there_is_more_than_one_project_pending)
@@ -172,14 +172,14 @@ namespace Brireren.Services
                 viewModel.DataWindowButtons.Add(DataWindowButton.FromAsync("Reload All", async () =>
                 {
                     await ReloadAllAsync();
-                    await _dispatcherService.InvokeAsync(async () => await viewModel.CloseViewModelAsync());
+                    await _dispatcherService.InvokeAsync(async () => await viewModel.CloseViewModelAsync()).Unwrap();
                 }));
             }
 
             viewModel.DataWindowButtons.Add(DataWindowButton.FromAsync("Ignore", () =>
             {
                 Ignore(project);
-                return _dispatcherService.InvokeAsync(async () => await viewModel.CloseViewModelAsync());
+                return _dispatcherService.InvokeAsync(async () => await viewModel.CloseViewModelAsync()).Unwrap();
             }));
 
             if (there_is_more_than_one_project_pending)
@@ -187,7 +187,7 @@ namespace Brireren.Services
                 viewModel.DataWindowButtons.Add(DataWindowButton.FromAsync("Ignore All", () =>
                 {
                     IgnoreAll();
-                    return _dispatcherService.InvokeAsync(async () => await viewModel.CloseViewModelAsync());
+                    return _dispatcherService.InvokeAsync(async () => await viewModel.CloseViewModelAsync()).Unwrap();
                 }));
             }
 
