@@ -142,8 +142,8 @@ namespace Brireren.ProjectManagement
 
         /// <summary>
         /// Every registration is conditional, so calling this again for the same scope keeps the
-        /// existing instances. Only the four event subscriptions at the end are added on every
-        /// call.
+        /// existing instances. The four event handlers at the end are detached before they are
+        /// attached, so each stays attached once.
         /// </summary>
         private void RegisterTypes(IProject project, object scope)
         {
@@ -199,10 +199,14 @@ namespace Brireren.ProjectManagement
             var service = serviceLocator.ResolveType<IFilterService>(scope);
             #endregion
 
+            filterSchemeManager.Loaded -= OnFilterSchemesLoaded;
             filterSchemeManager.Loaded += OnFilterSchemesLoaded;
+            filterSchemeManager.Saved -= OnFilterSchemesSaved;
             filterSchemeManager.Saved += OnFilterSchemesSaved;
+            filterSchemeManager.Updated -= OnFilterSchemesUpdated;
             filterSchemeManager.Updated += OnFilterSchemesUpdated;
 
+            service.SelectedFilterChanged -= OnSelectedFilterChanged;
             service.SelectedFilterChanged += OnSelectedFilterChanged;
         }
 
@@ -282,7 +286,7 @@ namespace Brireren.ProjectManagement
             if (filterManager.Scope is null)
             {
                 filterManager.Scope = scope;
-                LoadFilterSchemesAsync(filterManager, project);
+                await LoadFilterSchemesAsync(filterManager, project);
             }
 
             return true;
