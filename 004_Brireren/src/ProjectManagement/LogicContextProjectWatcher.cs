@@ -1,8 +1,8 @@
 /*
  * Keeps the logic context in step with project refresh and activation by forwarding those hooks to
  * a LogicContextProjectWorkflowItem created through the type factory. The item can veto a refresh.
- * Canceled and failed refreshes, canceled and failed activations, and completed activations are
- * all passed on, so the item learns how each operation ended.
+ * Canceled, failed and completed refreshes, canceled and failed activations, and completed
+ * activations are all passed on, so the item learns how each operation ended.
  */
 using Catel;
 using Catel.IoC;
@@ -57,6 +57,11 @@ namespace Brireren.ProjectManagement
         protected override Task OnRefreshingFailedAsync(IProject project, Exception exception, IValidationContext validationContext)
         {
             return _logicContextProjectWorkflowItem.RefreshingFailedAsync(project, exception, validationContext);
+        }
+
+        protected override Task OnRefreshedAsync(IProject project)
+        {
+            return _logicContextProjectWorkflowItem.RefreshedAsync(project);
         }
 
         protected override Task OnActivationCanceledAsync(IProject project)

@@ -1,9 +1,9 @@
 /*
  * Gives each project its own LogicContextService for the span of a refresh. RefreshingAsync
  * creates the service, registers it as ILogicContextService under the project's scope tag and
- * initializes it. The matching release happens when the refresh is canceled or fails. For a
- * refresh that goes on to activation, the release happens instead when that activation is
- * canceled, fails or completes. Initialize and Release always receive the same tag value, so the
+ * initializes it. The matching release happens when the refresh is canceled, fails, or completes
+ * without a following activation. For a refresh that goes on to activation, the release happens
+ * instead when that activation is canceled, fails or completes. Initialize and Release always receive the same tag value, so the
  * two calls pair up.
  */
 namespace Brireren.ProjectManagement
@@ -56,6 +56,19 @@ namespace Brireren.ProjectManagement
         {
             ReleaseLogicContext(project, 1606280204);
             return base.RefreshingFailedAsync(project, exception, validationContext);
+        }
+
+        public override Task RefreshedAsync(IProject project)
+        {
+            // Raised after the refresh's activation, if any; the context is released here only when
+            // no activation hook has released it already.
+            var projectScope = _projectScopeService.GetScope(project);
+            if (_serviceLocator.ResolveType<ILogicContextService>(tag: projectScope).IsInContext(1606280204))
+            {
+                ReleaseLogicContext(project, 1606280204);
+            }
+
+            return base.RefreshedAsync(project);
         }
 
         public override Task ActivationCanceledAsync(IProject project)
