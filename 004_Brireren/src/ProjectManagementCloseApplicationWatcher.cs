@@ -107,7 +107,7 @@ namespace Brireren
                 // The first project whose changes are not confirmed saved ends the method with
                 // false. In that case the last loaded project is not recorded and the base is not
                 // called.
-                var result = await _saveProjectChangesService.EnsureChangesSavedAsync(project, SaveChangesReason.Closing).ConfigureAwait(false);
+                var result = await _saveProjectChangesService.EnsureChangesSavedAsync(project, SaveChangesReason.Closing);
                 if (!result)
                 {
                     return false;

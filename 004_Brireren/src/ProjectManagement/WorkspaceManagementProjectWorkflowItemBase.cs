@@ -343,11 +343,8 @@ namespace Brireren.ProjectManagement
             var workspaceManager = _serviceLocator.ResolveType<IWorkspaceManager>(scope);
 
             var configurationKey = GetConfigurationKey("Project.LastWorkspace");
-            // The stored title defaults to "Default" when the setting is absent. Because of
-            // ConfigureAwait(false), the rest of this method may continue off the dispatcher
-            // thread.
-            var lastWorkspaceTitle = await _projectSettingsService.GetValueAsync(project?.Location, configurationKey, "Default")
-                .ConfigureAwait(false);
+            // The stored title defaults to "Default" when the setting is absent.
+            var lastWorkspaceTitle = await _projectSettingsService.GetValueAsync(project?.Location, configurationKey, "Default");
 
             // Workspaces are copied once so all three lookups below see the same list.
             var workspaces = workspaceManager.Workspaces.ToArray();
@@ -394,8 +391,7 @@ namespace Brireren.ProjectManagement
 
             _log.DebugIfAttached($"[Id = {UniqueIdentifier}] Storing '{workspaceTitle}' as last workspace for scope '{scope}' using config key '{configurationKey}'");
 
-            await _projectSettingsService.SetValueAsync(project?.Location, configurationKey, workspaceTitle, false)
-                .ConfigureAwait(false);
+            await _projectSettingsService.SetValueAsync(project?.Location, configurationKey, workspaceTitle, false);
 
             if (CreateInMemoryWorkspaceBackups)
             {
