@@ -76,9 +76,9 @@ namespace Brireren
                         return false;
                     }
 
-                    // Reports progress with a zero-based index after each close. With 3 projects
-                    // it reports 0, 1 and 2 of 3.
-                    _pleaseWaitService.UpdateStatus(i, projects.Length);
+                    // Reports progress with a one-based count after each close. With 3 projects
+                    // it reports 1, 2 and 3 of 3.
+                    _pleaseWaitService.UpdateStatus(i + 1, projects.Length);
                 }
             }
 
@@ -90,13 +90,6 @@ namespace Brireren
         protected override async Task<bool> PrepareClosingAsync()
         {
             Log.Debug("Executing PrepareClosingAsync");
-
-            // With the setting off, the method returns true at once. It skips the save checks, the
-            // last-project save and the base call.
-            if (!IsEnabled)
-            {
-                return true;
-            }
 
             var projects = ProjectManager.Projects.OfType<ProjectBase>().ToList();
 
@@ -114,8 +107,11 @@ namespace Brireren
                 }
             }
 
-            // Runs only after every project has passed its save check.
-            await _lastLoadedProjectService.SaveAsync();
+            // Runs only after every project has passed its save check, and only with the setting on.
+            if (IsEnabled)
+            {
+                await _lastLoadedProjectService.SaveAsync();
+            }
 
             var prepareClosingCanceled = await base.PrepareClosingAsync();
 
