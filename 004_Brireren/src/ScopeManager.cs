@@ -214,7 +214,7 @@ namespace Brireren
             await LoadFiltersAsync(oldScopeContext, newScopeContext);
             await LoadWorkspacesAsync(oldScopeContext, newScopeContext);
 
-            if (_lastFiltersByScope.TryGetValue(newScopeContext, out var lastKnownFilter) || string.IsNullOrWhiteSpace(lastKnownFilter))
+            if (_lastFiltersByScope.TryGetValue(newScopeContext, out var lastKnownFilter) && !string.IsNullOrWhiteSpace(lastKnownFilter))
             {
                 Log.Debug($"Restoring last known filter '{lastKnownFilter}' for scope '{newScopeContext}'");
 
@@ -233,7 +233,7 @@ namespace Brireren
                 var lastFilter = filterSchemeManager.FilterSchemes.Schemes.Where(filter => string.Equals(filter.Title, lastKnownFilter, StringComparison.OrdinalIgnoreCase)).FirstOrDefault();
                 if (lastFilter is not null)
                 {
-                    if (_lastFilterService.SelectedFilter is null || string.Equals(_lastFilterService.SelectedFilter.Title, lastFilter.Title, StringComparison.OrdinalIgnoreCase))
+                    if (_lastFilterService.SelectedFilter is null || !string.Equals(_lastFilterService.SelectedFilter.Title, lastFilter.Title, StringComparison.OrdinalIgnoreCase))
                     {
                         _lastFilterService.SelectedFilter = lastFilter;
                     }
