@@ -106,7 +106,7 @@ namespace Brireren.Services
 
             // Every client returned shares this one handler, so all of them carry the current
             // access token and trigger refreshes through it.
-            var httpClient = new HttpClient(_refreshTokenDelegatingHandler);
+            var httpClient = new HttpClient(_refreshTokenDelegatingHandler, false);
             return httpClient;
         }
 
