@@ -92,7 +92,7 @@ namespace Brireren.Services
 
                     if (_fileService.Exists(updateFilePath))
                     {
-                        actualFilePathToRestart = $"{updateFilePath} --processStart {entryAssembly.GetName().Name}.exe";
+                        actualFilePathToRestart = $"\"{updateFilePath}\" --processStart {entryAssembly.GetName().Name}.exe";
                         break;
                     }
 
@@ -150,7 +150,7 @@ namespace Brireren.Services
             var result = input;
             // Temp is replaced first so that a temp folder inside local app data gets the %temp%
             // token instead of %localappdata% plus the rest of its path. Matching ignores case.
-            result = result.ReplaceIgnoreCase(Path.GetTempPath(), @"%temp%");
+            result = result.ReplaceIgnoreCase(Path.GetTempPath(), @"%temp%" + Path.DirectorySeparatorChar);
             result = result.ReplaceIgnoreCase(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"%localappdata%");
             result = result.ReplaceIgnoreCase(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"%appdata%");
             return result;

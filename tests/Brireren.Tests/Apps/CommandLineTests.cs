@@ -52,7 +52,7 @@ namespace Brireren.Tests.Apps
             var service = new CommandLineGenerationService(Resolve<IProjectManager>(), new InstalledUpdateSystem(), new InstalledFiles(updateExe),
                 this, Resolve<ICommandLineParser>(), Resolve<ITypeFactory>());
 
-            var expected = $"{updateExe} --processStart {AssemblyHelper.GetEntryAssembly().GetName().Name}.exe --process-start-args=\" -an 'Grid'\"";
+            var expected = $"\"{updateExe}\" --processStart {AssemblyHelper.GetEntryAssembly().GetName().Name}.exe --process-start-args=\" -an 'Grid'\"";
             Assert.Equal(expected, service.Generate());
         }
 
