@@ -50,12 +50,16 @@ namespace Brireren.Services
                 {
                     // The header comes from the runtime type of the first item, the same anonymous
                     // type every row has.
-                    csv.WriteHeader(features.FirstOrDefault().GetType());
-                    await csv.NextRecordAsync();
+                    if (features.Count > 0)
+                    {
+                        csv.WriteHeader(features.FirstOrDefault().GetType());
+                        await csv.NextRecordAsync();
+                    }
 
                     foreach (var feature in features)
                     {
                         csv.WriteRecord(feature);
+                        await csv.NextRecordAsync();
                     }
                 }
             }
