@@ -124,7 +124,15 @@ namespace Brireren.Services
                     }
                 }))
             {
-                await signal.WaitAsync(cancellationToken);
+                try
+                {
+                    await signal.WaitAsync(cancellationToken);
+                }
+                catch (OperationCanceledException)
+                {
+                    window.Close();
+                    throw;
+                }
             }
 
             return result;
