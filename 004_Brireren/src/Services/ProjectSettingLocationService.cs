@@ -41,6 +41,8 @@ namespace Brireren.Services
         /// </summary>
         private IDictionary<string, string> _dictionary;
 
+        private readonly object _dictionaryLock = new object();
+
         public ProjectSettingLocationService(IApplicationDataService applicationDataService, IFileService fileService,
             IDirectoryService directoryService, IAppDataService appDataService)
         {
@@ -116,12 +118,12 @@ namespace Brireren.Services
                     return string.Empty;
                 }
 
-                // Every stored name that starts with the base name contributes its numeric suffix,
-                // with 0 for no suffix or a non-number. Example: existing "Alpha" and "Alpha_2"
-                // give 0 and 2, so the new name is "Alpha_3". Existing "AlphaBeta" alone gives
-                // suffix "Beta", which counts as 0, so "Alpha_1" is used. With no matches the base
-                // name is used as it is.
-                int[] andersThanExisting = dictionary.Values.Where(x => x.StartsWith(dictionaryName)).Select(x => x.Substring(dictionaryName.Length).TrimStart('_')).Select(ParseSuffix).ToArray();
+                // Every stored name that starts with the base name, ignoring case as Windows folder
+                // names do, contributes its numeric suffix, with 0 for no suffix or a non-number.
+                // Example: existing "alpha" and "Alpha_2" give 0 and 2, so the new name is
+                // "Alpha_3". Existing "AlphaBeta" alone gives suffix "Beta", which counts as 0, so
+                // "Alpha_1" is used. With no matches the base name is used as it is.
+                int[] andersThanExisting = dictionary.Values.Where(x => x.StartsWith(dictionaryName, StringComparison.OrdinalIgnoreCase)).Select(x => x.Substring(dictionaryName.Length).TrimStart('_')).Select(ParseSuffix).ToArray();
                 int? index = null;
                 if (andersThanExisting.Any())
                 {
@@ -199,11 +201,14 @@ namespace Brireren.Services
         {
             // Loaded once per instance, so changes made to the file by others after that are not
             // picked up.
-            if (_dictionary is null)
+            lock (_dictionaryLock)
             {
-                _dictionary = LoadDictionary();
+                if (_dictionary is null)
+                {
+                    _dictionary = LoadDictionary();
+                }
+                return _dictionary;
             }
-            return _dictionary;
         }
 
         private IDictionary<string, string> LoadDictionary()
