@@ -231,17 +231,10 @@ namespace Brireren.Services
 
             // Changes the shared dictionary before the save, so a failed save still leaves the new
             // string in memory for later reads.
-            configuration[name] = s;
-
-            // Rebuilds the whole file from every dictionary entry, one element per name with the
-            // string as content, replacing the full file rather than patching one element.
-            var xDocument = new XDocument(
-                new XDeclaration("1.0", "utf-8", "no"),
-                    new XElement("ProjectSettings",
-                        from config in configuration
-                            select new XElement(config.Key,
-                                                new XAttribute("type", valueType.ToString()))
-                    { Value = config.Value }));
+            lock (configuration)
+            {
+                configuration[name] = s;
+            }
 
             try
             {
@@ -249,6 +242,22 @@ namespace Brireren.Services
                 {
                     lock (_lockerObject)
                     {
+                        // Rebuilds the whole file from every dictionary entry, one element per name
+                        // with the string as content, replacing the full file rather than patching
+                        // one element. Built under the save lock, so a later save never writes
+                        // fewer entries than an earlier one.
+                        XDocument xDocument;
+                        lock (configuration)
+                        {
+                            xDocument = new XDocument(
+                                new XDeclaration("1.0", "utf-8", "no"),
+                                    new XElement("ProjectSettings",
+                                        from config in configuration
+                                            select new XElement(config.Key,
+                                                                new XAttribute("type", valueType.ToString()))
+                                    { Value = config.Value }));
+                        }
+
                         // Runs on a background thread under the shared lock so saves never
                         // overlap.
                         xDocument.Save(projectSettingsFile);
@@ -366,7 +375,13 @@ namespace Brireren.Services
 
             var configuration = await GetCachedDynamicConfigurationAsync(projectSettingsFile).ConfigureAwait(false);
 
-            if (!configuration.TryGetValue(name, out string s) || string.IsNullOrEmpty(s))
+            string s;
+            lock (configuration)
+            {
+                configuration.TryGetValue(name, out s);
+            }
+
+            if (string.IsNullOrEmpty(s))
             {
                 return defaultValue;
             }
