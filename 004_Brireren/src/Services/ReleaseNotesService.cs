@@ -253,8 +253,8 @@ namespace Brireren.Services
         /// <summary>
         /// Builds the anonymous request from the repository abbreviation, the last known version
         /// and date, and the current version and date. With an empty history, LastVersion is empty
-        /// and the lower date is one month before now. Otherwise the first release in ascending
-        /// ReleaseDate order supplies them, and undated releases sort first in that order.
+        /// and the lower date is one month before now. Otherwise the first release in descending
+        /// ReleaseDate order supplies them, and undated releases sort last in that order.
         /// </summary>
         private void PrepareForRequestReleaseNotes(ReleaseHistory releaseHistory, string currentVersion, out object releaseNotesRequest, out DateTime? lastVersionReleaseDate)
         {
@@ -262,7 +262,7 @@ namespace Brireren.Services
             var lastVersion = string.Empty;
             lastVersionReleaseDate = DateTime.Now.AddMonths(-1);
 
-            var latestRelease = releaseHistory.Releases.OrderBy(r => r.ReleaseDate).FirstOrDefault();
+            var latestRelease = releaseHistory.Releases.OrderByDescending(r => r.ReleaseDate).FirstOrDefault();
             if (latestRelease is not null)
             {
                 lastVersion = latestRelease.Version;
