@@ -451,8 +451,8 @@ namespace Brireren.Services
 
         /// <summary>
         /// Computes the half-open range [Start, End) that tabs of the given group occupy, or would
-        /// occupy, in the control. Every item must be an ITabItem whose group name is registered or
-        /// null, otherwise the cast or the dictionary lookup throws. IndexRange is a class, so
+        /// occupy, in the control. Every item must be an ITabItem, otherwise the cast throws; an
+        /// unregistered group name counts as ungrouped. IndexRange is a class, so
         /// changing a range taken from the dictionary updates the stored entry.
         /// </summary>
         private IndexRange FindIndexRangeForTabGroup(ITabGroup tabGroup)
@@ -474,7 +474,7 @@ namespace Brireren.Services
                 var tabItem = (ITabItem) _tabControl.Items[i];
                 var tabGroupName = tabItem.TabGroupName ?? string.Empty;
 
-                var range = dictionary[tabGroupName];
+                var range = dictionary.TryGetValue(tabGroupName, out var groupRange) ? groupRange : dictionary[string.Empty];
                 if (range.Start < 0)
                 {
                     range.Start = i;
