@@ -241,7 +241,14 @@ namespace Brireren.Services
             // new change.
             _saveDispatcherTimer.Stop();
 
-            await SaveUserColorsAsync();
+            try
+            {
+                await SaveUserColorsAsync();
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, $"Failed to save user colors to '{_fileName}'");
+            }
         }
 
         private void StartUserColorsFileWatching()
@@ -285,7 +292,14 @@ namespace Brireren.Services
 
             // Any change, including deletion, triggers a full load. If the file is gone and no
             // fallback exists, the current colours remain.
-            await LoadUserColorsAsync();
+            try
+            {
+                await LoadUserColorsAsync();
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex, $"Failed to reload user colors from '{_fileName}'");
+            }
         }
     }
 }
