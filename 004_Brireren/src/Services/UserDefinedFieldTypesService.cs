@@ -41,6 +41,7 @@ namespace Brireren.Services
         /// overwritten and never removed, even when a reload finds fewer rows.
         /// </summary>
         private readonly Dictionary<string, Dictionary<string, Type>> _typesFileContent = new Dictionary<string, Dictionary<string, Type>>();
+        private readonly object _typesFileContentLock = new object();
         /// <summary>
         /// Cached by GetDefaultFileName, so the path is worked out only once.
         /// </summary>
@@ -108,10 +109,13 @@ namespace Brireren.Services
         /// </summary>
         public TypeDescription? GetUserDefinedTypeForField(string filePath, string fieldName)
         {
-            if (_typesFileContent.TryGetValue(filePath, out var fieldDictionary) && 
-                fieldDictionary.TryGetValue(fieldName, out var type))
+            lock (_typesFileContentLock)
             {
-                return _typeDescriptionService.GetTypeDescription(type);
+                if (_typesFileContent.TryGetValue(filePath, out var fieldDictionary) && 
+                    fieldDictionary.TryGetValue(fieldName, out var type))
+                {
+                    return _typeDescriptionService.GetTypeDescription(type);
+                }
             }
 
             Log.Debug($"User defined field types '{fieldName}' for file '{filePath}' has not been found. Type definition is required");
@@ -127,26 +131,30 @@ namespace Brireren.Services
             _fileSystemWatcher.EnableRaisingEvents = false;
             try
             {
-                // Gets or creates the inner dictionary for this file, so the new types go straight
-                // into the shared map.
-                var fields = GetFieldsFromFileContent(filePath);
-
-                foreach (var field in fieldTypeRecognizers)
+                IEnumerable<UserDefinedFieldType> userDefinedFieldTypes;
+                lock (_typesFileContentLock)
                 {
-                    // An existing entry with the same field name is overwritten; fields not in the
-                    // array keep their earlier types.
-                    fields[field.Name] = field.TypeDescription.Type;
+                    // Gets or creates the inner dictionary for this file, so the new types go
+                    // straight into the shared map.
+                    var fields = GetFieldsFromFileContent(filePath);
+
+                    foreach (var field in fieldTypeRecognizers)
+                    {
+                        // An existing entry with the same field name is overwritten; fields not in
+                        // the array keep their earlier types.
+                        fields[field.Name] = field.TypeDescription.Type;
+                    }
+
+                    // Flattens the whole map, not just this file, into one row per file and field,
+                    // so the file is rewritten with every known entry; e.g. two files with three
+                    // fields each give six rows.
+                    userDefinedFieldTypes = _typesFileContent.SelectMany(@field => @field.Value, (@field, type) => new UserDefinedFieldType
+                    {
+                        FilePath = @field.Key,
+                        FieldName = type.Key,
+                        Type = type.Value
+                    }).ToList();
                 }
-
-                // Flattens the whole map, not just this file, into one row per file and field, so
-                // the file is rewritten with every known entry; e.g. two files with three fields
-                // each give six rows.
-                var userDefinedFieldTypes = _typesFileContent.SelectMany(@field => @field.Value, (@field, type) => new UserDefinedFieldType
-                {
-                    FilePath = @field.Key,
-                    FieldName = type.Key,
-                    Type = type.Value
-                });
 
                 using (var fileLocker = new FileLocker())
                 {
@@ -214,16 +222,19 @@ namespace Brireren.Services
 
                 // Rows are grouped per data file so each file's inner dictionary is fetched once;
                 // a later row for the same field overwrites an earlier one.
-                foreach (var grouping in userDefinedFieldTypes.GroupBy(x => x.FilePath))
+                lock (_typesFileContentLock)
                 {
-                    var filePath = grouping.Key;
-
-                    var fields = GetFieldsFromFileContent(filePath);
-
-                    foreach (var userDefinedFieldType in grouping)
+                    foreach (var grouping in userDefinedFieldTypes.GroupBy(x => x.FilePath))
                     {
-                        var fieldName = userDefinedFieldType.FieldName;
-                        fields[fieldName] = userDefinedFieldType.Type;
+                        var filePath = grouping.Key;
+
+                        var fields = GetFieldsFromFileContent(filePath);
+
+                        foreach (var userDefinedFieldType in grouping)
+                        {
+                            var fieldName = userDefinedFieldType.FieldName;
+                            fields[fieldName] = userDefinedFieldType.Type;
+                        }
                     }
                 }
             }
@@ -316,7 +327,14 @@ namespace Brireren.Services
         {
             Log.Debug($"'{_typesFileName}' has been changed, types should be reloaded");
 
-            await LoadTypesAsync();
+            try
+            {
+                await LoadTypesAsync();
+            }
+            catch (Exception ex)
+            {
+                Log.Warning(ex, $"Reloading user defined field types from '{_typesFileName}' failed");
+            }
         }
 
         private void RaiseUserDefinedFieldTypesChanged()
