@@ -1,6 +1,6 @@
 /*
  * Builds the two product-suite lists. At initialization it asks every available app detector for
- * its application and keeps installed suite apps that are not infrastructure apps. Those cached
+ * its application and keeps found suite apps that are not infrastructure apps. Those cached
  * results are then split into installed and not-installed lists, each sorted by name.
  * AvailableApps, a comma-separated list of abbreviations, limits which apps appear. Changing it
  * reruns Update over the cached results without running detection again. InitializeAsync awaits
@@ -91,8 +91,7 @@ namespace Brireren.ViewModels
         }
 
         /// <summary>
-        /// Queries the detectors one by one and keeps only applications that are found and report
-        /// IsInstalled.
+        /// Queries the detectors one by one and keeps only applications that are found.
         /// </summary>
         private async Task FindInstalledAppsAsync()
         {
@@ -103,7 +102,7 @@ namespace Brireren.ViewModels
                 if (appDetector.IsEltaRaApp() && !appDetector.IsInfrastructureApp())
                 {
                     var application = appDetector.FindApplication();
-                    if (application is not null && application.IsInstalled)
+                    if (application is not null)
                     {
                         _applications.Add(application);
                     }
