@@ -624,9 +624,11 @@ namespace Brireren.ViewModels
         /// </summary>
         private async void OnSettingItemChanged(object sender, PropertyChangedEventArgs e)
         {
+            var isNestedChange = _handlingSettingItemChanged;
+
             await SaveSettingsAsync();
 
-            if (_handlingSettingItemChanged)
+            if (isNestedChange || _handlingSettingItemChanged)
             {
                 return;
             }
@@ -932,7 +934,7 @@ namespace Brireren.ViewModels
                     var category = await _projectSettingsService.GetValueAsync(activeProjectLocation, attributeCategorySettingName, string.Empty);
                     viewModel.Category = category;
 
-                    var itemPosition = await _projectSettingsService.GetValueAsync(activeProjectLocation, attributePositionSettingName, position);
+                    var itemPosition = await _projectSettingsService.GetValueAsync(activeProjectLocation, attributePositionSettingName, position++);
                     viewModel.Position = itemPosition;
 
                     detailItemsSettings.Add(viewModel);
