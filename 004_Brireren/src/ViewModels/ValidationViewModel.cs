@@ -133,7 +133,7 @@ namespace Brireren.ViewModels
             }
             else
             {
-                ValidateAsync();
+                await ValidateAsync();
             }
         }
 
