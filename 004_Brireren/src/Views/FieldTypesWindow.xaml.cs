@@ -10,11 +10,12 @@ namespace Brireren.Views
     {
         #region Constructors
         /// <summary>
-        /// Skips InitializeComponent, so it builds no content.
+        /// Builds the content without a view model.
         /// </summary>
         public FieldTypesWindow()
             : base(null)
         {
+            InitializeComponent();
         }
 
         public FieldTypesWindow(FieldTypesViewModel viewModel)
