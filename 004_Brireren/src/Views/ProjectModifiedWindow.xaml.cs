@@ -1,7 +1,7 @@
 /*
  * Catel data window that builds its button row from the view model's DataWindowButtons and falls
- * back to a single OK button when that list is empty. Buttons are added at construction and again
- * whenever Catel assigns a new view model, because the parameterless constructor starts without
+ * back to a single OK button when that list is empty. Buttons are added once, at construction or
+ * when Catel first assigns a view model, because the parameterless constructor starts without
  * one.
  */
 using System.Linq;
@@ -12,6 +12,8 @@ namespace Brireren.Views
 {
     public sealed partial class ProjectModifiedWindow : DataWindow
     {
+        private bool _buttonsInitialized;
+
         #region Constructors
         public ProjectModifiedWindow()
             : this(null)
@@ -48,10 +50,12 @@ namespace Brireren.Views
 
         private void InitializeButtons(ProjectModifiedViewModel? viewModel)
         {
-            if (viewModel is null)
+            if (viewModel is null || _buttonsInitialized)
             {
                 return;
             }
+
+            _buttonsInitialized = true;
             
             // Example: a view model listing two buttons gets exactly those two; an empty list gets
             // one OK button wired to the window's own OK handlers.
