@@ -296,7 +296,7 @@ namespace Brireren.Views {
                     continue;
                 }
 
-                var level = CalculateDeepestLevel(itemsControl.Cast<TreeListViewItem>().ToList(), result);
+                var level = CalculateDeepestLevel(itemsControl.Cast<TreeListViewItem>().ToList(), parentLevel + 1);
                 if (level > result)
                 {
                     result = level;
