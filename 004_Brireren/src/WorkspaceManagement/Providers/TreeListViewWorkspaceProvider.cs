@@ -92,7 +92,7 @@ namespace Brireren.WorkspaceManagement.Providers
 
                         // Columns are matched by name ignoring case, and a stored name with no
                         // matching column is skipped.
-                        var gridColumn = treeColumns.FirstOrDefault(x => GetColumnName(x).EqualsIgnoreCase(columnName));
+                        var gridColumn = treeColumns.FirstOrDefault(x => !newColumns.Contains(x) && GetColumnName(x).EqualsIgnoreCase(columnName));
                         if (gridColumn is not null)
                         {
                             // SetCurrentValue changes the width without replacing a binding or
