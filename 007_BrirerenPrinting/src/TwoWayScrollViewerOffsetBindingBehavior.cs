@@ -29,7 +29,7 @@ namespace Brireren.Printing
         /// </summary>
         private void OnVerticalOffsetChanged(DependencyPropertyChangedEventArgs args)
         {
-            AssociatedObject.ScrollToVerticalOffset((double)args.NewValue);
+            AssociatedObject?.ScrollToVerticalOffset((double)args.NewValue);
         }
         #endregion
 
@@ -45,7 +45,7 @@ namespace Brireren.Printing
 
         private void OnHorizontalOffsetChanged(DependencyPropertyChangedEventArgs args)
         {
-            AssociatedObject.ScrollToHorizontalOffset((double)args.NewValue);
+            AssociatedObject?.ScrollToHorizontalOffset((double)args.NewValue);
         }
         #endregion
 

@@ -248,7 +248,7 @@ namespace Brireren.Behaviors
             }
 
             // A missing resource and a resource that is not a Storyboard both give null.
-            return AssociatedObject.TryFindResource(storyboardName) as Storyboard;
+            return AssociatedObject?.TryFindResource(storyboardName) as Storyboard;
         }
     }
 }
