@@ -156,7 +156,7 @@ namespace Brireren
 
         private static bool IsMatchPattern(string pattern, DateTime dateTime, string stringValue, DateTimeFormatInfo dateTimeFormatInfo)
         {
-            if (!DateTime.TryParseExact(stringValue, pattern, dateTimeFormatInfo, DateTimeStyles.None, out var parsedDateTime))
+            if (!DateTime.TryParseExact(stringValue, pattern, dateTimeFormatInfo, DateTimeStyles.NoCurrentDateDefault, out var parsedDateTime))
             {
                 return false;
             }
