@@ -1,5 +1,5 @@
 /*
- * Turns a hex character reference such as "&#xf137;" into a one-character string by stripping
+ * Turns a hex character reference such as "&#xf137;" into a string holding that character by stripping
  * "&#x" and ";" and parsing the hex.
  */
 using System;
@@ -15,7 +15,7 @@ namespace Brireren.Fonts
             unicode = unicode.TrimEnd(';');
 
             var uniChar = Int32.Parse(unicode, NumberStyles.AllowHexSpecifier);
-            return ((char)uniChar).ToString();
+            return uniChar > 0xFFFF ? char.ConvertFromUtf32(uniChar) : ((char)uniChar).ToString();
         }
     }
 }
