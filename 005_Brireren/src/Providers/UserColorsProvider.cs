@@ -1,6 +1,6 @@
 /*
  * Wraps a plain dictionary from a user value key to its UserColor and raises UserColorChanged when
- * colors are added, replaced, removed as a pair, or cleared, so displays can recolor. Add and the
+ * colors are added, replaced, removed, or cleared, so displays can recolor. Add and the
  * indexer setter both write through and notify. Add skips both the write and the event when the
  * color is unchanged, while the setter always notifies. In event arguments, null stands for no
  * entry, either before or after the change.
@@ -196,9 +196,16 @@ public class UserColorsProvider
 
     public bool Remove(string key)
     {
-        // Deletes by key and reports whether the key existed. This path raises no
-        // UserColorChanged.
-        return _innerDictionary.Remove(key);
+        // Deletes by key and reports whether the key existed. The old color in the event comes
+        // from the stored entry.
+        if (_innerDictionary.TryGetValue(key, out var oldUserColor) && _innerDictionary.Remove(key))
+        {
+            RaiseUserColorChanged(key, oldUserColor?.Color, null);
+
+            return true;
+        }
+
+        return false;
     }
 
     public bool TryGetValue(string key, out UserColor value)
