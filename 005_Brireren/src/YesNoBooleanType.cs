@@ -65,7 +65,7 @@ namespace Brireren
 
             YesNoBoolean value;
             // Yes/no text yields the plain bool. Text such as "True" is accepted next through
-            // bool.TryParse and returned as a YesNoBoolean.
+            // bool.TryParse and also returned as a plain bool.
             if (YesNoBoolean.TryParse(stringValue, out value))
             {
                 return value.Value;
@@ -74,7 +74,7 @@ namespace Brireren
             bool boolValue;
             if (bool.TryParse(stringValue, out boolValue))
             {
-                return boolValue ? YesNoBoolean.Yes : YesNoBoolean.No;
+                return boolValue;
             }
 
             throw Log.ErrorAndCreateException<InvalidCastException>("Unable to convert '" + stringValue + "' to boolean value");
