@@ -892,8 +892,11 @@ public abstract class ApplicationInitializationServiceBase : Orchestra.Services.
         // Enforce update channel corresponding to deployment channel
         var deploymentChannel = _applicationInfo.General.DeploymentChannel;
         var channel = updateChannels.FirstOrDefault(x => x.Name.EqualsIgnoreCase(deploymentChannel.ToString()));
-        Log.Debug($"Enforcing update channel to '{channel.Name}' because current deployment channel is '{deploymentChannel}'");
-        updateService.CurrentChannel = channel;
+        if (channel is not null)
+        {
+            Log.Debug($"Enforcing update channel to '{channel.Name}' because current deployment channel is '{deploymentChannel}'");
+            updateService.CurrentChannel = channel;
+        }
 
         ServiceLocator.RegisterTypeAndInstantiate<LocalApplicationUpdateSourcesWatcher>().StartWatching();
     }
