@@ -49,6 +49,11 @@ namespace Brireren.Views
 
         protected override void OnUnloaded(EventArgs e)
         {
+            if (_parentRibbonBackstage is not null)
+            {
+                _parentRibbonBackstage.IsOpenChanged -= OnBackstageIsOpenChanged;
+            }
+
             base.OnUnloaded(e);
         }
 
