@@ -72,6 +72,8 @@ namespace Brireren.Printing
 
             Log.Debug($"Exporting images to '{directory}'");
 
+            var usedTitles = new HashSet<string>(System.StringComparer.OrdinalIgnoreCase);
+
             for (var i = 0; i < printContext.Resources.Count; i++)
             {
                 var resource = printContext.Resources[i];
@@ -89,8 +91,14 @@ namespace Brireren.Printing
 
                 using (var bitmap = await resource.GenerateImageAsync())
                 {
-                    // The title alone names the file, so pages with equal titles share one path.
-                    var fileName = System.IO.Path.Combine(directory, $"{resource.Title}.png");
+                    // The title names the file; a repeated title gets a numeric suffix so each page keeps its own path.
+                    var title = resource.Title;
+                    for (var n = 2; !usedTitles.Add(title); n++)
+                    {
+                        title = $"{resource.Title} ({n})";
+                    }
+
+                    var fileName = System.IO.Path.Combine(directory, $"{title}.png");
                     bitmap.Save(fileName);
 
                     await Task.Delay(100);
