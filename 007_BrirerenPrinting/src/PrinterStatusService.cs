@@ -30,16 +30,19 @@ namespace Brireren.Printing
                 // WQL literal, because a quote in the name would otherwise end the string early. A
                 // null name queries for an empty name.
                 var printerName = (printer.Name ?? string.Empty).Replace("\\", "\\\\").Replace("'", "\\'");
-                var managementObjectSearcher = new ManagementObjectSearcher("SELECT PrinterStatus from Win32_Printer WHERE Name = '" + printerName + "'");
-                // With no match the status stays Unknown, and with several matches the last one
-                // wins.
-                foreach (var managementObject in managementObjectSearcher.Get())
+                using (var managementObjectSearcher = new ManagementObjectSearcher("SELECT PrinterStatus from Win32_Printer WHERE Name = '" + printerName + "'"))
+                using (var managementObjects = managementObjectSearcher.Get())
                 {
-                    var holder = managementObject["PrinterStatus"].ToString();
-                    // A missing or non-numeric value throws here and ends in the catch below, so
-                    // the status stays Unknown.
-                    var printerStatusValue = int.Parse(holder);
-                    printerStatus = (PrinterStatus) printerStatusValue;
+                    // With no match the status stays Unknown, and with several matches the last one
+                    // wins.
+                    foreach (var managementObject in managementObjects)
+                    {
+                        var holder = managementObject["PrinterStatus"].ToString();
+                        // A missing or non-numeric value throws here and ends in the catch below, so
+                        // the status stays Unknown.
+                        var printerStatusValue = int.Parse(holder);
+                        printerStatus = (PrinterStatus) printerStatusValue;
+                    }
                 }
 
                 Log.Debug($"Determined printer status '{printerStatus}' for printer '{printer.Name}'");
