@@ -255,8 +255,8 @@ public class PrintPreviewViewModel : ViewModelBase
         // Math.Sign makes every wheel event one 0.1 step, whatever the size of the delta; a delta
         // of 0 leaves the zoom as it is.
         var newZoom = ZoomLevel + (Math.Sign(args.Delta) * 0.1);
-        newZoom = Math.Max(newZoom, 0.1);
-        ZoomLevel = Math.Min(newZoom, 5.0);
+        newZoom = Math.Min(Math.Max(newZoom, 0.1), 5.0);
+        ZoomLevel = newZoom;
 
         // Scales the offset by the zoom ratio so the same content stays at the top; an offset of
         // 300 at zoom 1.0 becomes 330 at zoom 1.1.
@@ -350,6 +350,13 @@ public class PrintPreviewViewModel : ViewModelBase
         // Stopped first so that one schedule call gives exactly one rebuild.
         _scheduleResourceUpdaterTimer.Stop();
 
+        // While a fetch is still running, the rebuild is tried again after another interval.
+        if (IsBusy)
+        {
+            ScheduleResourceUpdate();
+            return;
+        }
+
         await UpdateResourcesAsync();
     }
 
@@ -402,14 +409,19 @@ public class PrintPreviewViewModel : ViewModelBase
 
         _batchExport = resourceProvider.StartBatchExport();
 
-        // IsBusy stays true for the whole awaited fetch.
+        // IsBusy stays true for the whole awaited fetch and is cleared even when it fails, so the
+        // tick's busy check does not postpone every later rebuild.
         IsBusy = true;
-
-        var resources = await resourceProvider.GetPrintResourcesAsync(Settings);
-        // A new list is assigned, so a property change is raised for PrintResources.
-        PrintResources = resources.ToList();
-
-        IsBusy = false;
+        try
+        {
+            var resources = await resourceProvider.GetPrintResourcesAsync(Settings);
+            // A new list is assigned, so a property change is raised for PrintResources.
+            PrintResources = resources.ToList();
+        }
+        finally
+        {
+            IsBusy = false;
+        }
 
         Log.Debug($"Updated print resources, found '{PrintResources?.Count}' resources");
     }
