@@ -150,6 +150,7 @@ public class PrintProgressViewModel : ViewModelBase
         if (CurrentPage >= TotalPages)
         {
             status = "Finalizing...";
+            CanCancel = false;
         }
         else if (CurrentPage > 0)
         {
@@ -161,6 +162,7 @@ public class PrintProgressViewModel : ViewModelBase
         if (PrintProgress.IsCanceled)
         {
             status = "Cancelling...";
+            CanCancel = false;
         }
 
         Status = status;
