@@ -143,8 +143,8 @@ namespace Brireren.Printing.Views
 
         private async Task CheckVisibilityAsync()
         {
-            // Any exception from the checks or from image generation is swallowed. The page then
-            // keeps no image until a later scheduled check tries again.
+            // Any exception from the checks or from image generation is logged, not rethrown. The
+            // page then keeps no image until a later scheduled check tries again.
             try
             {
                 if (ViewModel is not PrintResourceViewModel viewModel)
@@ -183,8 +183,9 @@ namespace Brireren.Printing.Views
                     await viewModel.GenerateImageAsync();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Log.Error(ex, "Failed to check visibility or generate the image");
             }
         }
 
