@@ -201,6 +201,12 @@ namespace Brireren.DataValidation
                 // that line, so it is reported instead of thrown.
                 return false;
             }
+            catch (Exception ex) when (ex is InvalidCastException || ex is ArgumentNullException)
+            {
+                // A null value on either side cannot become a value type (TimeSpan.Parse throws
+                // ArgumentNullException for it), so the line fails the same way.
+                return false;
+            }
             catch (Exception ex)
             {
                 // Any other exception is logged with both values and rethrown out of
