@@ -121,6 +121,12 @@ namespace Brireren.DataValidation
         private async Task ValidateFieldNameAsync(IValidationContext validationContext)
         {
             var fieldName = Name;
+            if (fieldName == null)
+            {
+                validationContext.Add(new BusinessRuleValidationMessage(ValidationResultType.Error, $"Error: {Entity.EntityName}. A field must have the 'ColumnName' or 'ColumnIndex' attribute specified."));
+                return;
+            }
+
             if (fieldName.Contains(".") || fieldName.Contains(" "))
             {
                 validationContext.Add(new BusinessRuleValidationMessage(ValidationResultType.Error, $"Error: {Entity.EntityName}.[{fieldName}]. Field '{fieldName}' contains invalid symbols and cannot be used as field name. Consider specify correct field name explicitly"));
