@@ -114,7 +114,7 @@ namespace Brireren.DataValidation
         /// The set drops duplicates and gives constant-time lookups. HashSet accepts null, so a
         /// null source value matches a null referenced value.
         /// </summary>
-        private HashSet<string> GetJoinValuesSet(IDataTable inDataTable, CultureInfo culture)
+        protected HashSet<string> GetJoinValuesSet(IDataTable inDataTable, CultureInfo culture)
         {
             if (CaseSensitive)
             {

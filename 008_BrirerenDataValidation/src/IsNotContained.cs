@@ -4,6 +4,7 @@
  * and field are inherited.
  */
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Catel.Data;
@@ -27,8 +28,10 @@ namespace Brireren.DataValidation
             var values = validationContext.Data[validationContext.EntityName].GetFieldValues(validationContext.Field.Name);
 
             // The referenced table is read through the Data indexer with no prior existence check,
-            // and values are matched exactly as stored.
-            var joinValuesSet = new HashSet<string>(validationContext.Data[In.Entity].GetFieldValues(In.Name).Select(x => x.Value));
+            // and with CaseSensitive false both sides are lowercased with the context culture, as
+            // in IsContained.
+            var culture = validationContext.Culture ?? CultureInfo.InvariantCulture;
+            var joinValuesSet = GetJoinValuesSet(validationContext.Data[In.Entity], culture);
 
             foreach (var item in GetValuesToValidate(values, validationContext.Field))
             {
@@ -38,7 +41,7 @@ namespace Brireren.DataValidation
                 }
 
                 // A hit here is the failure case, the opposite of IsContained.
-                if (joinValuesSet.Contains(item.Value))
+                if (joinValuesSet.Contains(CaseSensitive ? item.Value : item.Value?.ToLower(culture)))
                 {
                     results.Add(CreateValidationMessage(validationContext, item.Line, $"Value '{item.Value}' exists in [{In.Entity}.{In.Name}]"));
                 }
