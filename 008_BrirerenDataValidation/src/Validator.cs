@@ -169,10 +169,12 @@ namespace Brireren.DataValidation
             {
                 validationContext.Add(exception.FieldValidationMessage);
             }
-
-            for (var i = 0; i < indentationCount; i++)
+            finally
             {
-                Log.Unindent();
+                for (var i = 0; i < indentationCount; i++)
+                {
+                    Log.Unindent();
+                }
             }
         }
 
@@ -208,61 +210,67 @@ namespace Brireren.DataValidation
         private void LoadData(string source, IValidationContext validationContext)
         {
             Log.Indent();
-            // Preload all referenced data
-            var referencesInfo = from r in GetInnerReferences()
-                                 group r by r.EntityName
-                                 into newGroup
-                                 select new
-                                 {
-                                     Entity = newGroup.Key,
-                                     Fields = (from r in newGroup select r).ToArray(),
-                                 };
-
-            var serviceLocator = this.ServiceLocator;
-            var services = serviceLocator.ResolveTypes(typeof(IDataSourceFactory));
-            // When several registered factories accept the source, the first one returned by the
-            // service locator wins.
-            var dataSourceFactory = services.OfType<IDataSourceFactory>()
-                                            .FirstOrDefault(f => f.IsSupported(source));
-            if (dataSourceFactory == null)
+            try
             {
-                throw Log.ErrorAndCreateException<NotSupportedException>($"The directory or file or connection string format is not supported");
-            }
+                // Preload all referenced data
+                var referencesInfo = from r in GetInnerReferences()
+                                     group r by r.EntityName
+                                     into newGroup
+                                     select new
+                                     {
+                                         Entity = newGroup.Key,
+                                         Fields = (from r in newGroup select r).ToArray(),
+                                     };
 
-            var dataSource = dataSourceFactory.Create(source);
-            foreach (var item in referencesInfo)
-            {
-                var entityName = item.Entity;
-
-                // With duplicate entity names only the first entity's path, delimiter and culture
-                // are used. CheckForDuplicates reports the duplicates separately.
-                var entity = (from e in _entities where string.Equals(e.EntityName, entityName) select e).First();
-
-                var exisits = dataSource.Contains(entity.Path);
-                if (exisits)
+                var serviceLocator = this.ServiceLocator;
+                var services = serviceLocator.ResolveTypes(typeof(IDataSourceFactory));
+                // When several registered factories accept the source, the first one returned by the
+                // service locator wins.
+                var dataSourceFactory = services.OfType<IDataSourceFactory>()
+                                                .FirstOrDefault(f => f.IsSupported(source));
+                if (dataSourceFactory == null)
                 {
-                    var dataTableContext = new DataTableContext
+                    throw Log.ErrorAndCreateException<NotSupportedException>($"The directory or file or connection string format is not supported");
+                }
+
+                var dataSource = dataSourceFactory.Create(source);
+                foreach (var item in referencesInfo)
+                {
+                    var entityName = item.Entity;
+
+                    // With duplicate entity names only the first entity's path, delimiter and culture
+                    // are used. CheckForDuplicates reports the duplicates separately.
+                    var entity = (from e in _entities where string.Equals(e.EntityName, entityName) select e).First();
+
+                    var exisits = dataSource.Contains(entity.Path);
+                    if (exisits)
                     {
-                        Name = entityName,
-                        Source = entity.Path,
-                        Delimiter = entity.Delimiter,
-                        IsOptional = entity.IsOptional,
-                        Fields = item.Fields,
-                        Culture = entity.Culture
-                    };
-                    IDataTable dataTable = dataSource.CreateDataTable(dataTableContext);
-                    _dataStorage.Add(entityName, dataTable);
+                        var dataTableContext = new DataTableContext
+                        {
+                            Name = entityName,
+                            Source = entity.Path,
+                            Delimiter = entity.Delimiter,
+                            IsOptional = entity.IsOptional,
+                            Fields = item.Fields,
+                            Culture = entity.Culture
+                        };
+                        IDataTable dataTable = dataSource.CreateDataTable(dataTableContext);
+                        _dataStorage.Add(entityName, dataTable);
+                    }
+                }
+
+                // Load actual data
+                foreach (var entry in _dataStorage.Values)
+                {
+                    // The whole source is passed to every table; each table reads its own part using
+                    // the context it was created with.
+                    entry.LoadData(source, validationContext);
                 }
             }
-
-            // Load actual data
-            foreach (var entry in _dataStorage.Values)
+            finally
             {
-                // The whole source is passed to every table; each table reads its own part using
-                // the context it was created with.
-                entry.LoadData(source, validationContext);
+                Log.Unindent();
             }
-            Log.Unindent();
         }
 
         /// <summary>
@@ -331,7 +339,7 @@ namespace Brireren.DataValidation
 
             foreach (var result in validationContext.GetWarnings())
             {
-                Log.ErrorWithData(result.Message, new LogData { { "Error", result.Message } });
+                Log.WarningWithData(result.Message, new LogData { { "Warning", result.Message } });
             }
             return validationContext;
         }
