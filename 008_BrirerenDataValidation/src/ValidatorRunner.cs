@@ -26,6 +26,7 @@ namespace Brireren.DataValidation
 
         private readonly string _vxmlPath;
         private readonly Stream _vxmlStream;
+        private string _vxmlStreamContent;
         private readonly IServiceLocator _serviceLocator;
 
         /// <summary>
@@ -38,7 +39,7 @@ namespace Brireren.DataValidation
         }
 
         /// <summary>
-        /// Scheme read from a stream. The stream is read to its end at the start of the run.
+        /// Scheme read from a stream. The stream is read to its end at the start of the first run and its text is kept for later runs.
         /// </summary>
         public ValidatorRunner(Stream vxmlStream, IFileUpgradeService fileUpgradeService, IServiceLocator serviceLocator = null)
             : this(fileUpgradeService, serviceLocator)
@@ -124,8 +125,13 @@ namespace Brireren.DataValidation
             {
                 Log.Info("Loading vxml validation scheme from stream");
 
-                var streamReader = new StreamReader(_vxmlStream);
-                content = streamReader.ReadToEnd();
+                if (_vxmlStreamContent == null)
+                {
+                    var streamReader = new StreamReader(_vxmlStream);
+                    _vxmlStreamContent = streamReader.ReadToEnd();
+                }
+
+                content = _vxmlStreamContent;
             }
             else
             {
