@@ -33,6 +33,15 @@ namespace Brireren.Tests.Apps
         }
 
         [Fact]
+        public void ProjectsWhoseNamesDifferOnlyInCaseGetSeparateSettingsFolders()
+        {
+            var locations = Resolve<IProjectSettingLocationService>();
+            locations.GetFileSpecificDataDirectory(Path.Combine(Root, "work", "alpha"));
+
+            Assert.Equal("Alpha_1", Path.GetFileName(locations.GetFileSpecificDataDirectory(Path.Combine(Root, "home", "Alpha"))));
+        }
+
+        [Fact]
         public async Task ProjectIsReadWithTheOverridesAndMappingsOfItsProjectSettingsFile()
         {
             Write("Demo/projectsettings.xml", @"<ProjectSettings>

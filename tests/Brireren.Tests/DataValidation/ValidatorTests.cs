@@ -140,5 +140,43 @@ namespace Brireren.Tests.DataValidation
 
             Assert.Equal("The directory or file or connection string format is not supported", Assert.Single(context.GetErrors()).Message);
         }
+
+        [Fact]
+        public async Task ShortRowFailsItsConditionsInsteadOfStoppingTheRun()
+        {
+            var results = await ValidateAsync(CreateFolder(orders: Orders + "4,C1,R4,5\n"));
+
+            Assert.Contains("Error: [Orders.Total.Row6]: Value '' must be 'NotEqualTo' '0'", results);
+        }
+
+        [Fact]
+        public async Task IsNotContainedHonoursCaseSensitive()
+        {
+            var scheme = Scheme.Replace(@"<IsNotContained In=""Customers.Code"" />", @"<IsNotContained In=""Customers.Code"" CaseSensitive=""False"" />");
+
+            var results = await ValidateAsync(CreateFolder(scheme, orders: Orders.Replace("3,C1,C1,", "3,C1,c1,")));
+
+            Assert.Contains("Error: [Orders.Ref.Row5]: Value 'c1' exists in [Customers.Code]", results);
+        }
+
+        [Fact]
+        public async Task FieldWithoutNameOrColumnIsASchemeError()
+        {
+            var results = await ValidateAsync(CreateFolder(Scheme.Replace(@"<Field ColumnName=""Name"" />", @"<Field />")));
+
+            Assert.Equal(new[] { "Error: Customers. A field must have the 'ColumnName' or 'ColumnIndex' attribute specified." }, results);
+        }
+
+        [Fact]
+        public async Task StreamSchemeGivesTheSameResultsOnASecondRun()
+        {
+            var folder = CreateFolder();
+            var runner = new ValidatorRunner(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(Scheme)), new FileUpgradeService());
+
+            var first = await runner.ValidateAsync(folder);
+            var second = await runner.ValidateAsync(folder);
+
+            Assert.Equal(first.GetValidations().Select(x => x.ToString()).OrderBy(x => x), second.GetValidations().Select(x => x.ToString()).OrderBy(x => x));
+        }
     }
 }

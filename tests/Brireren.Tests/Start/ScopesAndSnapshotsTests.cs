@@ -104,5 +104,29 @@ namespace Brireren.Tests.Start
             Assert.Equal(new[] { "Before import" }, list.Snapshots.Select(x => x.Title));
             Assert.Equal("Before import", ribbon.LastRestoredSnapshotTitle);
         }
+
+        [Fact]
+        public async Task ATabGetsBackTheFilterItHadWhenItIsSelectedAgain()
+        {
+            var ui = await Program.StartAsync();
+            ((ScopeManager)ServiceLocator.ResolveType<IScopeManager>()).ManageScopesPerTab = true;
+            var orders = new TabItem(null) { Title = "Orders", Scope = "Shop" };
+            var returns = new TabItem(null) { Title = "Returns", Scope = "Shop" };
+            ui.Add(orders);
+            ui.Add(returns);
+            ui.Activate(orders);
+            var open = new FilterScheme(typeof(object), "Open");
+            var closed = new FilterScheme(typeof(object), "Closed");
+            ServiceLocator.ResolveType<IFilterSchemeManager>("Shop").FilterSchemes.Schemes.Add(open);
+            ServiceLocator.ResolveType<IFilterSchemeManager>("Shop").FilterSchemes.Schemes.Add(closed);
+            var filterService = ServiceLocator.ResolveType<IFilterService>("Shop");
+            filterService.SelectedFilter = open;
+
+            ui.Activate(returns);
+            filterService.SelectedFilter = closed;
+            ui.Activate(orders);
+
+            Assert.Same(open, filterService.SelectedFilter);
+        }
     }
 }

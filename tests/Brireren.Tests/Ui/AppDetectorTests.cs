@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.Loader;
 using System.Threading.Tasks;
 using Brireren.Services;
+using Brireren.ViewModels;
 using Catel;
 using Catel.IoC;
 using Catel.Services;
@@ -157,5 +158,16 @@ namespace Brireren.Tests.Ui
         bool IEnsureStartupService.SuccessfullyStarted => false;
 
         void IEnsureStartupService.ConfirmApplicationStartedSuccessfully() => _calls.Add("confirmed");
+
+        [Fact]
+        public async Task ProductSuiteListsTheSuitesProductsThatAreNotInstalled()
+        {
+            Install("FlexGrid", "FlexGrid.exe");
+            var viewModel = new ProductSuiteViewModel(AppDetectorService);
+            await viewModel.InitializeViewModelAsync();
+
+            Assert.Equal(new[] { "FG" }, viewModel.InstalledApplications.Select(x => x.Abbreviation));
+            Assert.Contains(viewModel.NotInstalledApplications, x => x.Abbreviation == "DV");
+        }
     }
 }

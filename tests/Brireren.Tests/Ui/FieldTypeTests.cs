@@ -51,5 +51,14 @@ namespace Brireren.Tests.Ui
             Assert.Equal("Yes", yes.ToString("n/y"));
             Assert.Equal("No", no.ToString("ja/nee"));
         }
+
+        [Fact]
+        public void DateTimeTypeAcceptsATimeOnlyValue()
+        {
+            var time = new DateTimeType(true);
+
+            Assert.True(time.IsMatch("14:30", CultureInfo.InvariantCulture));
+            Assert.Equal("HH:mm", time.FormatPattern);
+        }
     }
 }
