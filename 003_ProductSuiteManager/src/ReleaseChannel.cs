@@ -32,10 +32,10 @@ namespace ProductSuiteManager
             ReleaseTargets = new List<ReleaseTarget>();
 
             var appDataDirectory = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            var tmp = $"{Product.Name}{channel.ToDescription("_", "")}";
+            var appDataFolderName = $"{Product.Name}{channel.ToDescription("_", "")}";
             // The folder name is the product name followed by the channel's ToDescription text,
             // placed in a fixed vendor folder under the roaming ApplicationData directory.
-            AppDataDirectory = System.IO.Path.Combine(appDataDirectory, "EltaRa", tmp);
+            AppDataDirectory = System.IO.Path.Combine(appDataDirectory, "EltaRa", appDataFolderName);
             ConfigurationFileName = System.IO.Path.Combine(AppDataDirectory, "configuration.xml");
 
             // The last segment is the enum name in lowercase, so Channel Beta gives 'beta'; the

@@ -70,8 +70,8 @@ namespace Brireren
                     // When CloseAsync returns false, the loop stops and the method returns false
                     // without calling the base ClosingAsync. Projects later in the array stay
                     // open.
-                    var cancelled = (await ProjectManager.CloseAsync(project));
-                    if (!cancelled)
+                    var closed = (await ProjectManager.CloseAsync(project));
+                    if (!closed)
                     {
                         return false;
                     }

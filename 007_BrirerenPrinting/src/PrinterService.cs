@@ -59,9 +59,9 @@ namespace Brireren.Printing
         {
             // Results are collected unsorted; the image printer is added first but ends up
             // wherever its name sorts.
-            var types = new List<Printer>();
+            var printers = new List<Printer>();
 
-            types.Add(await CreateImagePrinterAsync());
+            printers.Add(await CreateImagePrinterAsync());
 
             // Only local queues and connections to shared printers are enumerated.
             var printServer = new LocalPrintServer();
@@ -91,7 +91,7 @@ namespace Brireren.Printing
                     // queue is then left out of the list.
                     if (printer is not null)
                     {
-                        types.Add(printer);
+                        printers.Add(printer);
 
                         // The printer is already in the list before its status is fetched, so if
                         // the status call throws, the printer stays listed without a status.
@@ -108,7 +108,7 @@ namespace Brireren.Printing
 
             // Sorting uses Name only; printers with equal names keep their discovery order because
             // OrderBy is stable.
-            return types.OrderBy(x => x.Name).ToList();
+            return printers.OrderBy(x => x.Name).ToList();
         }
 
         /// <summary>

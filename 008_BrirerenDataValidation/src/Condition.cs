@@ -270,8 +270,8 @@ namespace Brireren.DataValidation
             var entity = ParentField.Entity;
             // True when no field of the entity has exactly this name (ordinal, case-sensitive),
             // which includes an entity with no fields at all.
-            var anyField = entity.Fields.All(x => !string.Equals(x.Name, FieldName));
-            if (anyField)
+            var isFieldMissing = entity.Fields.All(x => !string.Equals(x.Name, FieldName));
+            if (isFieldMissing)
             {
                 // There is no run context at scheme time, so null is passed together with the
                 // parent field.

@@ -79,8 +79,8 @@ namespace Brireren.DataValidation
             foreach (string fieldName in CombineWith)
             {
                 // Names must match exactly, case-sensitively.
-                var anyField = entity.Fields.Any(x => string.Equals(x.Name, fieldName));
-                if (!anyField)
+                var fieldExists = entity.Fields.Any(x => string.Equals(x.Name, fieldName));
+                if (!fieldExists)
                 {
                     // There is no run context at scheme time, so null is passed together with the
                     // parent field.

@@ -110,8 +110,8 @@ namespace Brireren.Behaviors
 			    }
 
 			    var listView = AssociatedObject;
-			    var dataVoice = listView.ItemContainerGenerator.ItemFromContainer(target);
-			    var index = listView.Items.IndexOf(dataVoice);
+			    var dataItem = listView.ItemContainerGenerator.ItemFromContainer(target);
+			    var index = listView.Items.IndexOf(dataItem);
 			    // Position is set to the target's index plus one, so dropping onto the row at
 			    // index 2 gives Position 3.
 			    data.Position = index + 1;
@@ -142,7 +142,7 @@ namespace Brireren.Behaviors
                     return;
 			    }
 
-			    var dataVoice = listView.ItemContainerGenerator.ItemFromContainer(target);
+			    var dataItem = listView.ItemContainerGenerator.ItemFromContainer(target);
 
 			    InitializeAdorner(target);
 
@@ -153,7 +153,7 @@ namespace Brireren.Behaviors
 			    listView.DragLeave += OnListViewDragLeave;
 			    listView.DragEnter += OnDragEnter;
 
-			    var data = new DataObject("listViewRowData", dataVoice);
+			    var data = new DataObject("listViewRowData", dataItem);
 
 			    // DoDragDrop blocks until the drop finishes or is cancelled, so the lines after it
 			    // form the drag's cleanup.

@@ -86,10 +86,10 @@ namespace Brireren.Behaviors
 			}
 
 			// Find the data behind the ListViewItem
-			var dataVoice = listView.ItemContainerGenerator.ItemFromContainer(listViewItem);
+			var dataItem = listView.ItemContainerGenerator.ItemFromContainer(listViewItem);
 
 			// Initialize the drag & drop operation
-            var data = new DataObject("listViewRowData", dataVoice);
+            var data = new DataObject("listViewRowData", dataItem);
 			// The row container, not the ListView, is the drag source. DoDragDrop blocks until the
 			// drop ends.
 			DragDrop.DoDragDrop(listViewItem, data, DragDropEffects.Move);

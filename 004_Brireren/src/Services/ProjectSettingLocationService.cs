@@ -123,11 +123,11 @@ namespace Brireren.Services
                 // Example: existing "alpha" and "Alpha_2" give 0 and 2, so the new name is
                 // "Alpha_3". Existing "AlphaBeta" alone gives suffix "Beta", which counts as 0, so
                 // "Alpha_1" is used. With no matches the base name is used as it is.
-                int[] andersThanExisting = dictionary.Values.Where(x => x.StartsWith(dictionaryName, StringComparison.OrdinalIgnoreCase)).Select(x => x.Substring(dictionaryName.Length).TrimStart('_')).Select(ParseSuffix).ToArray();
+                int[] existingSuffixes = dictionary.Values.Where(x => x.StartsWith(dictionaryName, StringComparison.OrdinalIgnoreCase)).Select(x => x.Substring(dictionaryName.Length).TrimStart('_')).Select(ParseSuffix).ToArray();
                 int? index = null;
-                if (andersThanExisting.Any())
+                if (existingSuffixes.Any())
                 {
-                    index = andersThanExisting.Max() + 1;
+                    index = existingSuffixes.Max() + 1;
                 }
 
                 if (index != null)

@@ -326,9 +326,9 @@ namespace Brireren.Services
                 return TaskHelper.Run(() => ReadProjectSettingsFile(projectSettingsFile));
             }
 
-            var vm = new Dictionary<string, string>();
+            var emptySettings = new Dictionary<string, string>();
 
-            return TaskHelper<Dictionary<string, string>>.FromResult(vm);
+            return TaskHelper<Dictionary<string, string>>.FromResult(emptySettings);
         }
 
         private Dictionary<string, string> ReadProjectSettingsFile(string projectSettingsFile)

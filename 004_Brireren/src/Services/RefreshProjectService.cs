@@ -153,7 +153,7 @@ namespace Brireren.Services
         {
             // Counts every project open in the project manager, not the queued ones; with two or
             // more open, Reload All and Ignore All are added.
-            var there_is_more_than_one_project_pending = _projectManager.Projects.Count() > 1;
+            var hasSeveralOpenProjects = _projectManager.Projects.Count() > 1;
             var projectTitle   = project.Title;
             var message        = $"Data for '{projectTitle}' has been modified outside the environment.\n\nPress Reload to load the latest data now.\n\nPress Ignore to ignore the external changes. The changes will be used next time you open {projectTitle}.";
             var viewModel      = _viewModelFactory.CreateViewModel<ProjectModifiedViewModel>(null);
@@ -167,7 +167,7 @@ namespace Brireren.Services
                 await _dispatcherService.InvokeAsync(async () => await viewModel.CloseViewModelAsync()).Unwrap();
             }));
 
-            if (there_is_more_than_one_project_pending)
+            if (hasSeveralOpenProjects)
             {
                 viewModel.DataWindowButtons.Add(DataWindowButton.FromAsync("Reload All", async () =>
                 {
@@ -182,7 +182,7 @@ namespace Brireren.Services
                 return _dispatcherService.InvokeAsync(async () => await viewModel.CloseViewModelAsync()).Unwrap();
             }));
 
-            if (there_is_more_than_one_project_pending)
+            if (hasSeveralOpenProjects)
             {
                 viewModel.DataWindowButtons.Add(DataWindowButton.FromAsync("Ignore All", () =>
                 {

@@ -60,7 +60,7 @@ namespace Brireren.ViewModels
             // to a recount.
             _loadedPluginService.PluginLoaded += OnLoadedPluginServicePluginLoaded;
 
-            GetPluginCount();
+            UpdatePluginCount();
 
             return base.InitializeAsync();
         }
@@ -79,7 +79,7 @@ namespace Brireren.ViewModels
 
         private void OnLoadedPluginServicePluginLoaded(object sender, PluginEventArgs e)
         {
-            GetPluginCount();
+            UpdatePluginCount();
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace Brireren.ViewModels
         /// list size at the time of the call. Example: three loaded plugins give 3, and a fourth
         /// PluginLoaded event recounts to 4.
         /// </summary>
-        private void GetPluginCount()
+        private void UpdatePluginCount()
         {
             PluginCount = _loadedPluginService.GetLoadedPlugins().Count;
         }

@@ -224,12 +224,11 @@ namespace Brireren.ViewModels
         {
             var receivingAutomaticUpdates = string.Empty;
             var channelDescription = string.Empty;
-            // Despite its name, this local holds the CheckForUpdates flag, not a channel.
-            var currentChannel = _updateService.CheckForUpdates;
+            var checkForUpdates = _updateService.CheckForUpdates;
 
             // If there is no update system, or checks are turned off, the result is the disabled
             // text and an empty channel description.
-            if (!_updateService.IsUpdateSystemAvailable || !currentChannel)
+            if (!_updateService.IsUpdateSystemAvailable || !checkForUpdates)
             {
                 receivingAutomaticUpdates = "Automatic updates are disabled";
             }

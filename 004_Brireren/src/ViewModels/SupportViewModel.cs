@@ -47,7 +47,7 @@ namespace Brireren.ViewModels
         private readonly IExpertModeService _expertModeService;
         private readonly ILanguageService _languageService;
         private readonly IMessageService _messageService;
-        private readonly ISupportPackageUploadService _supportPackageUploadUploadService;
+        private readonly ISupportPackageUploadService _supportPackageUploadService;
         private readonly ITypeFactory _typeFactory;
         private readonly IUIVisualizerService _uiVisualizerService;
         private readonly IUpdateService _updateService;
@@ -61,7 +61,7 @@ namespace Brireren.ViewModels
         /// assigned, so no half-built instance exists. The commands are built last, and only
         /// TestCrashReporting gets a can-execute check.
         /// </summary>
-        public SupportViewModel(IUIVisualizerService uiVisualizerService, IDependencyResolver dependencyResolver, IAutomaticSupportService automaticSupportService, ApplicationInfo applicationInfo, IUpdateService updateService, ICommandManager commandManager, IExpertModeService expertModeService, IExceptionHandlerService exceptionHandlerService, IMessageService messageService, ILanguageService languageService, IWizardService wizardService, ITypeFactory typeFactory, IZipWorkspacesService zipWorkspacesService, ISupportPackageUploadService supportPackageUploadUploadService, IViewModelFactory viewModelFactory)
+        public SupportViewModel(IUIVisualizerService uiVisualizerService, IDependencyResolver dependencyResolver, IAutomaticSupportService automaticSupportService, ApplicationInfo applicationInfo, IUpdateService updateService, ICommandManager commandManager, IExpertModeService expertModeService, IExceptionHandlerService exceptionHandlerService, IMessageService messageService, ILanguageService languageService, IWizardService wizardService, ITypeFactory typeFactory, IZipWorkspacesService zipWorkspacesService, ISupportPackageUploadService supportPackageUploadService, IViewModelFactory viewModelFactory)
         {
             Argument.IsNotNull(() => uiVisualizerService);
             Argument.IsNotNull(() => dependencyResolver);
@@ -76,7 +76,7 @@ namespace Brireren.ViewModels
             Argument.IsNotNull(() => wizardService);
             Argument.IsNotNull(() => typeFactory);
             Argument.IsNotNull(() => zipWorkspacesService);
-            Argument.IsNotNull(() => supportPackageUploadUploadService);
+            Argument.IsNotNull(() => supportPackageUploadService);
             Argument.IsNotNull(() => viewModelFactory);
 
             _uiVisualizerService = uiVisualizerService;
@@ -92,7 +92,7 @@ namespace Brireren.ViewModels
             _wizardService = wizardService;
             _typeFactory = typeFactory;
             _zipWorkspacesService = zipWorkspacesService;
-            _supportPackageUploadUploadService = supportPackageUploadUploadService;
+            _supportPackageUploadService = supportPackageUploadService;
             _viewModelFactory = viewModelFactory;
 
             FixItCommand = new TaskCommand(OnFixItExecuteAsync);
@@ -247,7 +247,7 @@ namespace Brireren.ViewModels
                 var uploadSupportPackageString = _languageService.GetString("BrirerenUi_SupportPackage_AutomaticallySend_Confirmation_Message");
                 if (await _messageService.ShowAsync(uploadSupportPackageString, _applicationInfo.General.Name, MessageButton.YesNo, MessageImage.Question) == MessageResult.Yes)
                 {
-                    await _supportPackageUploadUploadService.UploadAsync(viewModel.LastSupportPackageFileName);
+                    await _supportPackageUploadService.UploadAsync(viewModel.LastSupportPackageFileName);
                 }
             }
         }
