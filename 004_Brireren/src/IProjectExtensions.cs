@@ -118,7 +118,7 @@ namespace Brireren
                 return false;
             }
 
-            return logicContextService.IsInContext(1606280204);
+            return logicContextService.IsInContext(LogicContext.ProjectRefreshingAndActivating);
         }
     }
 }

@@ -42,19 +42,19 @@ namespace Brireren.ProjectManagement
         {
             // The context is registered before the base call, so it can already be resolved when
             // the base refresh logic runs.
-            InitializeLogicContext(project, 1606280204);
+            InitializeLogicContext(project, LogicContext.ProjectRefreshingAndActivating);
             return base.RefreshingAsync(project);
         }
 
         public override Task RefreshingCanceledAsync(IProject project)
         {
-            ReleaseLogicContext(project, 1606280204);
+            ReleaseLogicContext(project, LogicContext.ProjectRefreshingAndActivating);
             return base.RefreshingCanceledAsync(project);
         }
 
         public override Task RefreshingFailedAsync(IProject project, Exception exception, IValidationContext validationContext)
         {
-            ReleaseLogicContext(project, 1606280204);
+            ReleaseLogicContext(project, LogicContext.ProjectRefreshingAndActivating);
             return base.RefreshingFailedAsync(project, exception, validationContext);
         }
 
@@ -63,9 +63,9 @@ namespace Brireren.ProjectManagement
             // Raised after the refresh's activation, if any; the context is released here only when
             // no activation hook has released it already.
             var projectScope = _projectScopeService.GetScope(project);
-            if (_serviceLocator.ResolveType<ILogicContextService>(tag: projectScope).IsInContext(1606280204))
+            if (_serviceLocator.ResolveType<ILogicContextService>(tag: projectScope).IsInContext(LogicContext.ProjectRefreshingAndActivating))
             {
-                ReleaseLogicContext(project, 1606280204);
+                ReleaseLogicContext(project, LogicContext.ProjectRefreshingAndActivating);
             }
 
             return base.RefreshedAsync(project);
@@ -77,7 +77,7 @@ namespace Brireren.ProjectManagement
             // IsRefreshingAndActivating is true are released here. A null project counts as false.
             if (project?.IsRefreshingAndActivating() ?? false)
             {
-                ReleaseLogicContext(project, 1606280204);
+                ReleaseLogicContext(project, LogicContext.ProjectRefreshingAndActivating);
             }
 
             return base.ActivationCanceledAsync(project);
@@ -87,7 +87,7 @@ namespace Brireren.ProjectManagement
         {
             if (project?.IsRefreshingAndActivating() ?? false)
             {
-                ReleaseLogicContext(project, 1606280204);
+                ReleaseLogicContext(project, LogicContext.ProjectRefreshingAndActivating);
             }
 
             return base.ActivationFailedAsync(project, exception, validationContext);
@@ -99,7 +99,7 @@ namespace Brireren.ProjectManagement
             // released.
             if (newProject?.IsRefreshingAndActivating() ?? false)
             {
-                ReleaseLogicContext(newProject, 1606280204);
+                ReleaseLogicContext(newProject, LogicContext.ProjectRefreshingAndActivating);
             }
 
             return base.ActivatedAsync(oldProject, newProject);
