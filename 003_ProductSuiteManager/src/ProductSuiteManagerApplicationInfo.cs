@@ -11,8 +11,8 @@ namespace ProductSuiteManager
     public class ProductSuiteManagerApplicationInfo : ApplicationInfo
     {
         #region Constructors
-        public ProductSuiteManagerApplicationInfo(IAppDetectorService appDetector, IAutomaticUpdatesChannelService channelsDetector) 
-            : base(appDetector, channelsDetector)
+        public ProductSuiteManagerApplicationInfo(IAppDetectorService appDetector, IAutomaticUpdatesChannelService automaticUpdatesChannelService) 
+            : base(appDetector, automaticUpdatesChannelService)
         {
         }
         #endregion

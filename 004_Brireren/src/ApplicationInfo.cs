@@ -17,7 +17,7 @@ namespace Brireren
     public class ApplicationInfo
     {
         #region Constructors
-        public ApplicationInfo(IAppDetectorService appDetector, IAutomaticUpdatesChannelService channelsDetector)
+        public ApplicationInfo(IAppDetectorService appDetector, IAutomaticUpdatesChannelService automaticUpdatesChannelService)
         {
             // Only GeneralInfo and AutomaticUpdatesInfo take the injected detectors; the other
             // sections are built without dependencies.
@@ -25,7 +25,7 @@ namespace Brireren
             Analytics = new AnalyticsInfo();
             Api = new ApiInfo();
             AutomaticSupport = new AutomaticSupportInfo();
-            AutomaticUpdates = new AutomaticUpdatesInfo(channelsDetector);
+            AutomaticUpdates = new AutomaticUpdatesInfo(automaticUpdatesChannelService);
             CrashReporting = new CrashReportingInfo();
             Feedback = new FeedbackInfo();
             License = new LicenseInfo{ LicenseServer = "https://licensing.vendor.example" };

@@ -37,10 +37,10 @@ namespace Brireren.Printing
                     // wins.
                     foreach (var managementObject in managementObjects)
                     {
-                        var holder = managementObject["PrinterStatus"].ToString();
+                        var printerStatusText = managementObject["PrinterStatus"].ToString();
                         // A missing or non-numeric value throws here and ends in the catch below, so
                         // the status stays Unknown.
-                        var printerStatusValue = int.Parse(holder);
+                        var printerStatusValue = int.Parse(printerStatusText);
                         printerStatus = (PrinterStatus) printerStatusValue;
                     }
                 }

@@ -242,8 +242,7 @@ namespace ProductSuiteManager.ViewModels
             TotalTasks = actions.Length * 2; // download + apply
             // Each task spans 100 units of Progress; downloads fill the first half of the range
             // and applies the second.
-            var ttp = TotalTasks * 100;
-            TotalProgress = ttp;
+            TotalProgress = TotalTasks * 100;
 
             Status = "Downloading...";
 
