@@ -22,7 +22,7 @@ namespace Brireren.Printing
                 {
                     using (var parameters = new EncoderParameters(1))
                     {
-                        parameters.Param[0] = new EncoderParameter(Encoder.Quality, (long)quality);
+                        parameters.Param[0] = new EncoderParameter(Encoder.Quality, quality);
                         bitmap.Save(stream, encoder, parameters);
                     }
                 }

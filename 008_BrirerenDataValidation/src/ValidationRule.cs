@@ -59,7 +59,7 @@ namespace Brireren.DataValidation
 
         protected FieldValidationMessage CreateValidationMessage(RuleValidationContext validationContext, int line, string messageFormat, params object[] args)
         {
-            return CreateValidationMessage(validationContext, null, (int?)line, messageFormat, args);
+            return CreateValidationMessage(validationContext, null, line, messageFormat, args);
         }
 
         protected FieldValidationMessage CreateValidationMessage(RuleValidationContext validationContext, Field field, string messageFormat, params object[] args)

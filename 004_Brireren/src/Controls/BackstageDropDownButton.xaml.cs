@@ -130,7 +130,7 @@ public sealed partial class BackstageDropDownButton : System.Windows.Controls.Us
         _fontImage.ItemName = ImageFontItem;
         // Read fresh on each call, so the brush matches the theme that is active when the update
         // runs.
-        _fontImage.Brush = (Brush)ThemeManager.Current.GetThemeColorBrush("Gray1");
+        _fontImage.Brush = ThemeManager.Current.GetThemeColorBrush("Gray1");
 
         var header = (DependencyObject)this.FindVisualDescendantByType<DropDownButton>()?.Header;
         var image = header?.FindVisualDescendantByType<Image>();

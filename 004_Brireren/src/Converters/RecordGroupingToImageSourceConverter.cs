@@ -38,7 +38,7 @@ namespace Brireren.Converters
         private static ImageSource GetImage(string imageName)
         {
             var image = new FontImage(imageName);
-            return (ImageSource)image.GetImageSource();
+            return image.GetImageSource();
         }
         #endregion
     }

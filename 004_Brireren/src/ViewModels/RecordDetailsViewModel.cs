@@ -253,7 +253,7 @@ namespace Brireren.ViewModels
                 }
                 else
                 {
-                    SortByName = (RecordSortingOrder)SortByName + 1;
+                    SortByName = SortByName + 1;
                 }
             }
             finally

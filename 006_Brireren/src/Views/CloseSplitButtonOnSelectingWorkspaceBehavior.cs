@@ -47,7 +47,7 @@ namespace Brireren.Views
             }));
         public object? Scope
         {
-            get { return (object)GetValue(ScopeProperty); }
+            get { return GetValue(ScopeProperty); }
             set { SetValue(ScopeProperty, value); }
         }
 
