@@ -107,7 +107,8 @@ namespace Brireren
                 }
             }
 
-            // Runs only after every project has passed its save check, and only with the setting on.
+            // Runs only after every project has passed its save check, and only with the setting
+            // on.
             if (IsEnabled)
             {
                 await _lastLoadedProjectService.SaveAsync();

@@ -91,7 +91,8 @@ namespace Brireren.Printing
 
                 using (var bitmap = await resource.GenerateImageAsync())
                 {
-                    // The title names the file; a repeated title gets a numeric suffix so each page keeps its own path.
+                    // The title names the file; a repeated title gets a numeric suffix so each page
+                    // keeps its own path.
                     var title = resource.Title;
                     for (var n = 2; !usedTitles.Add(title); n++)
                     {

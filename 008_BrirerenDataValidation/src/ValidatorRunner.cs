@@ -39,7 +39,8 @@ namespace Brireren.DataValidation
         }
 
         /// <summary>
-        /// Scheme read from a stream. The stream is read to its end at the start of the first run and its text is kept for later runs.
+        /// Scheme read from a stream. The stream is read to its end at the start of the first run and
+        /// its text is kept for later runs.
         /// </summary>
         public ValidatorRunner(Stream vxmlStream, IFileUpgradeService fileUpgradeService, IServiceLocator serviceLocator = null)
             : this(fileUpgradeService, serviceLocator)

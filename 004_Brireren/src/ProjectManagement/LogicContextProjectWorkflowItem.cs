@@ -3,8 +3,8 @@
  * creates the service, registers it as ILogicContextService under the project's scope tag and
  * initializes it. The matching release happens when the refresh is canceled, fails, or completes
  * without a following activation. For a refresh that goes on to activation, the release happens
- * instead when that activation is canceled, fails or completes. Initialize and Release always receive the same tag value, so the
- * two calls pair up.
+ * instead when that activation is canceled, fails or completes. Initialize and Release always
+ * receive the same tag value, so the two calls pair up.
  */
 namespace Brireren.ProjectManagement
 {

@@ -1,6 +1,6 @@
 /*
- * Turns a hex character reference such as "&#xf137;" into a string holding that character by stripping
- * "&#x" and ";" and parsing the hex.
+ * Turns a hex character reference such as "&#xf137;" into a string holding that character by
+ * stripping "&#x" and ";" and parsing the hex.
  */
 using System;
 using System.Globalization;
