@@ -11,6 +11,7 @@ using Catel.Services;
 using Orc.FileSystem;
 using Orc.FilterBuilder;
 using Orc.ProjectManagement;
+using Orc.Squirrel;
 using Xunit;
 
 namespace Brireren.Tests.Apps
@@ -133,6 +134,24 @@ namespace Brireren.Tests.Apps
             }
 
             public ProjectSettings Settings { get; }
+        }
+
+        /// <summary>
+        /// Squirrel's update system as an installed program sees it; a test overrides what it checks and installs.
+        /// </summary>
+        protected class InstalledUpdateSystem : IUpdateService
+        {
+            public IEnumerable<UpdateChannel> AvailableChannels => Array.Empty<UpdateChannel>();
+            public UpdateChannel CurrentChannel { get; set; }
+            public bool CheckForUpdates { get; set; }
+            public bool IsUpdateSystemAvailable => true;
+            public bool IsUpdatedInstalled => false;
+            public event EventHandler<SquirrelEventArgs> UpdateInstalling { add { } remove { } }
+            public event EventHandler<SquirrelEventArgs> UpdateInstalled { add { } remove { } }
+            public event EventHandler<SquirrelProgressEventArgs> UpdateProgress { add { } remove { } }
+            public void Initialize(IEnumerable<UpdateChannel> availableChannels, UpdateChannel defaultChannel, bool defaultCheckForUpdatesValue) => throw new NotSupportedException();
+            public virtual Task<SquirrelResult> CheckForUpdatesAsync(SquirrelContext context) => throw new NotSupportedException();
+            public virtual Task<SquirrelResult> InstallAvailableUpdatesAsync(SquirrelContext context) => throw new NotSupportedException();
         }
 
         public class ProjectReader : Brireren.ProjectManagement.ProjectReaderBase

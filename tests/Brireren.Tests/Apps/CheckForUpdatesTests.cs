@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Threading.Tasks;
 using Brireren.Services;
 using Brireren.Tests.Shell;
@@ -13,17 +12,17 @@ using Xunit;
 namespace Brireren.Tests.Apps
 {
     /// <summary>
-    /// Check for updates with an update system whose install fails (this class is the update system).
+    /// Check for updates with an update system whose install fails.
     /// </summary>
-    public class CheckForUpdatesTests : AppsTest, IUpdateService, IRestartApplicationService, IApplicationClosingService
+    public class CheckForUpdatesTests : AppsTest, IRestartApplicationService, IApplicationClosingService
     {
         private readonly FakeMessageService _messageService = new FakeMessageService();
-        private int _installs;
+        private readonly FailingInstall _updateSystem = new FailingInstall { CheckForUpdates = true };
 
         public CheckForUpdatesTests()
         {
             var serviceLocator = ServiceLocator.Default;
-            serviceLocator.RegisterInstance<IUpdateService>(this);
+            serviceLocator.RegisterInstance<IUpdateService>(_updateSystem);
             serviceLocator.RegisterInstance<IMessageService>(_messageService);
             serviceLocator.RegisterInstance<IRestartApplicationService>(this);
             serviceLocator.RegisterInstance<IApplicationClosingService>(this);
@@ -47,24 +46,8 @@ namespace Brireren.Tests.Apps
             commandManager.GetCommand("Application.CheckForUpdates").Execute("True");
             commandManager.GetCommand("Application.CheckForUpdates").Execute("True");
 
-            Assert.Equal(2, _installs);
+            Assert.Equal(2, _updateSystem.Installs);
             Assert.DoesNotContain(_messageService.Messages, x => x.StartsWith("The app has been updated"));
-        }
-
-        public IEnumerable<UpdateChannel> AvailableChannels => Array.Empty<UpdateChannel>();
-        public UpdateChannel CurrentChannel { get; set; }
-        public bool CheckForUpdates { get; set; } = true;
-        public bool IsUpdateSystemAvailable => true;
-        public bool IsUpdatedInstalled => false;
-        public event EventHandler<SquirrelEventArgs> UpdateInstalling { add { } remove { } }
-        public event EventHandler<SquirrelEventArgs> UpdateInstalled { add { } remove { } }
-        public event EventHandler<SquirrelProgressEventArgs> UpdateProgress { add { } remove { } }
-        public void Initialize(IEnumerable<UpdateChannel> availableChannels, UpdateChannel defaultChannel, bool defaultCheckForUpdatesValue) => throw new NotSupportedException();
-        public Task<SquirrelResult> CheckForUpdatesAsync(SquirrelContext context) => Task.FromResult(new SquirrelResult { IsUpdateInstalledOrAvailable = true, NewVersion = "2.0" });
-        public Task<SquirrelResult> InstallAvailableUpdatesAsync(SquirrelContext context)
-        {
-            _installs++;
-            return Task.FromException<SquirrelResult>(new InvalidOperationException("The update could not be downloaded"));
         }
 
         public Task<bool> RestartAsync() => Task.FromResult(false);
@@ -72,5 +55,18 @@ namespace Brireren.Tests.Apps
         public bool IsClosing => false;
         public event AsyncEventHandler<EventArgs> ApplicationClosingAsync;
         public event EventHandler<EventArgs> ApplicationClosingCanceled { add { } remove { } }
+
+        private class FailingInstall : InstalledUpdateSystem
+        {
+            public int Installs { get; private set; }
+
+            public override Task<SquirrelResult> CheckForUpdatesAsync(SquirrelContext context) => Task.FromResult(new SquirrelResult { IsUpdateInstalledOrAvailable = true, NewVersion = "2.0" });
+
+            public override Task<SquirrelResult> InstallAvailableUpdatesAsync(SquirrelContext context)
+            {
+                Installs++;
+                return Task.FromException<SquirrelResult>(new InvalidOperationException("The update could not be downloaded"));
+            }
+        }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using Brireren.Services;
@@ -54,24 +53,6 @@ namespace Brireren.Tests.Apps
 
             var expected = $"\"{updateExe}\" --processStart {AssemblyHelper.GetEntryAssembly().GetName().Name}.exe --process-start-args=\" -an 'Grid'\"";
             Assert.Equal(expected, service.Generate());
-        }
-
-        /// <summary>
-        /// Squirrel's update system as an installed program sees it.
-        /// </summary>
-        private class InstalledUpdateSystem : IUpdateService
-        {
-            public IEnumerable<UpdateChannel> AvailableChannels => Array.Empty<UpdateChannel>();
-            public UpdateChannel CurrentChannel { get; set; }
-            public bool CheckForUpdates { get; set; }
-            public bool IsUpdateSystemAvailable => true;
-            public bool IsUpdatedInstalled => false;
-            public event EventHandler<SquirrelEventArgs> UpdateInstalling { add { } remove { } }
-            public event EventHandler<SquirrelEventArgs> UpdateInstalled { add { } remove { } }
-            public event EventHandler<SquirrelProgressEventArgs> UpdateProgress { add { } remove { } }
-            public void Initialize(IEnumerable<UpdateChannel> availableChannels, UpdateChannel defaultChannel, bool defaultCheckForUpdatesValue) => throw new NotSupportedException();
-            public Task<SquirrelResult> CheckForUpdatesAsync(SquirrelContext context) => throw new NotSupportedException();
-            public Task<SquirrelResult> InstallAvailableUpdatesAsync(SquirrelContext context) => throw new NotSupportedException();
         }
 
         /// <summary>
