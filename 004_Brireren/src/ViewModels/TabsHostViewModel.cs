@@ -100,10 +100,7 @@ namespace Brireren.ViewModels
             }
 
             // Example: groups named blank and "Main" give true, and all blank names give false.
-            // The result is also written back to ShowTabGroups, so after a false result later
-            // updates return at the check above until ShowTabGroups is set to true again.
-            ShowTabGroups = TabGroups.Any(x => !string.IsNullOrWhiteSpace(x.Name));
-            AreTabGroupsVisible = ShowTabGroups;
+            AreTabGroupsVisible = TabGroups.Any(x => !string.IsNullOrWhiteSpace(x.Name));
         }
     }
 }
