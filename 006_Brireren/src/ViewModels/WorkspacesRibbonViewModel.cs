@@ -269,6 +269,8 @@ namespace Brireren.ViewModels
                 _workspaceScopeService.ScopeChanged -= OnWorkspaceScopeServiceScopeChanged;
             }
 
+            _projectManager.ProjectActivatedAsync -= OnProjectActivatedAsync;
+
             // Unhooks WorkspaceUpdated and clears the manager, so no further CurrentWorkspace
             // updates follow.
             DeactivateWorkspaceManager();

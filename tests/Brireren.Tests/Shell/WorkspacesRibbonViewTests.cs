@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Brireren.Services;
 using Brireren.ViewModels;
 using Catel.IoC;
 using Orc.WorkspaceManagement;
@@ -30,8 +31,9 @@ namespace Brireren.Tests.Shell
             await workspaceManager.AddAsync(new Workspace { Title = "Review" });
             serviceLocator.RegisterInstance<IWorkspaceManager>(workspaceManager, "Sales");
 
+            var projectManager = await ShellServices.CreateProjectManagerAsync();
             var viewModel = new WorkspacesRibbonViewModel(new FakeUIVisualizerService(), serviceLocator, new FakeDispatcherService(), new FakeScopeService("Sales"),
-                new FakeMessageService(), await ShellServices.CreateProjectManagerAsync());
+                new FakeMessageService(), projectManager);
             await viewModel.InitializeViewModelAsync();
 
             Assert.Equal(new[] { "Analysis", "Review" }, viewModel.Workspaces.Select(x => x.Title));
@@ -40,6 +42,14 @@ namespace Brireren.Tests.Shell
             viewModel.CurrentWorkspace = viewModel.Workspaces.Single(x => x.Title == "Review");
 
             Assert.Equal("Review", workspaceManager.Workspace.Title);
+            Assert.Equal("Review", viewModel.CurrentWorkspace.Title);
+
+            // Once the ribbon is closed, a project activated later no longer hooks it to the manager again.
+            await viewModel.CloseViewModelAsync();
+            serviceLocator.RegisterInstance<IWorkspaceScopeService>(new FakeScopeService("Sales"));
+            await projectManager.LoadAsync(Start.Program.NewProjectFolder());
+            await workspaceManager.SetWorkspaceAsync(workspaceManager.Workspaces.First());
+
             Assert.Equal("Review", viewModel.CurrentWorkspace.Title);
         }
     }
