@@ -89,9 +89,9 @@ namespace Brireren
             _projectManager = projectManager;
             _customImplementationResolvingService = customImplementationResolvingService;
             _typeFactory = serviceLocator.ResolveType<ITypeFactory>();
-            // Subscriptions start as soon as the manager is built. With both flags below off, one
-            // context is shared across tabs, and workspaces are only remembered while a project is
-            // active.
+            // Subscriptions start as soon as the manager is built. With both flags below off, the
+            // tabs of a scope share one context, and workspaces are only remembered while a project
+            // is active.
             _projectManager.ProjectActivatedAsync += OnProjectManagerProjectActivatedAsync;
             _projectManager.ProjectClosedAsync += OnProjectManagerProjectClosedAsync;
             _tabService.TabAdded += OnTabServiceTabAdded;
@@ -183,10 +183,9 @@ namespace Brireren
             }
 
             var oldScopeContext = _lastScopeContext ?? new ScopeContext(string.Empty, string.Empty);
-            // With ManageScopesPerTab off the new context is the old one. An unforced update
-            // therefore always stops at the key check below, and a forced one reloads the same
-            // context.
-            var newScopeContext = ManageScopesPerTab ? new ScopeContext(newScope, selectedTab?.Title) : oldScopeContext;
+            // With ManageScopesPerTab off the new context is the selected tab's scope with an empty
+            // second part, the same context that adding the tab built.
+            var newScopeContext = new ScopeContext(newScope, ManageScopesPerTab ? selectedTab?.Title : string.Empty);
 
             var newKey = newScopeContext.Key;
             var oldKey = oldScopeContext?.Key;

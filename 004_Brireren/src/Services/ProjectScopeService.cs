@@ -1,8 +1,9 @@
 /*
- * Raises ScopeChanged when project activation changes the scope value. Activation records the old
- * scope and the activated event compares it with the new one. A refresh sets a flag that
- * suppresses both the recording and the comparison. The base GetScope always returns null, so old
- * and new stay equal and no event is raised unless a subclass overrides GetScope.
+ * Raises ScopeChanged when project activation or a completed refresh changes the scope value.
+ * Activation records the old scope and the activated event compares it with the new one. A refresh
+ * sets a flag that suppresses both the recording and the comparison until the refresh ends, which
+ * then compares. The base GetScope always returns null, so old and new stay equal and no event is
+ * raised unless a subclass overrides GetScope.
  */
 namespace Brireren.Services
 {
@@ -19,8 +20,8 @@ namespace Brireren.Services
         protected readonly IProjectManager ProjectManager;
         private object _oldScope;
         /// <summary>
-        /// True from the refreshing event until a refresh is cancelled or fails, or until an
-        /// activation during the refresh brings a non-null project.
+        /// True from the refreshing event until a refresh is cancelled, fails or completes, or until
+        /// an activation during the refresh brings a non-null project.
         /// </summary>
         private bool _isRefreshing;
 
@@ -75,6 +76,9 @@ namespace Brireren.Services
 
         private Task OnProjectRefreshedAsync(object sender, ProjectEventArgs e)
         {
+            _isRefreshing = false;
+            UpdateScope();
+
             return Task.CompletedTask;
         }
 
@@ -92,8 +96,8 @@ namespace Brireren.Services
         private Task OnProjectActivatedAsync(object sender, ProjectUpdatedEventArgs e)
         {
             // This runs before the flag is cleared. During a refresh, both the activation with a
-            // null project and the one with the reloaded project are therefore suppressed, and a
-            // completed refresh raises no event.
+            // null project and the one with the reloaded project are therefore suppressed, and the
+            // completed refresh compares instead.
             UpdateScope();
 
             if (_isRefreshing)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Brireren.Services;
 using Brireren.Snapshots;
 using Brireren.Tests.Shell;
 using Brireren.ViewModels;
@@ -19,7 +20,8 @@ namespace Brireren.Tests.Start
 {
     /// <summary>
     /// Scopes as the start creates them: a tab opened after the start gets its scope, for filter schemes, workspaces and
-    /// snapshots; snapshots are listed and restored as the snapshots ribbon's drop-down does.
+    /// snapshots; a selected tab makes its scope the current one, and a refreshed project reports its new scope; snapshots are
+    /// listed and restored as the snapshots ribbon's drop-down does.
     /// </summary>
     public class ScopesAndSnapshotsTests
     {
@@ -35,6 +37,19 @@ namespace Brireren.Tests.Start
             }
 
             protected override List<string> GetProjectFileNames(IProject project) => Directory.GetFiles(project.Location, "*.csv").ToList();
+        }
+
+        /// <summary>
+        /// A project scope as an application supplies one: the name written in the project's scope.txt.
+        /// </summary>
+        public class ScopeFileProjectScopeService : ProjectScopeService
+        {
+            public ScopeFileProjectScopeService(IProjectManager projectManager)
+                : base(projectManager)
+            {
+            }
+
+            public override object GetScope(IProject project) => project is null ? null : File.ReadAllText(Path.Combine(project.Location, "scope.txt"));
         }
 
         private static IServiceLocator ServiceLocator => Catel.IoC.ServiceLocator.Default;
@@ -127,6 +142,40 @@ namespace Brireren.Tests.Start
             ui.Activate(orders);
 
             Assert.Same(open, filterService.SelectedFilter);
+        }
+
+        [Fact]
+        public async Task SelectingATabOfAnotherScopeMakesThatScopeTheOneTheProjectCloseReleases()
+        {
+            var ui = await Program.StartAsync();
+            var orders = new TabItem(null) { Title = "Orders", Scope = "Till" };
+            ui.Add(orders);
+            ui.Add(new TabItem(null) { Title = "Stock", Scope = "Depot" });
+            ui.Activate(orders);
+            await ProjectManager.LoadAsync(Program.NewProjectFolder());
+            var releasedScopes = new List<string>();
+            ServiceLocator.ResolveType<IScopeManager>().ScopeDisposed += (sender, e) => releasedScopes.Add(e.ScopeContext.Scope);
+
+            await ProjectManager.CloseAsync();
+
+            Assert.Equal(new[] { "Till" }, releasedScopes);
+        }
+
+        [Fact]
+        public async Task ARefreshedProjectWithAnotherScopeRaisesScopeChanged()
+        {
+            await Program.StartAsync();
+            var folder = Program.NewProjectFolder();
+            File.WriteAllText(Path.Combine(folder, "scope.txt"), "Sales");
+            var projectScopeService = new ScopeFileProjectScopeService(ProjectManager);
+            await ProjectManager.LoadAsync(folder);
+            var newScopes = new List<object>();
+            projectScopeService.ScopeChanged += (sender, e) => newScopes.Add(e.NewScope);
+
+            File.WriteAllText(Path.Combine(folder, "scope.txt"), "Stock");
+            await ProjectManager.RefreshAsync();
+
+            Assert.Equal(new object[] { "Stock" }, newScopes);
         }
     }
 }
