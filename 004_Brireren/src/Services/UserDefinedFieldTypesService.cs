@@ -37,8 +37,8 @@ namespace Brireren.Services
 
         /// <summary>
         /// The outer key is the data file path exactly as passed in, compared case-sensitively by
-        /// the default comparer, and the inner key is the field name. Entries are only added or
-        /// overwritten and never removed, even when a reload finds fewer rows.
+        /// the default comparer, and the inner key is the field name. A reload only adds or
+        /// overwrites entries, even when it finds fewer rows; a switch to another file clears them.
         /// </summary>
         private readonly Dictionary<string, Dictionary<string, Type>> _typesFileContent = new Dictionary<string, Dictionary<string, Type>>();
         private readonly object _typesFileContentLock = new object();
@@ -85,7 +85,8 @@ namespace Brireren.Services
         {
             // An existing watcher is torn down only when a file name was already set; on the first
             // call from Initialize there is none.
-            if (!string.IsNullOrWhiteSpace(_typesFileName))
+            var isSwitching = !string.IsNullOrWhiteSpace(_typesFileName);
+            if (isSwitching)
             {
                 StopTypesFileWatching();
             }
@@ -98,9 +99,19 @@ namespace Brireren.Services
 
             _typesFileName = fileName;
 
-            // Only watching starts here; the file itself is read by Initialize or by later change
-            // events.
             StartTypesFileWatching();
+
+            // On a switch the old file's types are dropped and the new file is read; the first
+            // file is read by Initialize.
+            if (isSwitching)
+            {
+                lock (_typesFileContentLock)
+                {
+                    _typesFileContent.Clear();
+                }
+
+                _ = LoadTypesAsync();
+            }
         }
 
         /// <summary>

@@ -79,6 +79,13 @@ namespace Brireren.Tests.Apps
             Assert.Equal(typeof(int), idType?.Type);
             Assert.Equal(typeof(decimal), service.GetUserDefinedTypeForField("orders.csv", "Amount").Type);
             Assert.Null(service.GetUserDefinedTypeForField("orders.csv", "Note"));
+
+            // Another settings file holds only its own types.
+            var otherFile = Path.Combine(GetApplicationDataDirectory(ApplicationDataTarget.UserRoaming), "other", "UserDefinedFieldTypes.csv");
+            service.SetFileName(otherFile);
+            Assert.Null(service.GetUserDefinedTypeForField("orders.csv", "Id"));
+            await service.SaveTypesAsync("returns.csv", new[] { DefinedBy("Reason", typeof(string)) });
+            Assert.DoesNotContain("orders.csv", File.ReadAllText(otherFile));
         }
     }
 }
