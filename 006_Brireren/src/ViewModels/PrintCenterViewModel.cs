@@ -88,11 +88,12 @@ namespace Brireren.ViewModels
             var printResourceProvider = await _printProviderService.GetProviderAsync();
 
             var printSettings = PrintContext.Settings;
-            var allResources = await printResourceProvider.GetPrintResourcesAsync(printSettings);
 
-            // The batch export scope covers the page selection and the print call below, and it
-            // ends when the method returns.
+            // The batch export scope covers fetching the resources, the page selection and the
+            // print call below, and it ends when the method returns.
             using var identifier = printResourceProvider.StartBatchExport();
+
+            var allResources = await printResourceProvider.GetPrintResourcesAsync(printSettings);
 
             // With no page range selection set, every page is printed.
             var pageRangeSelection = printSettings.PageRangeSelection?.PageRangeSelection ?? PageRangeSelection.AllPages;

@@ -88,14 +88,15 @@ namespace Brireren.Printing.ViewModels
         protected override async Task<bool> SaveAsync()
         {
             var resourceProvider = PrintResourceProvider;
-            // Resources are fetched with the final settings, before the batch starts, and the
-            // page-range logic below indexes into this list.
-            var resources = await resourceProvider.GetPrintResourcesAsync(Settings);
 
             // The handle returned by StartBatchExport is disposed only after PrintAsync finishes,
-            // so printing runs inside the batch.
+            // so fetching the resources and printing run inside the batch.
             using (resourceProvider.StartBatchExport())
             {
+                // Resources are fetched with the final settings, and the page-range logic below
+                // indexes into this list.
+                var resources = await resourceProvider.GetPrintResourcesAsync(Settings);
+
                 // When no range selection is set, every page is printed.
                 var selection = Settings.PageRangeSelection?.PageRangeSelection ?? PageRangeSelection.AllPages;
 
