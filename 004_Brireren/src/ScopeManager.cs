@@ -184,8 +184,9 @@ namespace Brireren
 
             var oldScopeContext = _lastScopeContext ?? new ScopeContext(string.Empty, string.Empty);
             // With ManageScopesPerTab off the new context is the selected tab's scope with an empty
-            // second part, the same context that adding the tab built.
-            var newScopeContext = new ScopeContext(newScope, ManageScopesPerTab ? selectedTab?.Title : string.Empty);
+            // second part, the same context that adding the tab built. With no tab selected it is the
+            // old one, such as a scope registered through RegisterScopeAsync.
+            var newScopeContext = !ManageScopesPerTab && selectedTab is null ? oldScopeContext : new ScopeContext(newScope, ManageScopesPerTab ? selectedTab?.Title : string.Empty);
 
             var newKey = newScopeContext.Key;
             var oldKey = oldScopeContext?.Key;
