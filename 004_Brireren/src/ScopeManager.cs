@@ -186,7 +186,7 @@ namespace Brireren
             // With ManageScopesPerTab off the new context is the selected tab's scope with an empty
             // second part, the same context that adding the tab built. With no tab selected it is the
             // old one, such as a scope registered through RegisterScopeAsync.
-            var newScopeContext = !ManageScopesPerTab && selectedTab is null ? oldScopeContext : new ScopeContext(newScope, ManageScopesPerTab ? selectedTab?.Title : string.Empty);
+            var newScopeContext = ManageScopesPerTab ? new ScopeContext(newScope, selectedTab?.Title) : selectedTab is null ? oldScopeContext : new ScopeContext(newScope, string.Empty);
 
             var newKey = newScopeContext.Key;
             var oldKey = oldScopeContext?.Key;
